@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the labels of one avatar data category for the inspector.
+/// </summary>
+public class AvatarDataCategory : MonoBehaviour {
+	public UILabel[] dataLabel;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Attaches to a GameObject but has no members.
+/// </summary>
+public class ClientChecklist : MonoBehaviour {
+	
+}
