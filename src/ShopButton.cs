@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bridalin;
 
 
 
@@ -7,8 +6,6 @@ using Bridalin;
 
 using UnityEngine.SocialPlatforms;
 
-using AppAdvisory.LanguageOptions;
-using AppAdvisory.SaveDataWindow;
 
 
 

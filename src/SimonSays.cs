@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Bridalin;
 
 
 
@@ -10,8 +9,6 @@ using Bridalin;
 
 using UnityEngine.SocialPlatforms;
 
-using AppAdvisory.LanguageOptions;
-using AppAdvisory.SaveDataWindow;
 
 using System.Collections.Generic;
 

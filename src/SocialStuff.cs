@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Bridalin;
 
 
 
@@ -9,8 +8,6 @@ using Bridalin;
 
 using UnityEngine.SocialPlatforms;
 
-using AppAdvisory.LanguageOptions;
-using AppAdvisory.SaveDataWindow;
 
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using NestedGeneralHelpers;
 
 /// <summary>
 /// Drives the top-level mascot message. It shows one bubble type at a time (speech, title,
