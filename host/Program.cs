@@ -1,10 +1,128 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
 
-/// <summary>The start; filled in with the player loop and typed commands once the engine stand-in runs.</summary>
+/// <summary>
+/// The start: does the engine's part and no more. It registers the scenes, builds scene 0 (the Top prefab and
+/// the title screen) or the scene root named by the first argument, runs the player loop and reads typed
+/// commands for the engine's input and screen: click Type.Method [n] [args], wait S, screen, quit.
+/// </summary>
 public static class Program
 {
+	static readonly Assembly game = typeof(Top).Assembly;
+
 	public static int Main(string[] args)
 	{
+		Start(args.Length > 0 ? args[0] : null);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line);
+			if (line == "quit")
+				break;
+			try
+			{
+				Console.WriteLine(Command(line));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+			}
+		}
 		return 0;
+	}
+
+	/// <summary>The build list of Top.Flow, then scene 0, or another scene root as the editor's Play does.</summary>
+	public static void Start(string sceneRoot)
+	{
+		Engine.RegisterScene(0, "TitleScreen", typeof(Top), typeof(TitleScreen));
+		Engine.RegisterScene(1, "FlowMainMenu", typeof(FlowMainMenu));
+		Engine.RegisterScene(2, "FlowDatingAgency", typeof(FlowDatingAgency));
+		Engine.RegisterScene(3, "FlowDate", typeof(FlowDate));
+		Engine.RegisterScene(4, "GameCompleteScreen", typeof(GameCompleteScreen));
+		Engine.RegisterScene(-1, "Empty", typeof(Empty));
+		if (string.IsNullOrEmpty(sceneRoot))
+		{
+			Engine.LoadScene(0);
+		}
+		else
+		{
+			Type root = game.GetType(sceneRoot);
+			if (root == null)
+				throw new ArgumentException("no scene root named " + sceneRoot);
+			Engine.RegisterScene(-2, sceneRoot, root);
+			Engine.LoadScene(sceneRoot);
+		}
+		Engine.Step();
+	}
+
+	public static string Command(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (words[0])
+		{
+		case "wait":
+			Engine.Run(words.Length > 1 ? float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+			return "time " + Time.time.ToString("0.00");
+		case "screen":
+			return Screen();
+		case "click":
+			return Click(words.Skip(1).ToArray());
+		default:
+			return "commands: click Type.Method [n] [args], wait S, screen, quit";
+		}
+	}
+
+	/// <summary>What an inspector-wired NGUI button does: calls that handler (public, or a private OnClick) on the n-th active object of the type.</summary>
+	public static string Click(params string[] words)
+	{
+		int dot = words[0].LastIndexOf('.');
+		Type type = game.GetType(words[0].Substring(0, dot)) ?? typeof(Engine).Assembly.GetType(words[0].Substring(0, dot));
+		if (type == null)
+			return "no type " + words[0].Substring(0, dot);
+		string methodName = words[0].Substring(dot + 1);
+		List<Component> targets = Engine.FindObjectsOfType(type).OfType<Component>().Where(c => c.gameObject.activeInHierarchy).ToList();
+		int which = 0;
+		int next = 1;
+		if (words.Length > 1 && targets.Count > 1 && int.TryParse(words[1], out which))
+			next = 2;
+		if (targets.Count <= which)
+			return "no active " + type.Name;
+		Component target = targets[which];
+		string[] rest = words.Skip(next).ToArray();
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == rest.Length);
+		if (method == null)
+			return "no handler " + type.Name + "." + methodName + " taking " + rest.Length + " arguments";
+		object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(rest[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		object result = method.Invoke(target, values);
+		if (result is IEnumerator routine && target is MonoBehaviour behaviour)
+			behaviour.StartCoroutine(routine);
+		Engine.Step();
+		return "clicked " + Path(target.transform) + " " + type.Name + "." + methodName;
+	}
+
+	/// <summary>The renderer's stand-in: active labels with their text, and active buttons.</summary>
+	public static string Screen()
+	{
+		var lines = new List<string>();
+		foreach (UILabel label in Engine.FindObjectsOfType(typeof(UILabel)).OfType<UILabel>())
+			if (label.gameObject.activeInHierarchy && label.enabled && !string.IsNullOrEmpty(label.text))
+				lines.Add("label " + Path(label.transform) + ": " + label.text.Replace("\n", " / "));
+		foreach (UIButton button in Engine.FindObjectsOfType(typeof(UIButton)).OfType<UIButton>())
+			if (button.gameObject.activeInHierarchy)
+				lines.Add("button " + Path(button.transform));
+		lines.Sort(StringComparer.Ordinal);
+		return string.Join("\n", lines);
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 	}
 }

@@ -949,7 +949,7 @@ public class Analysis : MonoBehaviour
 		coupleInfo.debugCharacterMatcher = matcher;
 		
 		// Check for a gift
-		if (coupleInfo.relationshipStatus == RelationshipStatus.FamilyJewels)
+		if (coupleInfo.relationshipStatus == CoupleRelationshipStatus.Positive)
 		{
 			int chance = coupleInfo.GetGiftProbabilityFromClient();
 			if (Random.Range(0, 100) < chance)

@@ -5,6 +5,21 @@ using System.Collections.Generic;
 [System.Serializable]
 public class Character : ScriptableObject 
 {
+	// StereoType numbers, matched by the traits CharacterPersonality gives: rock=Edgy, emo=Vintage (old school), surf=Arty (carefree, experimental).
+	public enum Reputation
+	{
+		rock = 0,
+		emo = 1,
+		crunchy = 2,
+		posh = 3,
+		surf = 4,
+		normie = 5,
+		jock = 6,
+		pop = 7,
+		geek = 8,
+		hipster = 9
+	}
+
 public string firstName;
 public string lastName;
 public int genderNumber;

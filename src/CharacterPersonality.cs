@@ -257,75 +257,75 @@ public class CharacterPersonality: ScriptableObject {
         // aries, and 20 March is still pisces.
         if (character.birthdayMonth == 1){
             if (character.birthdayDay < 21){
-                newHoroscopeNumber = (int)Character.Horoscope.capricorn;
+                newHoroscopeNumber = (int)Horoscope.Capricorn;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.aquarius;
+                newHoroscopeNumber = (int)Horoscope.Aquarius;
             }
         }else if (character.birthdayMonth == 2){
             if (character.birthdayDay < 19){
-                newHoroscopeNumber = (int)Character.Horoscope.aquarius;
+                newHoroscopeNumber = (int)Horoscope.Aquarius;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.pisces;
+                newHoroscopeNumber = (int)Horoscope.Pisces;
             }
         }else if (character.birthdayMonth == 3){
             if (character.birthdayDay < 21){
-                newHoroscopeNumber = (int)Character.Horoscope.pisces;
+                newHoroscopeNumber = (int)Horoscope.Pisces;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.aries;
+                newHoroscopeNumber = (int)Horoscope.Aries;
             }
         }else if (character.birthdayMonth == 4){
             if (character.birthdayDay < 21){
-                newHoroscopeNumber = (int)Character.Horoscope.aries;
+                newHoroscopeNumber = (int)Horoscope.Aries;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.taurus;
+                newHoroscopeNumber = (int)Horoscope.Taurus;
             }
         }else if (character.birthdayMonth == 5){
             if (character.birthdayDay < 21){
-                newHoroscopeNumber = (int)Character.Horoscope.taurus;
+                newHoroscopeNumber = (int)Horoscope.Taurus;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.gemini;
+                newHoroscopeNumber = (int)Horoscope.Gemini;
             }
         }else if (character.birthdayMonth == 6){
             if (character.birthdayDay < 22){
-                newHoroscopeNumber = (int)Character.Horoscope.gemini;
+                newHoroscopeNumber = (int)Horoscope.Gemini;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.cancer;
+                newHoroscopeNumber = (int)Horoscope.Cancer;
             }
         }else if (character.birthdayMonth == 7){
             if (character.birthdayDay < 23){
-                newHoroscopeNumber = (int)Character.Horoscope.cancer;
+                newHoroscopeNumber = (int)Horoscope.Cancer;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.leo;
+                newHoroscopeNumber = (int)Horoscope.Leo;
             }
         }else if (character.birthdayMonth == 8){
             if (character.birthdayDay < 24){
-                newHoroscopeNumber = (int)Character.Horoscope.leo;
+                newHoroscopeNumber = (int)Horoscope.Leo;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.virgo;
+                newHoroscopeNumber = (int)Horoscope.Virgo;
             }
         }else if (character.birthdayMonth == 9){
             if (character.birthdayDay < 24){
-                newHoroscopeNumber = (int)Character.Horoscope.virgo;
+                newHoroscopeNumber = (int)Horoscope.Virgo;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.libra;
+                newHoroscopeNumber = (int)Horoscope.Libra;
             }
         }else if (character.birthdayMonth == 10){
             if (character.birthdayDay < 24){
-                newHoroscopeNumber = (int)Character.Horoscope.libra;
+                newHoroscopeNumber = (int)Horoscope.Libra;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.scorpio;
+                newHoroscopeNumber = (int)Horoscope.Scorpio;
             }
         }else if (character.birthdayMonth == 11){
             if (character.birthdayDay < 23){
-                newHoroscopeNumber = (int)Character.Horoscope.scorpio;
+                newHoroscopeNumber = (int)Horoscope.Scorpio;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.sagittarius;
+                newHoroscopeNumber = (int)Horoscope.Sagittarius;
             }
         }else if (character.birthdayMonth == 12){
             if (character.birthdayDay < 22){
-                newHoroscopeNumber = (int)Character.Horoscope.sagittarius;
+                newHoroscopeNumber = (int)Horoscope.Sagittarius;
             }else{
-                newHoroscopeNumber = (int)Character.Horoscope.capricorn;
+                newHoroscopeNumber = (int)Horoscope.Capricorn;
             }
         }
         character.horoscopeNumber = newHoroscopeNumber;

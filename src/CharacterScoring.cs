@@ -48,7 +48,7 @@ public class CharacterScoring {
 		
 		for (int i = 0; i <  10; i++){
 			//Figuring out the score for the hairstyles:
-			if (subject.genderNumber == (int)Character.Gender.male){
+			if (subject.genderNumber == (int)Gender.Male){
 				hairList[i] = float.Parse(CharacterData.hairstyles_male[subject.hairstyle][hairstyleStart + i]);
 				// The hair colour is divided by 10, so it mostly breaks ties between the groups'
 				// hairstyle scores.
@@ -89,7 +89,7 @@ public class CharacterScoring {
 		int preferencesStart = 7;
 		
 		for (int i = 0; i < 10; i++){
-			if (subject.genderNumber == (int)Character.Gender.male){
+			if (subject.genderNumber == (int)Gender.Male){
 				//Male facial hair/make up(last element count: 11):
 				faceList[i] = float.Parse(CharacterData.facial_hair[subject.facial_hair][preferencesStart + i]);
 			}else{
@@ -100,8 +100,8 @@ public class CharacterScoring {
 
 		// Row 1 is treated as the clean face (no facial hair or make-up). Its group scores are
 		// replaced by ratios computed over the whole table.
-		if (subject.genderNumber == (int)Character.Gender.male && subject.facial_hair == 1 ||
-		             subject.genderNumber == (int)Character.Gender.female && subject.make_up == 1){
+		if (subject.genderNumber == (int)Gender.Male && subject.facial_hair == 1 ||
+		             subject.genderNumber == (int)Gender.Female && subject.make_up == 1){
 			faceList = ScoreCleanFace(judge, subject);
 		}
 		
@@ -130,7 +130,7 @@ public class CharacterScoring {
 		int preferencesStart = 7;
 		float[] clean = new float[10];
 		//Male Calculations:
-		if (subject.genderNumber == (int)Character.Gender.male){
+		if (subject.genderNumber == (int)Gender.Male){
 			for (int i = 0; i < 10; i++){
 				float total = float.Parse(CharacterData.facial_hair[1][preferencesStart + i]);
 				float otherTotal = 0f;		
@@ -203,7 +203,7 @@ public class CharacterScoring {
 		int colCol = 4;
 		
 		for (int j = 0; j < 10; j++){
-			if (subject.genderNumber == (int)Character.Gender.male){
+			if (subject.genderNumber == (int)Gender.Male){
 				//Outer Clothes:
 				if (CharacterData.clothing_outer_male[subject.clothing_outer][0] == "null"){
 					outer[j] = 0f;

@@ -56,7 +56,7 @@ public class DebugLetterScoring : MonoBehaviour {
         // Shows the status with a letter grade, e.g. "IN_A_RELATIONSHIP (B+)" for relationship
         // level 3.
         dateOutcomeLabel.text = string.Format("{0} ({1})", coupleInfo.relationshipStatus.ToString(), GetGradeFromRelationshipLevel(coupleInfo));
-        if (coupleInfo.relationshipStatus == RelationshipStatus.IN_A_RELATIONSHIP)
+        if (coupleInfo.relationshipStatus == CoupleRelationshipStatus.Positive)
             dateOutcomeLabel.color = Color.green;
         else
             dateOutcomeLabel.color = Color.red;

@@ -8,7 +8,9 @@ public abstract class LetterInformationBase : ScriptableObject
     {
         None,
         ValteLinLetter,
-        FacebookLetter
+        FacebookLetter,
+        AvatarLetter,
+        CoupleLetter
     }
 
     public DateTime letterSendDateTime;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using TypeOfLetter = LetterInformationBase.TypeOfLetter;
 
 /// <summary>
 /// Shows one opened letter; on first reading it types the text out, then plays the stamp, XP,

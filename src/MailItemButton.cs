@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using TypeOfLetter = LetterInformationBase.TypeOfLetter;
 
 public class MailItemButton : MonoBehaviour
 {

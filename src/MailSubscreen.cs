@@ -1,4 +1,5 @@
 using UnityEngine;
+using TypeOfLetter = LetterInformationBase.TypeOfLetter;
 
 /// <summary>
 /// Lists the current tab's letters six to a page, newest first, and routes a tapped slot to the

@@ -521,7 +521,7 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 		// This method runs again on each FacebookPictureReady event.
 		for (int i = 0; i < this.highscoreButtonList.Count; i++) {
 			string onlineID = this.highscoreButtonList[i].HighscoreData.playerOnlineID;
-			global::OnlinePicture pictureForOnlineID = global::OnlineHighScores.Instance.GetPictureForOnlineID(onlineID);
+			UnityEngine.Texture2D pictureForOnlineID = global::OnlineHighScores.Instance.GetPictureForOnlineID(onlineID);
 			this.highscoreButtonList[i].SetTexture(pictureForOnlineID);
 		}
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TopFlow = Top.TopFlow;
 
 /// <summary>
 /// The helper cat: shows speech with placeholders filled in, changes its face and plays its voice

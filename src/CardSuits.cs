@@ -1,0 +1,10 @@
+/// <summary>
+/// Suit of a PlayingCard.
+/// </summary>
+public enum CardSuits
+{
+	Hearts,
+	Diamonds,
+	Clubs,
+	Spades
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Size of a mascot message.
+/// </summary>
+public enum KittyMessageSize
+{
+	Normal
+}

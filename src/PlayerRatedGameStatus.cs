@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of the int Player.ratedGameStatus (-1 declined, 0 neutral, 1 rated).
+/// </summary>
+public static class PlayerRatedGameStatus
+{
+	public const int Neutral = 0;
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Twitter SNS plugin's TwitterSNS: posting an image raises the agent's posted event.
+public class TwitterSNS
+{
+	static TwitterSNS instance;
+
+	public static TwitterSNS Instance()
+	{
+		if (instance == null) {
+			instance = new TwitterSNS();
+		}
+		return instance;
+	}
+
+	public void PostImage(byte[] image)
+	{
+		if (image == null || image.Length == 0) {
+			TwitterSNSAgent.RaiseFailedToPostImage("No image to post");
+		}
+		else {
+			TwitterSNSAgent.RaiseImagePosted();
+		}
+	}
+}

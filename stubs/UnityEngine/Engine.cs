@@ -1,0 +1,1056 @@
+// Stand-in for the Unity 4 engine's player loop and scene loading (no Unity type: the control surface the host and tests drive), plus the scene-data stand-in that fills objects as a scene would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		// ---- Settings and state the host and tests use ----
+
+		/// <summary>Fixed frame step in seconds (default 1/30).</summary>
+		public static float FrameTime = 1f / 30f;
+
+		/// <summary>Frames run so far.</summary>
+		public static int FrameCount { get { return Time.s_frameCount; } }
+
+		/// <summary>Exceptions thrown by game code that the loop caught and logged (Unity logs and goes on).</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+
+		/// <summary>Set by Application.Quit.</summary>
+		public static bool QuitRequested;
+
+		/// <summary>Elements given to each array field of a scene-data object. src's largest constant
+		/// index on a public array field is 31 (OnlineAvatarGUI.dataLabel[31]), so 32.</summary>
+		public const int ArraySize = 32;
+
+		/// <summary>How deep chains of new game-component children may go when filling scene data.</summary>
+		const int MaxBuildDepth = 12;
+
+		// ---- Live objects ----
+		static readonly List<GameObject> s_objects = new List<GameObject>();
+		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		static readonly List<Component> s_tickers = new List<Component>();
+		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+		static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
+		static readonly List<KeyValuePair<Object, double>> s_destroyQueue = new List<KeyValuePair<Object, double>>();
+		static double s_time, s_unscaled;
+		static bool s_inStep, s_inEndOfFrame;
+
+		sealed class PendingInvoke { public MonoBehaviour owner; public string method; public double time; public float repeat; }
+
+		// ---- Scenes ----
+		internal sealed class SceneEntry { public int index; public string name; public Type[] rootTypes; }
+		internal sealed class PendingLoad { public SceneEntry scene; public AsyncOperation op; }
+		static readonly List<SceneEntry> s_scenes = new List<SceneEntry>();
+		internal static PendingLoad s_pendingLoad;
+		internal static int s_loadedLevel = -1;
+		internal static string s_loadedLevelName = "";
+		internal static int SceneCount { get { return s_scenes.Count; } }
+
+		// ---- Building scene data ----
+		static int s_buildNesting;
+		static readonly List<Component> s_built = new List<Component>();
+
+		// =====================================================================
+		// Host and test surface
+		// =====================================================================
+
+		/// <summary>The build list: LoadLevelAsync(index or name) builds, for each root type in order, a
+		/// GameObject named after it holding it, as scene data (all filled before any Awake).</summary>
+		public static void RegisterScene(int index, string name, params Type[] rootTypes)
+		{
+			s_scenes.RemoveAll(s => s.index == index || s.name == name);
+			s_scenes.Add(new SceneEntry { index = index, name = name, rootTypes = rootTypes });
+		}
+
+		/// <summary>Loads a registered scene now (drops objects not kept by DontDestroyOnLoad, builds the root).</summary>
+		public static void LoadScene(int index) { if (RequestLoad(index, null) != null) DoLoad(); }
+		public static void LoadScene(string name) { if (RequestLoad(-1, name) != null) DoLoad(); }
+
+		/// <summary>Builds one scene-data object holding a component of that type (fields filled, then Awake/OnEnable).</summary>
+		public static GameObject BuildSceneObject(Type componentType)
+		{
+			GameObject go = null;
+			RunBuild(() =>
+			{
+				go = NewSceneObject(componentType.Name, null);
+				Component c = CreateComponent(go, componentType, true);
+				if (c != null) Fill(c, 0, 0);
+			});
+			return go;
+		}
+
+		public static T BuildSceneObject<T>() where T : Component { return BuildSceneObject(typeof(T)).GetComponent<T>(); }
+
+		/// <summary>Live objects of that type, active ones first (components, GameObjects).</summary>
+		public static Object[] FindObjectsOfType(Type type) { return FindLive(type, false).ToArray(); }
+
+		public static IEnumerable<T> FindAll<T>() where T : class
+		{
+			foreach (Object o in FindLive(typeof(T), false)) yield return o as T;
+		}
+
+		/// <summary>Key and mouse state for Input (a key set down shows as GetKeyDown in the next frame).</summary>
+		public static void SetKey(KeyCode key, bool down) { Input.Set(key, down); }
+		public static void SetMouseButton(int button, bool down) { Input.Set(KeyCode.Mouse0 + button, down); }
+		public static Vector3 MousePosition { get { return Input.s_mousePosition; } set { Input.s_mousePosition = value; } }
+		public static void SetScreenSize(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
+
+		/// <summary>Runs frames until that much unscaled game time has passed.</summary>
+		public static void Run(float seconds)
+		{
+			int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-4));
+			for (int i = 0; i < frames && !QuitRequested; i++) Step();
+		}
+
+		/// <summary>One frame: requests in flight finish, time advances, a pending scene load happens,
+		/// then Start, Update, Invokes, coroutines, animation/audio time, LateUpdate, end-of-frame
+		/// coroutines and the destroys that are due.</summary>
+		public static void Step()
+		{
+			WWW.WaitAll();
+			s_inStep = true;
+			try
+			{
+				Time.s_frameCount++;
+				double scaled = FrameTime * Time.timeScale;
+				s_unscaled += FrameTime;
+				s_time += scaled;
+				Time.s_unscaled = (float)s_unscaled;
+				Time.s_unscaledDelta = FrameTime;
+				Time.s_time = (float)s_time;
+				Time.s_deltaTime = (float)scaled;
+
+				if (s_pendingLoad != null) DoLoad();
+
+				foreach (MonoBehaviour b in s_behaviours.ToArray())
+				{
+					if (b.m_destroyed || b.m_started || !b.m_onEnableCalled || !b.m_gameObject.activeInHierarchy) continue;
+					b.m_started = true;
+					object r = Call(b, "Start");
+					IEnumerator e = r as IEnumerator;
+					if (e != null) StartCoroutine(b, e, "Start");
+				}
+				RunPhase("Update");
+				RunInvokes();
+				RunCoroutines(false);
+				foreach (Component c in s_tickers.ToArray())
+				{
+					if (c.m_destroyed) continue;
+					Animation a = c as Animation;
+					if (a != null) a.Tick(Time.s_deltaTime);
+					AudioSource s = c as AudioSource;
+					if (s != null && s.m_gameObject.activeInHierarchy && s.m_enabled) s.Tick(Time.s_deltaTime);
+				}
+				RunPhase("LateUpdate");
+				s_inEndOfFrame = true;
+				RunCoroutines(true);
+				s_inEndOfFrame = false;
+				RunDestroys();
+				Compact();
+			}
+			finally { s_inStep = false; s_inEndOfFrame = false; }
+		}
+
+		/// <summary>Destroys everything (no callbacks) and resets time, input, caches and the build list.</summary>
+		public static void Reset()
+		{
+			WWW.WaitAll();
+			foreach (GameObject go in s_objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
+			s_objects.Clear(); s_behaviours.Clear(); s_tickers.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
+			s_scenes.Clear(); s_pendingLoad = null; s_loadedLevel = -1; s_loadedLevelName = "";
+			s_built.Clear(); s_buildNesting = 0;
+			s_time = s_unscaled = 0;
+			Time.s_time = Time.s_deltaTime = Time.s_unscaled = Time.s_unscaledDelta = Time.s_levelLoadTime = 0f;
+			Time.s_frameCount = 0; Time.timeScale = 1f;
+			Input.Clear(); Resources.s_cache.Clear(); Social.Reset();
+			AudioListener.pause = false; AudioListener.volume = 1f;
+			Exceptions.Clear(); QuitRequested = false;
+		}
+
+		static string s_root;
+
+		/// <summary>The folder holding Resources/ (first folder up from the program or the working
+		/// directory with Resources/TextFiles; settable).</summary>
+		public static string ResourcesRoot
+		{
+			get
+			{
+				if (s_root != null) return s_root;
+				string found = FindUp(Path.Combine("Resources", "TextFiles"));
+				if (found != null) return s_root = found;
+				return FindUp("Resources") ?? Directory.GetCurrentDirectory();
+			}
+			set { s_root = value; }
+		}
+
+		static string FindUp(string sub)
+		{
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+					if (Directory.Exists(Path.Combine(d.FullName, sub))) return d.FullName;
+			return null;
+		}
+
+		// =====================================================================
+		// Objects and components
+		// =====================================================================
+
+		internal static void InitGameObject(GameObject go, string name, bool asset)
+		{
+			go.m_name = name;
+			go.m_isAsset = asset;
+			Transform t = new Transform();
+			t.m_gameObject = go;
+			go.m_transform = t;
+			go.m_components.Add(t);
+			if (!asset) s_objects.Add(go);
+		}
+
+		internal static Type FindType(string name)
+		{
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(name, false);
+				if (t == null) t = a.GetType("UnityEngine." + name, false);
+				if (t != null) return t;
+			}
+			return null;
+		}
+
+		internal static T[] Cast<T>(Component[] a)
+		{
+			T[] r = new T[a.Length];
+			for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i];
+			return r;
+		}
+
+		internal static bool IsStubType(Type t) { return t.Assembly == typeof(Engine).Assembly; }
+
+		// AddComponent as Unity does: required components first, then Awake/OnEnable at once if the object is active.
+		internal static Component AddComponent(GameObject go, Type type, bool lifecycle)
+		{
+			if (Object.IsNull(go)) return null;
+			if (type == typeof(Transform)) return go.m_transform;
+			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+			{
+				Debug.LogError("AddComponent asking for invalid type " + type);
+				return null;
+			}
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (req != null && go.FindComponent(req) == null) AddComponent(go, req, lifecycle);
+			Component c = CreateComponent(go, type, false);
+			if (lifecycle && s_buildNesting == 0) Activate(c);
+			return c;
+		}
+
+		static Component CreateComponent(GameObject go, Type type, bool requirements)
+		{
+			if (requirements)
+				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+					foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+						if (req != null && req != typeof(Transform) && go.FindComponent(req) == null) CreateComponent(go, req, true);
+			Component c;
+			try { c = (Component)Activator.CreateInstance(type, true); }
+			catch (TargetInvocationException e) { ReportException(e.InnerException ?? e); return null; }
+			c.m_gameObject = go;
+			go.m_components.Add(c);
+			if (!go.m_isAsset)
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null) s_behaviours.Add(mb);
+				if (c is Animation || c is AudioSource) s_tickers.Add(c);
+			}
+			if (s_buildNesting > 0) s_built.Add(c);
+			return c;
+		}
+
+		// Awake (once) then OnEnable when the object is active and the behaviour enabled.
+		static void Activate(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null || b.m_destroyed || b.m_gameObject.m_isAsset || !b.m_gameObject.activeInHierarchy) return;
+			if (!b.m_awoken)
+			{
+				b.m_awoken = true;
+				Call(b, "Awake");
+				if (b.m_destroyed || !b.m_gameObject.activeInHierarchy) return;
+			}
+			if (b.m_enabled && !b.m_onEnableCalled)
+			{
+				b.m_onEnableCalled = true;
+				Call(b, "OnEnable");
+			}
+		}
+
+		static void Deactivate(MonoBehaviour b)
+		{
+			if (!b.m_onEnableCalled) return;
+			b.m_onEnableCalled = false;
+			Call(b, "OnDisable");
+		}
+
+		internal static void SetEnabled(Behaviour b, bool value)
+		{
+			if (b.m_enabled == value) return;
+			b.m_enabled = value;
+			MonoBehaviour mb = b as MonoBehaviour;
+			if (mb == null || b.m_destroyed || s_buildNesting > 0) return;
+			if (value) Activate(mb);
+			else Deactivate(mb);
+		}
+
+		internal static void SetActive(GameObject go, bool value)
+		{
+			if (go.m_activeSelf == value || go.m_destroyed) return;
+			bool was = go.activeInHierarchy;
+			go.m_activeSelf = value;
+			ActiveStateChanged(go, was);
+		}
+
+		// After activeSelf or the parent changed: OnEnable/OnDisable down the part of the tree whose activeInHierarchy changed.
+		internal static void ActiveStateChanged(GameObject go, bool was)
+		{
+			bool now = go.activeInHierarchy;
+			if (was == now || go.m_isAsset || s_buildNesting > 0) return;
+			List<GameObject> affected = new List<GameObject>();
+			CollectActiveTree(go, affected);
+			foreach (GameObject g in affected)
+			{
+				foreach (Component c in g.m_components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb == null || mb.m_destroyed) continue;
+					if (now) { if (g.activeInHierarchy) Activate(mb); }
+					else { Deactivate(mb); StopCoroutines(mb, null, null); }
+				}
+			}
+		}
+
+		static void CollectActiveTree(GameObject go, List<GameObject> list)
+		{
+			list.Add(go);
+			foreach (Transform t in go.m_transform.m_children)
+				if (t.m_gameObject.m_activeSelf) CollectActiveTree(t.m_gameObject, list);
+		}
+
+		static IEnumerable<GameObject> Subtree(GameObject go)
+		{
+			yield return go;
+			foreach (Transform t in go.m_transform.m_children.ToArray())
+				foreach (GameObject g in Subtree(t.m_gameObject)) yield return g;
+		}
+
+		internal static List<Object> FindLive(Type type, bool activeOnly)
+		{
+			List<Object> active = new List<Object>(), inactive = new List<Object>();
+			bool wantGo = type.IsAssignableFrom(typeof(GameObject));
+			foreach (GameObject go in s_objects)
+			{
+				if (go.m_destroyed) continue;
+				List<Object> into = go.activeInHierarchy ? active : inactive;
+				if (wantGo) into.Add(go);
+				foreach (Component c in go.m_components)
+					if (!c.m_destroyed && type.IsInstanceOfType(c)) into.Add(c);
+			}
+			if (!activeOnly) active.AddRange(inactive);
+			return active;
+		}
+
+		internal static Object[] FindActiveObjectsOfType(Type type) { return FindLive(type, true).ToArray(); }
+
+		internal static GameObject FindGameObject(string name)
+		{
+			if (name == null) return null;
+			string path = name.TrimStart('/');
+			string[] parts = path.Split('/');
+			foreach (GameObject go in s_objects)
+			{
+				if (go.m_destroyed || !go.activeInHierarchy || go.m_name != parts[parts.Length - 1]) continue;
+				Transform t = go.m_transform;
+				bool ok = true;
+				for (int i = parts.Length - 2; i >= 0 && ok; i--)
+				{
+					t = t.m_parent;
+					ok = t != null && t.m_gameObject.m_name == parts[i];
+				}
+				if (ok && (!name.StartsWith("/") || t.m_parent == null)) return go;
+			}
+			return null;
+		}
+
+		internal static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in s_objects)
+				if (!go.m_destroyed && go.activeInHierarchy && go.tag == tag) return go;
+			return null;
+		}
+
+		// ---- Destroy ----
+
+		internal static void Destroy(Object obj, float delay)
+		{
+			if (Object.IsNull(obj)) return;
+			if (obj is Transform) { Debug.LogError("Can't destroy Transform component of '" + obj.name + "'."); return; }
+			s_destroyQueue.Add(new KeyValuePair<Object, double>(obj, s_time + Math.Max(0f, delay)));
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (Object.IsNull(obj)) return;
+			GameObject go = obj as GameObject;
+			if (go != null) { DestroyGameObject(go); return; }
+			if (obj is Transform) { Debug.LogError("Can't destroy Transform component of '" + obj.name + "'."); return; }
+			Component c = obj as Component;
+			if (c != null) { DestroyComponent(c); return; }
+			obj.m_destroyed = true;
+		}
+
+		static void DestroyGameObject(GameObject go)
+		{
+			if (go.m_destroyed) return;
+			List<GameObject> tree = Subtree(go).ToList();
+			if (!go.m_isAsset && go.activeInHierarchy)
+				foreach (GameObject g in tree)
+					if (g.activeInHierarchy)
+						foreach (Component c in g.m_components.ToArray())
+							if (c is MonoBehaviour && !c.m_destroyed) Deactivate((MonoBehaviour)c);
+			foreach (GameObject g in tree)
+				foreach (Component c in g.m_components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb == null || go.m_isAsset || mb.m_destroyed) continue;
+					StopCoroutines(mb, null, null);
+					CancelInvoke(mb, null);
+					if (mb.m_awoken && !mb.m_destroyCalled) { mb.m_destroyCalled = true; Call(mb, "OnDestroy"); }
+				}
+			foreach (GameObject g in tree)
+			{
+				g.m_destroyed = true;
+				foreach (Component c in g.m_components) c.m_destroyed = true;
+			}
+			Transform t = go.m_transform;
+			if (t.m_parent != null) { t.m_parent.m_children.Remove(t); t.m_parent = null; }
+		}
+
+		static void DestroyComponent(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null && !c.m_gameObject.m_isAsset)
+			{
+				Deactivate(mb);
+				StopCoroutines(mb, null, null);
+				CancelInvoke(mb, null);
+				if (mb.m_awoken && !mb.m_destroyCalled) { mb.m_destroyCalled = true; Call(mb, "OnDestroy"); }
+			}
+			c.m_destroyed = true;
+			c.m_gameObject.m_components.Remove(c);
+		}
+
+		static void RunDestroys()
+		{
+			if (s_destroyQueue.Count == 0) return;
+			List<KeyValuePair<Object, double>> due = new List<KeyValuePair<Object, double>>();
+			for (int i = 0; i < s_destroyQueue.Count; i++)
+				if (s_destroyQueue[i].Value <= s_time + 1e-6) { due.Add(s_destroyQueue[i]); s_destroyQueue.RemoveAt(i); i--; }
+			foreach (KeyValuePair<Object, double> p in due) DestroyNow(p.Key);
+		}
+
+		static void Compact()
+		{
+			s_objects.RemoveAll(g => g.m_destroyed);
+			s_behaviours.RemoveAll(b => b.m_destroyed);
+			s_tickers.RemoveAll(c => c.m_destroyed);
+			s_coroutines.RemoveAll(c => c.m_done);
+		}
+
+		// =====================================================================
+		// Calling the game's methods
+		// =====================================================================
+
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+
+		// The method Unity would call by that name: declared on the type or a base class (any access), no parameters unless asked.
+		static MethodInfo FindMethod(Type type, string name, int args)
+		{
+			Dictionary<string, MethodInfo> byName;
+			if (!s_methods.TryGetValue(type, out byName)) s_methods[type] = byName = new Dictionary<string, MethodInfo>();
+			string key = name + "/" + args;
+			MethodInfo found;
+			if (byName.TryGetValue(key, out found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					int n = m.GetParameters().Length;
+					if (n == args || (args < 0 && n <= 1)) { found = m; break; }
+				}
+				if (found != null) break;
+			}
+			byName[key] = found;
+			return found;
+		}
+
+		static object Call(Object target, string name)
+		{
+			MethodInfo m = FindMethod(target.GetType(), name, 0);
+			return m == null ? null : Invoke(target, m, null);
+		}
+
+		internal static void CallMessage(Object target, string name) { Call(target, name); }
+
+		static object Invoke(object target, MethodInfo m, object[] args)
+		{
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { ReportException(e.InnerException ?? e); }
+			catch (ArgumentException e) { ReportException(e); }
+			return null;
+		}
+
+		static void ReportException(Exception e)
+		{
+			Exceptions.Add(e);
+			Console.Out.WriteLine("EXCEPTION: " + e);
+		}
+
+		static void RunPhase(string name)
+		{
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			{
+				if (b.m_destroyed || !b.m_started || !b.m_onEnableCalled || !b.m_gameObject.activeInHierarchy) continue;
+				Call(b, name);
+			}
+		}
+
+		static MethodInfo FindMessage(Type type, string name, bool hasValue)
+		{
+			return FindMethod(type, name, hasValue ? 1 : 0) ?? FindMethod(type, name, hasValue ? 0 : 1);
+		}
+
+		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		{
+			if (Object.IsNull(go) || !go.activeInHierarchy) return;
+			bool found = false;
+			foreach (Component c in go.m_components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb.m_destroyed) continue;
+				MethodInfo m = FindMessage(mb.GetType(), name, hasValue);
+				if (m == null) continue;
+				found = true;
+				ParameterInfo[] ps = m.GetParameters();
+				object[] args = null;
+				if (ps.Length == 1)
+					args = new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+				object r = Invoke(mb, m, args);
+				IEnumerator e = r as IEnumerator;
+				if (e != null) StartCoroutine(mb, e, name);
+			}
+			if (!found && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + name + " has no receiver!");
+		}
+
+		// =====================================================================
+		// Coroutines and Invoke
+		// =====================================================================
+
+		internal static IEnumerator CallForEnumerator(MonoBehaviour mb, string name, object value)
+		{
+			MethodInfo m = FindMessage(mb.GetType(), name, value != null);
+			if (m == null)
+			{
+				Debug.LogError("Coroutine '" + name + "' couldn't be started!");
+				return null;
+			}
+			object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
+			return Invoke(mb, m, args) as IEnumerator;
+		}
+
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			if (routine == null || Object.IsNull(owner)) return null;
+			if (owner.m_gameObject.m_isAsset || !owner.m_gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			Coroutine co = new Coroutine { m_owner = owner, m_methodName = methodName, m_routine = routine };
+			co.m_stack.Push(routine);
+			s_coroutines.Add(co);
+			Advance(co);
+			return co;
+		}
+
+		internal static void StopCoroutine(Coroutine co) { co.m_done = true; }
+
+		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		{
+			foreach (Coroutine co in s_coroutines)
+			{
+				if (co.m_owner != (object)owner || co.m_done) continue;
+				if (methodName != null && co.m_methodName != methodName) continue;
+				if (routine != null && co.m_routine != routine) continue;
+				co.m_done = true;
+			}
+		}
+
+		// Runs the coroutine up to its next yield and records what it then waits on.
+		static void Advance(Coroutine co)
+		{
+			while (!co.m_done)
+			{
+				IEnumerator top = co.m_stack.Peek();
+				bool moved;
+				try { moved = top.MoveNext(); }
+				catch (Exception e) { ReportException(e); co.m_done = true; return; }
+				if (co.m_done) return;
+				if (!moved)
+				{
+					co.m_stack.Pop();
+					if (co.m_stack.Count == 0) { co.m_done = true; return; }
+					continue;
+				}
+				object y = top.Current;
+				co.m_waitFor = null;
+				co.m_endOfFrame = false;
+				co.m_resumeTime = double.NegativeInfinity;
+				co.m_readyFrame = Time.s_frameCount + 1;
+				if (y is IEnumerator) { co.m_stack.Push((IEnumerator)y); continue; }
+				WaitForSeconds w = y as WaitForSeconds;
+				if (w != null) co.m_resumeTime = s_time + w.m_seconds;
+				else if (y is WaitForEndOfFrame)
+				{
+					co.m_endOfFrame = true;
+					co.m_readyFrame = s_inStep && !s_inEndOfFrame ? Time.s_frameCount : Time.s_frameCount + 1;
+				}
+				else if (y is Coroutine || y is WWW || y is AsyncOperation) co.m_waitFor = y;
+				return;
+			}
+		}
+
+		static bool IsReady(Coroutine co, bool endOfFrame)
+		{
+			if (co.m_endOfFrame != endOfFrame || Time.s_frameCount < co.m_readyFrame) return false;
+			if (s_time + 1e-6 < co.m_resumeTime) return false;
+			Coroutine other = co.m_waitFor as Coroutine;
+			if (other != null) return other.m_done;
+			WWW www = co.m_waitFor as WWW;
+			if (www != null) return www.isDone;
+			AsyncOperation op = co.m_waitFor as AsyncOperation;
+			if (op != null) return op.isDone;
+			return true;
+		}
+
+		static void RunCoroutines(bool endOfFrame)
+		{
+			foreach (Coroutine co in s_coroutines.ToArray())
+			{
+				if (co.m_done) continue;
+				if (co.m_owner.m_destroyed) { co.m_done = true; continue; }
+				if (IsReady(co, endOfFrame)) Advance(co);
+			}
+		}
+
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		{
+			s_invokes.Add(new PendingInvoke { owner = owner, method = method, time = s_time + Math.Max(0f, time), repeat = repeat });
+		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return s_invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+		}
+
+		static void RunInvokes()
+		{
+			foreach (PendingInvoke inv in s_invokes.ToArray())
+			{
+				if (inv.owner.m_destroyed) { s_invokes.Remove(inv); continue; }
+				if (inv.time > s_time + 1e-6 || !inv.owner.m_gameObject.activeInHierarchy) continue;
+				if (inv.repeat > 0f) inv.time += inv.repeat;
+				else s_invokes.Remove(inv);
+				MethodInfo m = FindMethod(inv.owner.GetType(), inv.method, 0);
+				if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+				else Invoke(inv.owner, m, null);
+			}
+		}
+
+		// =====================================================================
+		// Scenes
+		// =====================================================================
+
+		internal static AsyncOperation RequestLoad(int index, string name)
+		{
+			SceneEntry scene = s_scenes.FirstOrDefault(s => name != null ? s.name == name : s.index == index);
+			if (scene == null)
+			{
+				Debug.LogError("Level '" + name + "' (" + index + ") couldn't be loaded because it has not been added to the build settings.");
+				return null;
+			}
+			s_pendingLoad = new PendingLoad { scene = scene, op = new AsyncOperation() };
+			return s_pendingLoad.op;
+		}
+
+		static void DoLoad()
+		{
+			PendingLoad load = s_pendingLoad;
+			s_pendingLoad = null;
+			foreach (GameObject go in s_objects.ToArray())
+				if (!go.m_destroyed && go.m_transform.m_parent == null && !Subtree(go).Any(g => g.m_dontDestroy))
+					DestroyGameObject(go);
+			Compact();
+			s_loadedLevel = load.scene.index;
+			s_loadedLevelName = load.scene.name;
+			Time.s_levelLoadTime = (float)s_time;
+			RunBuild(() => { foreach (Type t in load.scene.rootTypes) BuildSceneObject(t); });
+			load.op.m_done = true;
+		}
+
+		// =====================================================================
+		// Scene data
+		// =====================================================================
+
+		// Runs a build: components made meanwhile get no Awake until the whole graph is built and
+		// filled; then Awake/OnEnable run in the order the components were made.
+		static void RunBuild(Action build)
+		{
+			s_buildNesting++;
+			try { build(); }
+			finally { s_buildNesting--; }
+			if (s_buildNesting > 0) return;
+			Component[] made = s_built.ToArray();
+			s_built.Clear();
+			foreach (Component c in made) Activate(c);
+		}
+
+		static GameObject NewSceneObject(string name, GameObject parent)
+		{
+			GameObject go = new GameObject(name);
+			go.m_sceneData = true;
+			if (parent != null)
+			{
+				go.m_transform.m_parent = parent.m_transform;
+				parent.m_transform.m_children.Add(go.m_transform);
+			}
+			return go;
+		}
+
+		static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			List<Type> chain = new List<Type>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
+			foreach (Type t in chain)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (IsSerialized(f)) yield return f;
+		}
+
+		// Fills a game component's null serialized fields as a scene would (see DESIGN.md "Scene data").
+		// Growth guard: an array of game components nested inside an object that is itself an array
+		// element takes existing objects of that type (repeats allowed) and builds one only when
+		// none exists; chains of new game-component children stop at MaxBuildDepth. So each array
+		// level multiplies only blank engine/NGUI children, never whole filled subtrees.
+		static void Fill(Component c, int depth, int arrayDepth)
+		{
+			if (IsStubType(c.GetType())) return;
+			HashSet<object> used = new HashSet<object>(ReferenceEqualityComparer.Instance);
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			{
+				Type ft = f.FieldType;
+				object cur = f.GetValue(c);
+				if (typeof(Object).IsAssignableFrom(ft))
+				{
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false));
+					else used.Add(cur);
+				}
+				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+				{
+					Type et = ft.GetElementType();
+					Array arr = cur as Array ?? Array.CreateInstance(et, ArraySize);
+					for (int i = 0; i < arr.Length; i++)
+						if (arr.GetValue(i) == null)
+							arr.SetValue(MakeRef(c, et, f.Name + "[" + i + "]", used, depth, arrayDepth + 1, arrayDepth > 0), i);
+					if (cur == null) f.SetValue(c, arr);
+				}
+				else if (cur == null) f.SetValue(c, DefaultValue(ft, 0));
+			}
+		}
+
+		// Engine/NGUI components of an abstract type (UITweener, UIRect...): the first concrete one by name.
+		static Type Concrete(Type t)
+		{
+			if (!t.IsAbstract) return t;
+			return typeof(Engine).Assembly.GetTypes().Where(x => !x.IsAbstract && t.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).FirstOrDefault();
+		}
+
+		// What a scene gives a field the code left null: "" for strings, ArraySize elements for
+		// arrays (as for arrays of objects), empty lists, a blank curve or gradient, a fresh
+		// [Serializable] object (as Unity's serializer does).
+		static object DefaultValue(Type ft, int depth)
+		{
+			if (ft == typeof(string)) return "";
+			if (ft.IsArray && ft.GetArrayRank() == 1)
+			{
+				Array a = Array.CreateInstance(ft.GetElementType(), ArraySize);
+				if (!ft.GetElementType().IsValueType)
+					for (int i = 0; i < a.Length; i++) a.SetValue(DefaultValue(ft.GetElementType(), depth + 1), i);
+				return a;
+			}
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft == typeof(AnimationCurve)) return new AnimationCurve();
+			if (ft == typeof(Gradient)) return new Gradient();
+			if (ft.IsClass && !ft.IsAbstract && !ft.IsGenericType && ft.IsSerializable && depth < 4 && ft.GetConstructor(Type.EmptyTypes) != null
+				&& !typeof(Delegate).IsAssignableFrom(ft) && ft.Namespace != "System" && !(ft.Namespace ?? "").StartsWith("System."))
+			{
+				object o = Activator.CreateInstance(ft);
+				foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (IsSerialized(f) && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(o) == null)
+						f.SetValue(o, DefaultValue(f.FieldType, depth + 1));
+				return o;
+			}
+			return null;
+		}
+
+		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray)
+		{
+			GameObject go = owner.m_gameObject;
+			Object made;
+			if (ft == typeof(GameObject) || ft == typeof(Object))
+				made = NewSceneObject(name, go);
+			else if (ft == typeof(Transform) || ft == typeof(Component))
+				made = NewSceneObject(name, go).m_transform;
+			else if (typeof(Component).IsAssignableFrom(ft))
+			{
+				if (IsStubType(ft))
+				{
+					// Engine and NGUI components: a child of their own, blank.
+					Type ct = Concrete(ft);
+					if (ct == null) return null;
+					made = CreateComponent(NewSceneObject(name, go), ct, true);
+				}
+				else
+				{
+					// The game's own components: among the parents, else already in the scene, else a new filled child.
+					made = FindForField(owner, ft, used, nestedArray);
+					if (made == null)
+					{
+						if (ft.IsAbstract || depth >= MaxBuildDepth || IsSceneRoot(ft)) return null;
+						Component c = CreateComponent(NewSceneObject(name, go), ft, true);
+						if (c != null) Fill(c, depth + 1, arrayDepth);
+						made = c;
+					}
+				}
+			}
+			else made = BlankAsset(ft, name);
+			if (made != null) used.Add(made);
+			return made;
+		}
+
+		static Component FindForField(Component owner, Type ft, HashSet<object> used, bool allowShared)
+		{
+			for (Transform t = owner.m_gameObject.m_transform; t != null; t = t.m_parent)
+				foreach (Component c in t.m_gameObject.m_components)
+					if (!c.m_destroyed && c != owner && ft.IsInstanceOfType(c) && (allowShared || !used.Contains(c))) return c;
+			foreach (GameObject g in s_objects)
+			{
+				if (g.m_destroyed) continue;
+				foreach (Component c in g.m_components)
+					if (!c.m_destroyed && c != owner && ft.IsInstanceOfType(c) && (allowShared || !used.Contains(c))) return c;
+			}
+			return null;
+		}
+
+		// A scene's root screen belongs to its own scene: a field of that type is never built elsewhere.
+		static bool IsSceneRoot(Type t) { return s_scenes.Any(s => Array.IndexOf(s.rootTypes, t) >= 0); }
+
+		// A blank asset of that type, named so (prefabs are scene-data GameObjects outside the scene).
+		internal static Object BlankAsset(Type type, string name)
+		{
+			Object o;
+			if (type == typeof(GameObject))
+			{
+				GameObject go = new GameObject(name, true);
+				go.m_sceneData = true;
+				return go;
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				if (type.IsAbstract) return null;
+				GameObject go = new GameObject(name, true);
+				go.m_sceneData = true;
+				return CreateComponent(go, type, true);
+			}
+			if (type == typeof(Texture) || type == typeof(Object)) o = new Texture2D(2, 2);
+			else if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				if (type.IsAbstract) return null;
+				o = ScriptableObject.CreateInstance(type);
+			}
+			else if (type.IsAbstract) return null;
+			else
+			{
+				try { o = (Object)Activator.CreateInstance(type, true); }
+				catch (Exception) { return null; }
+			}
+			o.name = name;
+			return o;
+		}
+
+		// GetComponent on scene data: the component a scene would have had, blank (game components filled).
+		internal static Component SupplyComponent(GameObject go, Type type)
+		{
+			if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
+			Component made = null;
+			RunBuild(() =>
+			{
+				made = CreateComponent(go, type, true);
+				if (made != null) Fill(made, 0, 0);
+			});
+			return made;
+		}
+
+		// FindChild on scene data: the child a scene would have had, blank.
+		internal static Transform SupplyChild(Transform parent, string name)
+		{
+			Transform made = null;
+			RunBuild(() => { made = NewSceneObject(name, parent.m_gameObject).m_transform; });
+			return made;
+		}
+
+		// =====================================================================
+		// Instantiate
+		// =====================================================================
+
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		{
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).m_gameObject : null);
+			if (srcGo == null) return CloneAsset(original);
+			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject root = null;
+			RunBuild(() =>
+			{
+				List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+				root = CloneTree(srcGo, null, map, pairs);
+				foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
+				root.m_name = srcGo.m_name + "(Clone)";
+				root.m_transform.localPosition = position ?? srcGo.m_transform.position;
+				root.m_transform.localRotation = rotation ?? srcGo.m_transform.rotation;
+				root.m_transform.localScale = srcGo.m_transform.localScale;
+			});
+			return (Object)map[original];
+		}
+
+		static GameObject CloneTree(GameObject src, GameObject parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
+		{
+			GameObject go = new GameObject(src.m_name);
+			go.m_sceneData = src.m_sceneData;
+			go.m_activeSelf = src.m_activeSelf;
+			go.layer = src.layer;
+			go.tag = src.tag;
+			if (parent != null)
+			{
+				go.m_transform.m_parent = parent.m_transform;
+				parent.m_transform.m_children.Add(go.m_transform);
+			}
+			map[src] = go;
+			map[src.m_transform] = go.m_transform;
+			go.m_transform.localPosition = src.m_transform.localPosition;
+			go.m_transform.localRotation = src.m_transform.localRotation;
+			go.m_transform.localScale = src.m_transform.localScale;
+			foreach (Component c in src.m_components)
+			{
+				if (c is Transform || c.m_destroyed) continue;
+				Component n = CreateComponent(go, c.GetType(), false);
+				if (n == null) continue;
+				map[c] = n;
+				pairs.Add(new KeyValuePair<Component, Component>(c, n));
+			}
+			foreach (Transform child in src.m_transform.m_children)
+				CloneTree(child.m_gameObject, go, map, pairs);
+			return go;
+		}
+
+		// Serialized fields (every field of engine/NGUI components) copied, references into the
+		// cloned hierarchy pointing at the clones.
+		static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
+		{
+			Behaviour sb = src as Behaviour;
+			if (sb != null) ((Behaviour)dst).m_enabled = sb.m_enabled;
+			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				bool stub = IsStubType(t);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsLiteral) continue;
+					if (!stub && !IsSerialized(f)) continue;
+					f.SetValue(dst, Remap(f.GetValue(src), map));
+				}
+			}
+			Animation sa = src as Animation;
+			if (sa != null) foreach (AnimationState s in sa) ((Animation)dst).AddClip(s.clip, s.name);
+		}
+
+		static object Remap(object v, Dictionary<object, object> map)
+		{
+			if (v == null) return null;
+			object m;
+			if (v is Object) return map.TryGetValue(v, out m) ? m : v;
+			Array a = v as Array;
+			if (a != null)
+			{
+				Array r = (Array)a.Clone();
+				if (typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+					for (int i = 0; i < r.Length; i++) r.SetValue(Remap(r.GetValue(i), map), i);
+				return r;
+			}
+			Type vt = v.GetType();
+			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList src = (IList)v, r = (IList)Activator.CreateInstance(vt);
+				foreach (object o in src) r.Add(Remap(o, map));
+				return r;
+			}
+			return v;
+		}
+
+		static Object CloneAsset(Object original)
+		{
+			Object o;
+			if (original is Material) o = new Material((Material)original);
+			else if (original is Texture2D)
+			{
+				Texture2D s = (Texture2D)original, t = new Texture2D(s.width, s.height, s.format, s.mipmap);
+				t.SetPixels(s.GetPixels());
+				o = t;
+			}
+			else if (original is ScriptableObject)
+			{
+				o = (Object)Activator.CreateInstance(original.GetType(), true);
+				for (Type t = original.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsInitOnly && IsSerialized(f)) f.SetValue(o, Remap(f.GetValue(original), new Dictionary<object, object>()));
+			}
+			else o = original.MemberwiseCloneObject();
+			o.name = original.name + "(Clone)";
+			return o;
+		}
+	}
+}
