@@ -1,7 +1,7 @@
 // Stand-in for NGUI 3's BetterList<T>: a growable array with a public size.
 public class BetterList<T>
 {
-	public T[] buffer;
+	T[] buffer;
 	public int size = 0;
 
 	public T this[int i]

@@ -1,4 +1,4 @@
-// Stand-in for NGUI 3's EventDelegate: a callback that tweens and buttons run when they finish or fire.
+// Stand-in for NGUI 3's EventDelegate: a callback a tween runs when it finishes.
 using System.Collections.Generic;
 
 public class EventDelegate

@@ -7,7 +7,6 @@ public class UIDrawCall : MonoBehaviour
 	{
 		None = 0,
 		SoftClip = 3,
-		ConstrainButDontClip = 4,
 	}
 
 	public Material dynamicMaterial { get; set; }

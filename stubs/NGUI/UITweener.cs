@@ -59,6 +59,12 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
+	// Not started again once off, so the delay counts on the next play.
+	void OnDisable()
+	{
+		mStarted = false;
+	}
+
 	public void AddOnFinished(EventDelegate del)
 	{
 		EventDelegate.Add(onFinished, del);

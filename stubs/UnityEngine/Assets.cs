@@ -174,6 +174,7 @@ namespace UnityEngine
 	{
 		public int depth;
 		public RenderTexture(int width, int height, int depth) { m_width = width; m_height = height; this.depth = depth; }
+		internal RenderTexture() : this(2, 2, 0) { }
 		public static RenderTexture active;
 		public bool Create() { return true; }
 		public void Release() { }

@@ -136,7 +136,7 @@ namespace UnityEngine
 					IEnumerator e = r as IEnumerator;
 					if (e != null) StartCoroutine(b, e, "Start");
 				}
-				RunPhase("Update");
+				RunPhase(false);
 				RunInvokes();
 				RunCoroutines(false);
 				foreach (Component c in s_tickers.ToArray())
@@ -147,7 +147,7 @@ namespace UnityEngine
 					AudioSource s = c as AudioSource;
 					if (s != null && s.m_gameObject.activeInHierarchy && s.m_enabled) s.Tick(Time.s_deltaTime);
 				}
-				RunPhase("LateUpdate");
+				RunPhase(true);
 				s_inEndOfFrame = true;
 				RunCoroutines(true);
 				s_inEndOfFrame = false;
@@ -170,13 +170,13 @@ namespace UnityEngine
 			Time.s_frameCount = 0; Time.timeScale = 1f;
 			Input.Clear(); Resources.s_cache.Clear(); Social.Reset();
 			AudioListener.pause = false; AudioListener.volume = 1f;
-			Exceptions.Clear(); QuitRequested = false;
+			Exceptions.Clear(); s_reported.Clear(); QuitRequested = false;
 		}
 
 		static string s_root;
 
-		/// <summary>The folder holding Resources/ (first folder up from the program or the working
-		/// directory with Resources/TextFiles; settable).</summary>
+		/// <summary>The folder holding Resources/ (first folder up from the program, the working
+		/// directory or this source file with Resources/TextFiles; settable).</summary>
 		public static string ResourcesRoot
 		{
 			get
@@ -189,9 +189,12 @@ namespace UnityEngine
 			set { s_root = value; }
 		}
 
+		// Last resort: where this file was compiled (a build's output may live outside the tree).
+		static string SourceDir([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return Path.GetDirectoryName(file) ?? ""; }
+
 		static string FindUp(string sub)
 		{
-			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), SourceDir() })
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 					if (Directory.Exists(Path.Combine(d.FullName, sub))) return d.FullName;
 			return null;
@@ -504,6 +507,18 @@ namespace UnityEngine
 			return m == null ? null : Invoke(target, m, null);
 		}
 
+		// Per type, the per-frame methods (looked up once).
+		sealed class FrameMethods { public MethodInfo update, lateUpdate; }
+		static readonly Dictionary<Type, FrameMethods> s_frameMethods = new Dictionary<Type, FrameMethods>();
+
+		static MethodInfo FrameMethod(Type t, bool late)
+		{
+			FrameMethods fm;
+			if (!s_frameMethods.TryGetValue(t, out fm))
+				s_frameMethods[t] = fm = new FrameMethods { update = FindMethod(t, "Update", 0), lateUpdate = FindMethod(t, "LateUpdate", 0) };
+			return late ? fm.lateUpdate : fm.update;
+		}
+
 		internal static void CallMessage(Object target, string name) { Call(target, name); }
 
 		static object Invoke(object target, MethodInfo m, object[] args)
@@ -514,18 +529,25 @@ namespace UnityEngine
 			return null;
 		}
 
+		static readonly HashSet<string> s_reported = new HashSet<string>();
+
+		// Logged as Unity's console does; a repeat of the same exception at the same place gets one line.
 		static void ReportException(Exception e)
 		{
 			Exceptions.Add(e);
-			Console.Out.WriteLine("EXCEPTION: " + e);
+			string where = (e.StackTrace ?? "").Split('\n')[0].Trim();
+			string key = e.GetType().FullName + ": " + e.Message + " " + where;
+			if (s_reported.Add(key)) Console.Out.WriteLine("EXCEPTION: " + e);
+			else Console.Out.WriteLine("EXCEPTION (again): " + key);
 		}
 
-		static void RunPhase(string name)
+		static void RunPhase(bool late)
 		{
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 			{
-				if (b.m_destroyed || !b.m_started || !b.m_onEnableCalled || !b.m_gameObject.activeInHierarchy) continue;
-				Call(b, name);
+				MethodInfo m = FrameMethod(b.GetType(), late);
+				if (m == null || b.m_destroyed || !b.m_started || !b.m_onEnableCalled || !b.m_gameObject.activeInHierarchy) continue;
+				Invoke(b, m, null);
 			}
 		}
 
@@ -614,7 +636,7 @@ namespace UnityEngine
 				if (!moved)
 				{
 					co.m_stack.Pop();
-					if (co.m_stack.Count == 0) { co.m_done = true; return; }
+					if (co.m_stack.Count == 0) { co.m_done = true; ResumeWaiters(co); return; }
 					continue;
 				}
 				object y = top.Current;
@@ -633,6 +655,13 @@ namespace UnityEngine
 				else if (y is Coroutine || y is WWW || y is AsyncOperation) co.m_waitFor = y;
 				return;
 			}
+		}
+
+		// A coroutine waiting on one that just finished goes on at once, as in Unity.
+		static void ResumeWaiters(Coroutine finished)
+		{
+			foreach (Coroutine co in s_coroutines.ToArray())
+				if (!co.m_done && co.m_waitFor == (object)finished && !co.m_owner.m_destroyed) Advance(co);
 		}
 
 		static bool IsReady(Coroutine co, bool endOfFrame)
@@ -737,7 +766,8 @@ namespace UnityEngine
 
 		static GameObject NewSceneObject(string name, GameObject parent)
 		{
-			GameObject go = new GameObject(name);
+			// Under a prefab (an asset), children are part of the asset too.
+			GameObject go = new GameObject(name, parent != null && parent.m_isAsset);
 			go.m_sceneData = true;
 			if (parent != null)
 			{
@@ -769,12 +799,13 @@ namespace UnityEngine
 		// level multiplies only blank engine/NGUI children, never whole filled subtrees.
 		static void Fill(Component c, int depth, int arrayDepth)
 		{
-			if (IsStubType(c.GetType())) return;
+			if (IsStubType(c.GetType())) { FillAssets(c); return; }
 			HashSet<object> used = new HashSet<object>(ReferenceEqualityComparer.Instance);
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
 				object cur = f.GetValue(c);
+				if (cur == null && !IsRead(f)) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
 					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false));
@@ -800,6 +831,41 @@ namespace UnityEngine
 			return typeof(Engine).Assembly.GetTypes().Where(x => !x.IsAbstract && t.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).FirstOrDefault();
 		}
 
+		// Fields some code reads (an ldfld/ldflda of it anywhere in its assembly). A field no code
+		// reads is left as it is: nothing could tell it was filled, and building it would only
+		// bring objects to life that the game never asked for (Top.restaurantLoading would hold a
+		// whole running restaurant). Raw IL is scanned for the two opcodes; a stray match only
+		// means a field is filled that needn't be.
+		static readonly Dictionary<Module, HashSet<int>> s_readFields = new Dictionary<Module, HashSet<int>>();
+
+		static bool IsRead(FieldInfo f)
+		{
+			Module mod = f.Module;
+			HashSet<int> read;
+			if (!s_readFields.TryGetValue(mod, out read))
+			{
+				s_readFields[mod] = read = new HashSet<int>();
+				Type[] types;
+				try { types = mod.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+				foreach (Type t in types)
+					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Cast<MethodBase>().Concat(t.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+					{
+						MethodBody body;
+						try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+						byte[] il = body != null ? body.GetILAsByteArray() : null;
+						if (il == null) continue;
+						for (int i = 0; i + 4 < il.Length; i++)
+						{
+							if ((il[i] != 0x7B && il[i] != 0x7C) || il[i + 4] != 0x04) continue;
+							int token = il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24);
+							read.Add(token);
+						}
+					}
+			}
+			return read.Contains(f.MetadataToken);
+		}
+
 		// What a scene gives a field the code left null: "" for strings, ArraySize elements for
 		// arrays (as for arrays of objects), empty lists, a blank curve or gradient, a fresh
 		// [Serializable] object (as Unity's serializer does).
@@ -808,7 +874,8 @@ namespace UnityEngine
 			if (ft == typeof(string)) return "";
 			if (ft.IsArray && ft.GetArrayRank() == 1)
 			{
-				Array a = Array.CreateInstance(ft.GetElementType(), ArraySize);
+				// Only a component's own arrays get elements; arrays inside [Serializable] objects stay empty (bounded).
+				Array a = Array.CreateInstance(ft.GetElementType(), depth == 0 ? ArraySize : 0);
 				if (!ft.GetElementType().IsValueType)
 					for (int i = 0; i < a.Length; i++) a.SetValue(DefaultValue(ft.GetElementType(), depth + 1), i);
 				return a;
@@ -828,11 +895,30 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Assets: non-component objects, and NGUI's atlas and font (MonoBehaviours kept as prefabs).
+		static bool IsAsset(Type t)
+		{
+			if (!typeof(Object).IsAssignableFrom(t) || t == typeof(Object) || t == typeof(GameObject)) return false;
+			return !typeof(Component).IsAssignableFrom(t) || t.Name == "UIAtlas" || t.Name == "UIFont";
+		}
+
+		// Engine/NGUI components keep their own defaults (a null target there often means "this
+		// object"); only their null asset fields (material, texture, atlas, font...) get blanks.
+		static void FillAssets(Object o)
+		{
+			for (Type t = o.GetType(); t != null && IsStubType(t) && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+					if (IsSerialized(f) && IsAsset(f.FieldType) && f.GetValue(o) == null)
+						f.SetValue(o, BlankAsset(f.FieldType, f.Name));
+		}
+
 		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray)
 		{
 			GameObject go = owner.m_gameObject;
 			Object made;
-			if (ft == typeof(GameObject) || ft == typeof(Object))
+			if (IsAsset(ft))
+				made = BlankAsset(ft, name);
+			else if (ft == typeof(GameObject) || ft == typeof(Object))
 				made = NewSceneObject(name, go);
 			else if (ft == typeof(Transform) || ft == typeof(Component))
 				made = NewSceneObject(name, go).m_transform;
@@ -895,7 +981,9 @@ namespace UnityEngine
 				if (type.IsAbstract) return null;
 				GameObject go = new GameObject(name, true);
 				go.m_sceneData = true;
-				return CreateComponent(go, type, true);
+				Component c = CreateComponent(go, type, true);
+				if (c != null) FillAssets(c);
+				return c;
 			}
 			if (type == typeof(Texture) || type == typeof(Object)) o = new Texture2D(2, 2);
 			else if (typeof(ScriptableObject).IsAssignableFrom(type))
@@ -916,7 +1004,9 @@ namespace UnityEngine
 		// GetComponent on scene data: the component a scene would have had, blank (game components filled).
 		internal static Component SupplyComponent(GameObject go, Type type)
 		{
-			if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
+			if (!CalledFromGame()) return null;
+			if (IsStubType(type)) type = Concrete(type);
+			if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
 			Component made = null;
 			RunBuild(() =>
 			{
@@ -926,9 +1016,46 @@ namespace UnityEngine
 			return made;
 		}
 
+		// GetComponentsInChildren on scene data finding none: ArraySize blank children holding one each.
+		internal static Component[] SupplyComponents(GameObject go, Type type)
+		{
+			if (!CalledFromGame()) return new Component[0];
+			if (IsStubType(type)) type = Concrete(type);
+			if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return new Component[0];
+			List<Component> made = new List<Component>();
+			RunBuild(() =>
+			{
+				for (int i = 0; i < ArraySize; i++)
+				{
+					Component c = CreateComponent(NewSceneObject(type.Name + " " + i, go), type, true);
+					if (c == null) break;
+					Fill(c, 0, 1);
+					made.Add(c);
+				}
+			});
+			return made.ToArray();
+		}
+
+		// Only the game's own calls get scene data supplied: the NGUI and SDK stand-ins look things
+		// up as in Unity (a missing component is null there).
+		static bool CalledFromGame()
+		{
+			System.Diagnostics.StackTrace st = new System.Diagnostics.StackTrace(2, false);
+			for (int i = 0; i < st.FrameCount; i++)
+			{
+				MethodBase m = st.GetFrame(i).GetMethod();
+				Type dt = m != null ? m.DeclaringType : null;
+				if (dt == null) continue;
+				if (dt.Assembly != typeof(Engine).Assembly) return true;
+				if (dt.Namespace != "UnityEngine") return false;
+			}
+			return false;
+		}
+
 		// FindChild on scene data: the child a scene would have had, blank.
 		internal static Transform SupplyChild(Transform parent, string name)
 		{
+			if (!CalledFromGame()) return null;
 			Transform made = null;
 			RunBuild(() => { made = NewSceneObject(name, parent.m_gameObject).m_transform; });
 			return made;

@@ -118,10 +118,7 @@ namespace UnityEngine
 			List<Component> r = new List<Component>();
 			CollectInChildren(type, includeInactive, r);
 			if (r.Count == 0 && m_sceneData && (includeInactive || activeInHierarchy))
-			{
-				Component c = Engine.SupplyComponent(this, type);
-				if (c != null) r.Add(c);
-			}
+				r.AddRange(Engine.SupplyComponents(this, type));
 			return r.ToArray();
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component { return Engine.Cast<T>(GetComponentsInChildren(typeof(T), false)); }
