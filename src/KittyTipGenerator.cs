@@ -50,11 +50,10 @@ public class KittyTipGenerator
 	/// </param>
 	public void ShowTip(SmallKitty smallKitty, int rowNumber)
 	{
-		// Column 2 holds the tip text and column 3 holds the face name. Both are passed to
-		// TipTween with the face first.
+		// Column 2 holds the tip text and column 3 holds the face name.
 		string textToDisplay = ConversationData.kitty_tips[rowNumber][2];
 		string kittyFace = ConversationData.kitty_tips[rowNumber][3];
-		smallKitty.TipTween(kittyFace, textToDisplay);
+		smallKitty.TipTween(textToDisplay, kittyFace);
 		// Resets the face scale, which other code may have changed, so each tip shows at normal
 		// size.
 		smallKitty.kittyFace.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

@@ -59,6 +59,8 @@ public class LoadingScreen : MonoBehaviour
 		}
 		LoadingScreen.Instance = this;
 		UnityEngine.Object.DontDestroyOnLoad(this);
+		// The loading kitty is silent: the screen it loads has no vocal tools yet.
+		this.kitty.noSFX = true;
 	}
 
 	private void Update()
