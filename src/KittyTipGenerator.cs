@@ -61,8 +61,6 @@ public class KittyTipGenerator
 	
 	public void ShowTip(SmallKitty smallKitty, string text, string kittyFace)
 	{
-		// The arguments go in text-then-face order here, which is the reverse of the row-based
-		// overload.
 		smallKitty.TipTween(text, kittyFace);
 		smallKitty.kittyFace.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 	}
