@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The start: does the engine's part and no more. It registers the scenes, builds scene 0 (the Top prefab and
 /// the title screen) or the scene root named by the first argument, runs the player loop and reads typed
-/// commands for the engine's input and screen: click Type.Method [n] [args], wait S, screen, quit.
+/// commands for the engine's input and screen: click Type.Method [n] [args], key K, wait S, screen, quit.
 /// </summary>
 public static class Program
 {
@@ -56,6 +56,22 @@ public static class Program
 			Type root = game.GetType(sceneRoot);
 			if (root == null)
 				throw new ArgumentException("no scene root named " + sceneRoot);
+			int level = Array.IndexOf(new[] { typeof(TitleScreen), typeof(FlowMainMenu), typeof(FlowDatingAgency), typeof(FlowDate), typeof(GameCompleteScreen) }, root);
+			if (level > 0)
+			{
+				// A level of Top.Flow, as its Initialize object does in the editor: the Top prefab (scene 0's)
+				// with the data loaded, its topStage set to the level, which it then loads.
+				Engine.LoadScene(0);
+				Engine.Step();
+				Top.Instance.topStage = level;
+				Top.Instance.loadingScreen.Show(true);
+				Top.Instance.loadingScreen.LoadScreen(level);
+				return;
+			}
+			// A debug scene or tool, as Play in the editor with the Top prefab running: the Top prefab (scene 0's,
+			// kept across loads) loads the data and the player, then that scene replaces the title screen.
+			Engine.LoadScene(0);
+			Engine.Step();
 			Engine.RegisterScene(-2, sceneRoot, root);
 			Engine.LoadScene(sceneRoot);
 		}
@@ -74,8 +90,16 @@ public static class Program
 			return Screen();
 		case "click":
 			return Click(words.Skip(1).ToArray());
+		case "key":
+			// A key pressed for one frame and let go in the next, for the debug scenes that read keys.
+			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+			Engine.SetKey(key, true);
+			Engine.Step();
+			Engine.SetKey(key, false);
+			Engine.Step();
+			return "key " + key;
 		default:
-			return "commands: click Type.Method [n] [args], wait S, screen, quit";
+			return "commands: click Type.Method [n] [args], key K, wait S, screen, quit";
 		}
 	}
 
@@ -99,12 +123,26 @@ public static class Program
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == rest.Length);
 		if (method == null)
 			return "no handler " + type.Name + "." + methodName + " taking " + rest.Length + " arguments";
-		object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(rest[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		object[] values = method.GetParameters().Select((p, i) => Argument(rest[i], p.ParameterType)).ToArray();
 		object result = method.Invoke(target, values);
 		if (result is IEnumerator routine && target is MonoBehaviour behaviour)
 			behaviour.StartCoroutine(routine);
 		Engine.Step();
 		return "clicked " + Path(target.transform) + " " + type.Name + "." + methodName;
+	}
+
+	/// <summary>A typed argument: a number, bool or text, or the object path (or its end) of an active object that a button would send.</summary>
+	static object Argument(string word, Type type)
+	{
+		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+		{
+			GameObject found = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>()
+				.FirstOrDefault(g => g.activeInHierarchy && (Path(g.transform) == word || Path(g.transform).EndsWith("/" + word)));
+			if (found == null)
+				throw new ArgumentException("no active object " + word);
+			return type == typeof(GameObject) ? found : found.GetComponent(type);
+		}
+		return Convert.ChangeType(word, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>The renderer's stand-in: active labels with their text, and active buttons.</summary>

@@ -72,11 +72,13 @@ public class ComplimentsToChef : MonoBehaviour {
 		case 2:
 			// Shows the buttons and the instructions (or the tutorial first); its next button
 			// brings case 3.
+			dialogueSequence++;
 			simonSays.Populate();
 			break;
 		case 3:
 			// Next is pressed once the player is ready: flash the sequence to repeat. SimonSays
 			// sets winGame and shows the next button when the player finishes or slips.
+			dialogueSequence++;
 			simonSays.FlashSequence();
 			break;
 		case 4:

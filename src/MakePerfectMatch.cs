@@ -16,6 +16,7 @@ public class MakePerfectMatch
 				CharacterPersonality.MakeBirthdayHoroscope(client);
 				matchScore = int.Parse(ConversationData.horoscopes_scoring[client.horoscopeNumber + 1][candidate.horoscopeNumber + 1]); 
 			}
+			client.horoscopeText = ((Horoscope)client.horoscopeNumber).ToString("F");
 		}
 		else
 		{

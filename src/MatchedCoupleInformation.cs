@@ -487,6 +487,7 @@ public class MatchedCoupleInformation : LetterInformationBase
 	{
 		// savedVersion is read but does not change how anything below loads.
 		int savedVersion = Convert.ToInt32(loadDict["version_number"]);
+		typeOfLetter = TypeOfLetter.CoupleLetter;
 
 		client = ScriptableObject.CreateInstance<Character>();
 		client.LoadOnline(loadDict["client"] as Dictionary<string, object>);

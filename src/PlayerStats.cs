@@ -144,6 +144,7 @@ public class PlayerStats : MonoBehaviour
 		int loadedSaveVersionNumber = System.Convert.ToInt32(dict["version_number"]);
 		
 		IList list = dict["stats"] as IList;
+		saveStats.Clear();
 		
 		for(int i = 0; i < list.Count; i++)
 		{
@@ -151,7 +152,6 @@ public class PlayerStats : MonoBehaviour
 
 			GameStat stat = new GameStat();
 			stat.Load(loadedDict);
-			// Load adds to the existing stats, so a stat already present throws; call Clear first.
 			saveStats.Add( stat.ID, stat);
 		}
 

@@ -322,7 +322,7 @@ public class Progression : MonoBehaviour
     public static void CheckAndUnlockMiniGameFailedAchievement()
     {
         // Once the achievement is unlocked the scan is skipped.
-        if (Player.achievementManager.IsUnlocked("achievement16")) return;
+        if (Player.achievementManager.IsUnlocked("#achievement16")) return;
 
         // The achievement needs every mini-game to be failed at least once; a single false flag
         // blocks it.
@@ -335,7 +335,7 @@ public class Progression : MonoBehaviour
             }
 
         if (gameFailedEnough)
-            Top.UnlockAchievement("achievement16");
+            Top.UnlockAchievement("#achievement16");
     }
 
     #region Save and load

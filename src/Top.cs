@@ -187,6 +187,9 @@ public class Top : MonoBehaviour
 		Application.targetFrameRate = 60;
 		
 		SocialStuff.Initialize();
+		// The online singletons live with Top (PlayerStatsDB first: OnlineHighScores.Awake subscribes to it).
+		go.AddComponent<PlayerStatsDB>();
+		go.AddComponent<OnlineHighScores>();
 		convData.Initialize();
 		charData.Initialize();
 		probData.Initialize();

@@ -721,6 +721,9 @@ public class TopKittyMessage : MonoBehaviour
 		// Each new message starts out untappable until the timeout runs again.
 		canTap = false;
 
+		// Allow animation again when the message is next hidden
+		DetachGlitzyBubble();
+
 		// Ensure that we should not be animating out
 		isAnimatingOut = false;
 

@@ -11,6 +11,12 @@ public class UIToggle : MonoBehaviour
 		get { return mValue; }
 		set { mValue = value; }
 	}
+
+	// A tap flips the value (the inspector-wired onChange handler is then what the host's click calls).
+	void OnClick()
+	{
+		if (enabled) value = !value;
+	}
 }
 
 public class UIInput : MonoBehaviour

@@ -13,6 +13,7 @@ public class TwitterSNS
 
 	public void PostImage(byte[] image)
 	{
+		System.Console.WriteLine("Twitter: post image, " + (image == null ? 0 : image.Length) + " bytes");
 		if (image == null || image.Length == 0) {
 			TwitterSNSAgent.RaiseFailedToPostImage("No image to post");
 		}

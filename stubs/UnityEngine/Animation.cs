@@ -40,7 +40,17 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
 		readonly Queue<string> m_queue = new Queue<string>();
-		public AnimationClip clip;
+		AnimationClip m_clip;
+		// On scene data the default clip is there too (blank, named after the object).
+		public AnimationClip clip
+		{
+			get
+			{
+				if (m_clip == null && m_gameObject != null && m_gameObject.m_sceneData) Find(m_gameObject.name);
+				return m_clip;
+			}
+			set { m_clip = value; }
+		}
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
 		public bool animatePhysics;
@@ -65,7 +75,7 @@ namespace UnityEngine
 			if (clip == null) return;
 			foreach (AnimationState s in m_states) if (s.name == newName) { s.clip = clip; return; }
 			m_states.Add(new AnimationState { clip = clip, name = newName, m_owner = this });
-			if (this.clip == null) this.clip = clip;
+			if (m_clip == null) m_clip = clip;
 		}
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
 		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }

@@ -805,19 +805,26 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object cur = f.GetValue(c);
-				if (cur == null && !IsRead(f)) continue;
+				if (cur == null && !IsRead(f) && !IsSingleton(ft)) continue;
+				// A field of the component's own type (an "Instance" slot its Awake fills) is left empty, as a scene leaves it.
+				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false));
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f)));
 					else used.Add(cur);
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
 					Type et = ft.GetElementType();
 					Array arr = cur as Array ?? Array.CreateInstance(et, ArraySize);
+					int levels = ElementParentLevels(f);
 					for (int i = 0; i < arr.Length; i++)
 						if (arr.GetValue(i) == null)
-							arr.SetValue(MakeRef(c, et, f.Name + "[" + i + "]", used, depth, arrayDepth + 1, arrayDepth > 0), i);
+						{
+							Object made = MakeRef(c, et, f.Name + "[" + i + "]", used, depth, arrayDepth + 1, arrayDepth > 0);
+							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
+							arr.SetValue(made, i);
+						}
 					if (cur == null) f.SetValue(c, arr);
 				}
 				else if (cur == null) f.SetValue(c, DefaultValue(ft, 0));
@@ -837,6 +844,105 @@ namespace UnityEngine
 		// whole running restaurant). Raw IL is scanned for the two opcodes; a stray match only
 		// means a field is filled that needn't be.
 		static readonly Dictionary<Module, HashSet<int>> s_readFields = new Dictionary<Module, HashSet<int>>();
+		// Fields whose object's parent the code reads (field.transform.parent): in a scene that object
+		// sits in a container of its own, so the scene data builds it inside a blank holder.
+		static readonly Dictionary<Module, HashSet<int>> s_parentReadFields = new Dictionary<Module, HashSet<int>>();
+
+		static bool IsParentRead(FieldInfo f)
+		{
+			IsRead(f);
+			return s_parentReadFields[f.Module].Contains(f.MetadataToken);
+		}
+
+		// Array fields whose elements' ancestors the code reads (skin[1].transform.parent.parent.parent):
+		// how many levels up. In a scene each such element sits that deep under its owner, so the scene
+		// data puts it inside blank holders.
+		static readonly Dictionary<Module, Dictionary<int, int>> s_elementParentLevels = new Dictionary<Module, Dictionary<int, int>>();
+
+		static int ElementParentLevels(FieldInfo f)
+		{
+			IsRead(f);
+			int levels;
+			return s_elementParentLevels[f.Module].TryGetValue(f.MetadataToken, out levels) ? levels : 0;
+		}
+
+		static void PutInHolders(Component owner, Object made, string name, int holders)
+		{
+			Component mc = made as Component;
+			if (mc == null || mc.m_gameObject.m_transform.m_parent != owner.m_gameObject.m_transform) return;
+			GameObject holder = owner.m_gameObject;
+			for (int h = 0; h < holders; h++)
+				holder = NewSceneObject(name + "Holder", holder);
+			Transform t = mc.m_gameObject.m_transform;
+			t.m_parent.m_children.Remove(t);
+			t.m_parent = holder.m_transform;
+			holder.m_transform.m_children.Add(t);
+		}
+
+		static string CalledName(Module mod, byte[] il, int at)
+		{
+			if (at + 4 >= il.Length || (il[at] != 0x6F && il[at] != 0x28)) return null;
+			try { return mod.ResolveMethod(il[at + 1] | (il[at + 2] << 8) | (il[at + 3] << 16) | (il[at + 4] << 24)).Name; }
+			catch (Exception) { return null; }
+		}
+
+		// A game component whose own code asks whether its object is showing (this.gameObject.activeSelf)
+		// before showing itself (a popup that queues while it shows), or shows its own object
+		// (SetActive(this.gameObject, true): a game panel shown when it starts), is held hidden by its scene.
+		static readonly Dictionary<Type, bool> s_startsHidden = new Dictionary<Type, bool>();
+
+		// A game component whose own code gets its owner's type from its own object (GetComponent<Owner>())
+		// sits on the owner's object in its scene, so the scene data puts it there.
+		static readonly Dictionary<KeyValuePair<Type, Type>, bool> s_ownerOnOwnObject = new Dictionary<KeyValuePair<Type, Type>, bool>();
+
+		static bool GetsOwnerFromOwnObject(Type t, Type owner)
+		{
+			bool found;
+			KeyValuePair<Type, Type> key = new KeyValuePair<Type, Type>(t, owner);
+			if (s_ownerOnOwnObject.TryGetValue(key, out found)) return found;
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				MethodBody body;
+				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				for (int i = 0; il != null && i + 4 < il.Length && !found; i++)
+				{
+					// this.GetComponent<T>(): ldarg.0 then the call.
+					if ((il[i] != 0x28 && il[i] != 0x6F) || i == 0 || il[i - 1] != 0x02) continue;
+					MethodInfo called;
+					try { called = t.Module.ResolveMethod(il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24)) as MethodInfo; }
+					catch (Exception) { continue; }
+					found = called != null && called.Name == "GetComponent" && called.DeclaringType == typeof(Component) && called.IsGenericMethod && called.GetGenericArguments()[0].IsAssignableFrom(owner);
+				}
+				if (found) break;
+			}
+			return s_ownerOnOwnObject[key] = found;
+		}
+
+		static bool StartsHidden(Type t)
+		{
+			bool hidden;
+			if (s_startsHidden.TryGetValue(t, out hidden)) return hidden;
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				MethodBody body;
+				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				for (int i = 0; il != null && i + 10 < il.Length && !hidden; i++)
+					hidden = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && (CalledName(t.Module, il, i + 6) == "get_activeSelf"
+						|| il[i + 6] == 0x17 && CalledName(t.Module, il, i + 7) == "SetActive");
+				if (hidden) break;
+			}
+			return s_startsHidden[t] = hidden;
+		}
+
+		// A game component that keeps a static reference to its own type (set in its Awake) is
+		// built even when no code reads the field: the scene holds it so that static gets set.
+		static bool IsSingleton(Type ft)
+		{
+			return typeof(MonoBehaviour).IsAssignableFrom(ft) && !IsStubType(ft)
+				&& ft.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(s => s.FieldType.IsAssignableFrom(ft) && !s.Name.Contains("k__"));
+		}
 
 		static bool IsRead(FieldInfo f)
 		{
@@ -845,6 +951,8 @@ namespace UnityEngine
 			if (!s_readFields.TryGetValue(mod, out read))
 			{
 				s_readFields[mod] = read = new HashSet<int>();
+				HashSet<int> parentRead = s_parentReadFields[mod] = new HashSet<int>();
+				Dictionary<int, int> elementLevels = s_elementParentLevels[mod] = new Dictionary<int, int>();
 				Type[] types;
 				try { types = mod.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 				foreach (Type t in types)
@@ -860,6 +968,18 @@ namespace UnityEngine
 							if ((il[i] != 0x7B && il[i] != 0x7C) || il[i + 4] != 0x04) continue;
 							int token = il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24);
 							read.Add(token);
+							if (il[i] == 0x7B && CalledName(mod, il, i + 5) == "get_transform" && CalledName(mod, il, i + 10) == "get_parent")
+								parentRead.Add(token);
+							// field[constant].transform.parent...: ldc.i4.N or ldc.i4.s, ldelem.ref, get_transform, get_parent x levels.
+							int at = i + 5 < il.Length && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E ? i + 6 : i + 6 < il.Length && il[i + 5] == 0x1F ? i + 7 : -1;
+							if (il[i] == 0x7B && at > 0 && at < il.Length && il[at] == 0x9A && CalledName(mod, il, at + 1) == "get_transform")
+							{
+								int levels = 0, had;
+								for (int p = at + 6; CalledName(mod, il, p) == "get_parent"; p += 5)
+									levels++;
+								if (!elementLevels.TryGetValue(token, out had) || had < levels)
+									elementLevels[token] = levels;
+							}
 						}
 					}
 			}
@@ -912,9 +1032,11 @@ namespace UnityEngine
 						f.SetValue(o, BlankAsset(f.FieldType, f.Name));
 		}
 
-		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray)
+		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray, bool inHolder = false)
 		{
 			GameObject go = owner.m_gameObject;
+			if (inHolder && !IsAsset(ft) && (IsStubType(ft) || ft == typeof(GameObject) || ft == typeof(Object) || FindForField(owner, ft, used, nestedArray) == null))
+				go = NewSceneObject(name + "Holder", go);
 			Object made;
 			if (IsAsset(ft))
 				made = BlankAsset(ft, name);
@@ -926,10 +1048,12 @@ namespace UnityEngine
 			{
 				if (IsStubType(ft))
 				{
-					// Engine and NGUI components: a child of their own, blank.
+					// Engine and NGUI components: a child of their own, blank; a field named as the
+					// object itself means that object's own (a screen's panel on the screen's object).
 					Type ct = Concrete(ft);
 					if (ct == null) return null;
-					made = CreateComponent(NewSceneObject(name, go), ct, true);
+					bool own = string.Equals(name, go.name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ct) == null;
+					made = CreateComponent(own ? go : NewSceneObject(name, go), ct, true);
 				}
 				else
 				{
@@ -938,7 +1062,8 @@ namespace UnityEngine
 					if (made == null)
 					{
 						if (ft.IsAbstract || depth >= MaxBuildDepth || IsSceneRoot(ft)) return null;
-						Component c = CreateComponent(NewSceneObject(name, go), ft, true);
+						Component c = CreateComponent(GetsOwnerFromOwnObject(ft, owner.GetType()) && go.FindComponent(ft) == null ? go : NewSceneObject(name, go), ft, true);
+						if (c != null && StartsHidden(ft)) c.m_gameObject.m_activeSelf = false;
 						if (c != null) Fill(c, depth + 1, arrayDepth);
 						made = c;
 					}
@@ -954,13 +1079,86 @@ namespace UnityEngine
 			for (Transform t = owner.m_gameObject.m_transform; t != null; t = t.m_parent)
 				foreach (Component c in t.m_gameObject.m_components)
 					if (!c.m_destroyed && c != owner && ft.IsInstanceOfType(c) && (allowShared || !used.Contains(c))) return c;
+			// A scene's data can't refer to another scene's objects (those kept by DontDestroyOnLoad).
+			bool ownerKept = Kept(owner.m_gameObject);
+			GameObject ownerUnit = null;
+			Dictionary<GameObject, bool> kept = new Dictionary<GameObject, bool>();
 			foreach (GameObject g in s_objects)
 			{
-				if (g.m_destroyed) continue;
+				if (g.m_destroyed || g.m_components.Count < 2) continue;
+				GameObject root = g;
+				while (root.m_transform.m_parent != null) root = root.m_transform.m_parent.m_gameObject;
+				bool k;
+				if (!kept.TryGetValue(root, out k)) kept[root] = k = Kept(root);
+				if (k != ownerKept) continue;
 				foreach (Component c in g.m_components)
-					if (!c.m_destroyed && c != owner && ft.IsInstanceOfType(c) && (allowShared || !used.Contains(c))) return c;
+					if (!c.m_destroyed && c != owner && ft.IsInstanceOfType(c) && (allowShared || !used.Contains(c)))
+					{
+						// A self-kept object (one whose code keeps it: Top, PauseMenu, LoadingScreen...) is a
+						// prefab of its own: what is in it refers to no insides of another (their heads, yes).
+						// So is each screen of a scene (a child of its root): a screen refers to another's head
+						// only (the root itself may refer to anything). A part of another game object (its body, its bubble) is
+						// not the owner's either.
+						if (ownerUnit == null) ownerUnit = Unit(owner.m_gameObject);
+						GameObject unit = Unit(g);
+						bool othersPart = !allowShared && IsOthersPart(owner, g);
+						if ((unit == ownerUnit && !othersPart) || unit == g || (ownerUnit.m_transform.m_parent == null && !IsKeeper(ownerUnit))) return c;
+					}
 			}
 			return null;
+		}
+
+		// g sits in an object of the game's (its body, its bubble) that is not the owner nor holds it.
+		static bool IsOthersPart(Component owner, GameObject g)
+		{
+			Transform holder = g.m_transform.m_parent;
+			if (holder == null || !holder.m_gameObject.m_components.Any(c => c is MonoBehaviour && !IsStubType(c.GetType()))) return false;
+			for (Transform t = owner.m_gameObject.m_transform; t != null; t = t.m_parent)
+				if (t == holder) return false;
+			return true;
+		}
+
+		// The nearest self-kept object holding go (itself or a parent), else the screen (a child of a
+		// root that keeps nothing) holding it, else its root.
+		static GameObject Unit(GameObject go)
+		{
+			for (Transform t = go.m_transform; ; t = t.m_parent)
+			{
+				if (t.m_parent == null || IsKeeper(t.m_gameObject)) return t.m_gameObject;
+				if (t.m_parent.m_parent == null && !IsKeeper(t.m_parent.m_gameObject)) return t.m_gameObject;
+			}
+		}
+
+		static bool IsKeeper(GameObject go)
+		{
+			foreach (Component c in go.m_components)
+				if (c != null && KeepsItself(c.GetType())) return true;
+			return false;
+		}
+
+		// A game component whose own code calls DontDestroyOnLoad.
+		static readonly Dictionary<Type, bool> s_keepsItself = new Dictionary<Type, bool>();
+
+		static bool KeepsItself(Type type)
+		{
+			bool keeps;
+			if (s_keepsItself.TryGetValue(type, out keeps)) return keeps;
+			if (!IsStubType(type))
+				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					MethodBody body;
+					try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+					byte[] il = body != null ? body.GetILAsByteArray() : null;
+					for (int i = 0; il != null && i + 4 < il.Length && !keeps; i++)
+						keeps = il[i] == 0x28 && (il[i + 4] == 0x0A || il[i + 4] == 0x06) && CalledName(m.Module, il, i) == "DontDestroyOnLoad";
+				}
+			return s_keepsItself[type] = keeps;
+		}
+
+		static bool Kept(GameObject go)
+		{
+			while (go.m_transform.m_parent != null) go = go.m_transform.m_parent.m_gameObject;
+			return Subtree(go).Any(g => g.m_dontDestroy);
 		}
 
 		// A scene's root screen belongs to its own scene: a field of that type is never built elsewhere.
