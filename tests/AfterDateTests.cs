@@ -83,7 +83,7 @@ public class AfterDateTests : System.IDisposable
 		Analysis analysis = date.analysisScreen;
 		Assert.True(DateTests.Active(analysis));
 		Assert.Equal(DateType.PairedOff, analysis.howDateWent);
-		// XP from the paired-off rows (really good: both answered 2 at 70+ is not "great", so row 28).
+		// XP from the paired-off row of the outcomes sheet for both characters' star ratings (29 when the candidate called it really good).
 		Assert.Contains(analysis.xp, new[] { Row(28), Row(29) });
 		Assert.Equal((uint)analysis.xp, Player.xpTotal);
 		Assert.True(Player.GetCoins() > coins);

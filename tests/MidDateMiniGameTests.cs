@@ -8,9 +8,16 @@ using Xunit;
 /// reaches stage 10 and RestaurantFlow.ChooseDateEvent starts the game the debug panel forces; each game
 /// is played to a win or a loss and hands its result back to the date, which goes on to stage 11.
 /// </summary>
-public class MidDateMiniGameTests
+public class MidDateMiniGameTests : IDisposable
 {
 	RestaurantFlow flow;
+
+	/// <summary>The debug panel's choice is static: back to the default flow for the tests that follow.</summary>
+	public void Dispose()
+	{
+		DebugPauseScreen.midDateEvent = -1;
+		DebugPauseScreen.useDebugMidEvent = false;
+	}
 
 	/// <summary>The debug panel forces the mid-date game; the date scene starts (for game 8 after its
 	/// portrait atlas), the restaurant opens and moves to stage 10, where ChooseDateEvent starts the game.</summary>
@@ -71,17 +78,6 @@ public class MidDateMiniGameTests
 	float Stat(string id)
 	{
 		return Top.Stats.GetStatValue(id);
-	}
-
-	/// <summary>Clicks through the lines until the game waits for the player (no Next for a second and a half).</summary>
-	void PlayUntilWaiting()
-	{
-		float idle = 0f;
-		PlayUntil(() =>
-		{
-			idle = flow.nextButton.gameObject.activeInHierarchy ? 0f : idle + 0.25f;
-			return idle > 1.5f;
-		});
 	}
 
 	/// <summary>The fade's tweens call FadeAnim.HalfWay when they finish (wired in the scene): black, then back.</summary>
@@ -294,6 +290,11 @@ public class MidDateMiniGameTests
 			game.buttons[i].appearance = (SpotTheDifferenceGame.AppearanceType)(i % 6);
 		Character c = Top.candidate;
 		int[] before = { c.hairstyle, c.accessories_hair, c.colour_hair_accessory, c.colour_hair, c.glasses, c.earring, c.colour_glasses, c.colour_earring, c.make_up, c.facial_hair };
+		// The date leaves after the second line and comes back changed; the seed fixes the change.
+		Next(1);
+		PlayUntil(() => flow.nextButton.gameObject.activeInHierarchy);
+		UnityEngine.Random.seed = 11;
+		Program.Click("ConversationTools.NextButton");
 		FinishFade();
 		PlayUntil(() => game.uiParent.activeInHierarchy);
 		// What the player sees: the one part of the date that is not as before.

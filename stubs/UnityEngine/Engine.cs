@@ -821,7 +821,8 @@ namespace UnityEngine
 					for (int i = 0; i < arr.Length; i++)
 						if (arr.GetValue(i) == null)
 						{
-							Object made = MakeRef(c, et, f.Name + "[" + i + "]", used, depth, arrayDepth + 1, arrayDepth > 0);
+							// Elements are named by their number from 1: the code reads a button's number from its name.
+							Object made = MakeRef(c, et, (i + 1).ToString(), used, depth, arrayDepth + 1, arrayDepth > 0);
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
 							arr.SetValue(made, i);
 						}
@@ -1052,7 +1053,7 @@ namespace UnityEngine
 					// object itself means that object's own (a screen's panel on the screen's object).
 					Type ct = Concrete(ft);
 					if (ct == null) return null;
-					bool own = string.Equals(name, go.name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ct) == null;
+					bool own = !char.IsDigit(name[0]) && string.Equals(name, go.name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ct) == null;
 					made = CreateComponent(own ? go : NewSceneObject(name, go), ct, true);
 				}
 				else
