@@ -353,9 +353,6 @@ public class MidDateMiniGameTests : IDisposable
 		Top.Stats.UpdateStat("Dates Completed");
 		SetCoins(10);
 		DessertChoice choice = flow.trolleyGame.choice;
-		// The scene names the answer buttons Button1 to Button6.
-		for (int i = 0; i < choice.dessertButton.Length; i++)
-			choice.dessertButton[i].gameObject.name = "Button" + (i + 1);
 		float eaten = Stat("desserts eaten");
 		PlayUntil(() => Active(choice) && Active(choice.cheatButton));
 		int wanted = flow.trolleyGame.trolley.candidateDessert;
@@ -363,7 +360,7 @@ public class MidDateMiniGameTests : IDisposable
 		Assert.Equal(0u, Player.GetCoins());
 		Assert.Equal(3, choice.dessertButton.Take(4).Count(b => Active(b)));
 		int pick = Enumerable.Range(0, 4).First(i => Active(choice.dessertButton[i]) && (choice.desserts[i] == wanted) == win);
-		choice.Selected(choice.dessertButton[pick].gameObject);
+		Program.Click("DessertChoice.Selected", "choice/" + choice.dessertButton[pick].gameObject.name);
 		Assert.True(Active(choice.confirmButton));
 		Program.Click("DessertChoice.Confirm");
 		Assert.Equal(eaten + 1, Stat("desserts eaten"));

@@ -818,12 +818,15 @@ namespace UnityEngine
 					Type et = ft.GetElementType();
 					Array arr = cur as Array ?? Array.CreateInstance(et, ArraySize);
 					int levels = ElementParentLevels(f);
+					// Or their holder is, when a handler reads the number from the sent button's parent; the element is then named as its field.
+					bool slots = levels == 0 && (IsStubType(et) || et == typeof(GameObject)) && s_sentParentReaders.Any(r => r.IsAssignableFrom(c.GetType()));
 					for (int i = 0; i < arr.Length; i++)
 						if (arr.GetValue(i) == null)
 						{
 							// Elements are named by their number from 1: the code reads a button's number from its name.
-							Object made = MakeRef(c, et, (i + 1).ToString(), used, depth, arrayDepth + 1, arrayDepth > 0);
+							Object made = MakeRef(c, et, slots ? f.Name : (i + 1).ToString(), used, depth, arrayDepth + 1, arrayDepth > 0);
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
+							else if (slots) PutInHolders(c, made, (i + 1).ToString(), 1, "");
 							arr.SetValue(made, i);
 						}
 					if (cur == null) f.SetValue(c, arr);
@@ -859,6 +862,9 @@ namespace UnityEngine
 		// how many levels up. In a scene each such element sits that deep under its owner, so the scene
 		// data puts it inside blank holders.
 		static readonly Dictionary<Module, Dictionary<int, int>> s_elementParentLevels = new Dictionary<Module, Dictionary<int, int>>();
+		// Components with a handler that reads the sent object's parent (int.Parse(go.transform.parent.name)): in a
+		// scene each of their engine/NGUI array elements (the buttons that send themselves) sits in a holder named by its number.
+		static readonly HashSet<Type> s_sentParentReaders = new HashSet<Type>();
 
 		static int ElementParentLevels(FieldInfo f)
 		{
@@ -867,13 +873,13 @@ namespace UnityEngine
 			return s_elementParentLevels[f.Module].TryGetValue(f.MetadataToken, out levels) ? levels : 0;
 		}
 
-		static void PutInHolders(Component owner, Object made, string name, int holders)
+		static void PutInHolders(Component owner, Object made, string name, int holders, string suffix = "Holder")
 		{
 			Component mc = made as Component;
 			if (mc == null || mc.m_gameObject.m_transform.m_parent != owner.m_gameObject.m_transform) return;
 			GameObject holder = owner.m_gameObject;
 			for (int h = 0; h < holders; h++)
-				holder = NewSceneObject(name + "Holder", holder);
+				holder = NewSceneObject(name + suffix, holder);
 			Transform t = mc.m_gameObject.m_transform;
 			t.m_parent.m_children.Remove(t);
 			t.m_parent = holder.m_transform;
@@ -966,6 +972,10 @@ namespace UnityEngine
 						if (il == null) continue;
 						for (int i = 0; i + 4 < il.Length; i++)
 						{
+							// arg.transform.parent in a method taking the object a button sends (SelectCharacter(GameObject go)).
+							if (il[i] >= 0x03 && il[i] <= 0x05 && !m.IsStatic && il[i] - 0x03 < m.GetParameters().Length && CalledName(mod, il, i + 1) == "get_transform" && CalledName(mod, il, i + 6) == "get_parent"
+								&& (m.GetParameters()[il[i] - 0x03].ParameterType == typeof(GameObject) || typeof(Component).IsAssignableFrom(m.GetParameters()[il[i] - 0x03].ParameterType)))
+								s_sentParentReaders.Add(t);
 							if ((il[i] != 0x7B && il[i] != 0x7C) || il[i + 4] != 0x04) continue;
 							int token = il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24);
 							read.Add(token);
@@ -1058,12 +1068,15 @@ namespace UnityEngine
 				}
 				else
 				{
-					// The game's own components: among the parents, else already in the scene, else a new filled child.
-					made = FindForField(owner, ft, used, nestedArray);
+					// The game's own components: a field named as the end of its object's name is that object's own
+					// (choiceBubble.bubble: the bubble that shows it); else among the parents, else already in the
+					// scene, else a new filled child.
+					bool own = !char.IsDigit(name[0]) && go.name.EndsWith(name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ft) == null;
+					made = own ? null : FindForField(owner, ft, used, nestedArray);
 					if (made == null)
 					{
 						if (ft.IsAbstract || depth >= MaxBuildDepth || IsSceneRoot(ft)) return null;
-						Component c = CreateComponent(GetsOwnerFromOwnObject(ft, owner.GetType()) && go.FindComponent(ft) == null ? go : NewSceneObject(name, go), ft, true);
+						Component c = CreateComponent(own || GetsOwnerFromOwnObject(ft, owner.GetType()) && go.FindComponent(ft) == null ? go : NewSceneObject(name, go), ft, true);
 						if (c != null && StartsHidden(ft)) c.m_gameObject.m_activeSelf = false;
 						if (c != null) Fill(c, depth + 1, arrayDepth);
 						made = c;

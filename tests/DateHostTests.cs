@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The date as the host plays it: a choice answered by clicking the choice bubble's own button, and the fruit machine's cells named by their topics.</summary>
+public class DateHostTests : System.IDisposable
+{
+	public DateHostTests()
+	{
+		GameFixture.Reset();
+		Engine.FrameTime = 0.1f;
+	}
+
+	public void Dispose()
+	{
+		Engine.FrameTime = 1f / 30f;
+		DateTests.ClearDebugEvents();
+	}
+
+	static string Key(string text)
+	{
+		return text.Replace(" ", "").Substring(0, 4).ToLowerInvariant();
+	}
+
+	[Fact]
+	public void TheChoiceBubbleShowsItsButtonsAndTheMachineNamesItsTopics()
+	{
+		RestaurantFlow flow = DateTests.StartDate();
+		bool clicked = false, named = false;
+		for (int i = 0; i < 200 && DateTests.Active(flow) && !(clicked && named); i++)
+		{
+			if (!clicked && DateTests.Active(flow.choiceBubble.choiceButton[0]))
+			{
+				Assert.StartsWith("clicked", Program.Click("ChoiceBubble.Button1"));
+				Assert.False(DateTests.Active(flow.choiceBubble));
+				flow.choiceBubble.target = null;
+				clicked = true;
+			}
+			foreach (FruitMachineItem item in Engine.FindAll<FruitMachineItem>().Where(DateTests.Active))
+			{
+				Assert.Equal(Key(item.buttonTopic), Key(item.label.text));
+				named = true;
+			}
+			DateTests.Act(flow, 1);
+		}
+		Assert.True(clicked, "no choice bubble came up");
+		Assert.True(named, "no fruit machine came up");
+	}
+}
