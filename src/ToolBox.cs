@@ -20,16 +20,13 @@ public static class ToolBox
 	/// </summary>
 	public static void ShuffleThisArray<T>(ref T[] array)
 	{
-		for (int i = array.Length - 1; i > 0; i--)
-		{
-			int j = Random.Range(0, i + 1);
-			T temp = array[i];
-			array[i] = array[j];
-			array[j] = temp;
-		}
+		Shuffle<T>(array);
 	}
 
-	public static void Shuffle<T>(List<T> list)
+	/// <summary>
+	/// Fisher-Yates shuffle of a list (or an array), in place.
+	/// </summary>
+	public static void Shuffle<T>(IList<T> list)
 	{
 		for (int i = list.Count - 1; i > 0; i--)
 		{
