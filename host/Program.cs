@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does the engine's part and no more. It registers the scenes, builds scene 0 (the Top prefab and
 /// the title screen) or the scene root named by the first argument, runs the player loop and reads typed
-/// commands for the engine's input and screen: click Type.Method [n] [args], key K, wait S, screen, quit.
+/// commands for the engine's input and screen: click Type.Method [n] [args], open path, inspect Type.member, key K, wait S,
+/// screen, quit.
 /// </summary>
 public static class Program
 {
@@ -47,6 +48,29 @@ public static class Program
 		Engine.RegisterScene(3, "FlowDate", typeof(FlowDate));
 		Engine.RegisterScene(4, "GameCompleteScreen", typeof(GameCompleteScreen));
 		Engine.RegisterScene(-1, "Empty", typeof(Empty));
+		// What the scenes hold that the code counts on (README: what the scenes held).
+		Engine.SetSceneField(typeof(MapSubscreen), "buildings", 10);
+		Engine.SetSceneField(typeof(FruitMachine), "wheel", 3);
+		Engine.SetSceneField(typeof(FruitMachine), "wheelClass", 3);
+		foreach (string field in new[] { "choiceButton", "buttonLabel", "backgroundSprite", "truthSprite", "answerSprite", "truthLabel" })
+			Engine.SetSceneField(typeof(ChoiceBubble), field, 5);
+		foreach (string field in new[] { "tabs", "buttonSprites", "buttonIcons", "tabButtons" })
+			Engine.SetSceneField(typeof(BioTabs), field, 4);
+		foreach (string field in new[] { "buttonText", "questionCostLabel", "foodSprite", "plateSprite", "questionButtonBackground", "questionButtonIcon", "questionButtonCoin" })
+			Engine.SetSceneField(typeof(Menu), field, 5);
+		foreach (string field in new[] { "dessertButton", "dessertLabel", "dessertIcon", "dessertTick", "dessertBackground" })
+			Engine.SetSceneField(typeof(DessertChoice), field, 6);
+		foreach (string field in new[] { "choiceButton", "buttonLabel", "backgroundSprite", "iconSprite" })
+			Engine.SetSceneField(typeof(FinalChoiceBubble), field, 3);
+		Engine.SetSceneField(typeof(SimonSays), "button", 9);
+		foreach (string field in new[] { "waiterButtons", "buttonLabel", "crossSprite", "buttonBackground" })
+			Engine.SetSceneField(typeof(LineUp), field, 3);
+		Engine.SetSceneField(typeof(LineUp), "lineupCharacter", 3, own: true);
+		Engine.SetSceneField(typeof(MakeWaiter), "characterBody", 0, own: true);
+		Engine.SetSceneField(typeof(CharacterBody), "charAnim", 0, own: true);
+		Engine.SetSceneField(typeof(Phone), "phoneButtons", 10, "{0}", 0);
+		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
+		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
 		if (string.IsNullOrEmpty(sceneRoot))
 		{
 			Engine.LoadScene(0);
@@ -98,8 +122,18 @@ public static class Program
 			Engine.SetKey(key, false);
 			Engine.Step();
 			return "key " + key;
+		case "open":
+			// What a button wired in the editor to activate an object does (the pause menu's debug button shows its panel).
+			GameObject shown = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>().FirstOrDefault(g => Path(g.transform) == words[1] || Path(g.transform).EndsWith("/" + words[1]));
+			if (shown == null)
+				return "no object " + words[1];
+			NGUITools.SetActive(shown, true);
+			Engine.Step();
+			return "opened " + Path(shown.transform);
+		case "inspect":
+			return Inspect(words[1]);
 		default:
-			return "commands: click Type.Method [n] [args], key K, wait S, screen, quit";
+			return "commands: click Type.Method [n] [args], open path, inspect Type.member, key K, wait S, screen, quit";
 		}
 	}
 
@@ -143,6 +177,23 @@ public static class Program
 			return type == typeof(GameObject) ? found : found.GetComponent(type);
 		}
 		return Convert.ChangeType(word, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>What the editor's inspector shows: a field or property of each active object of the type (a lit cell, a wheel's segment).</summary>
+	static string Inspect(string word)
+	{
+		int dot = word.LastIndexOf('.');
+		Type type = game.GetType(word.Substring(0, dot));
+		if (type == null)
+			return "no type " + word.Substring(0, dot);
+		MemberInfo member = type.GetMember(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault();
+		var lines = new List<string>();
+		foreach (Component c in Engine.FindObjectsOfType(type).OfType<Component>().Where(c => c.gameObject.activeInHierarchy))
+		{
+			object value = member is FieldInfo f ? f.GetValue(c) : member is PropertyInfo p ? p.GetValue(c) : null;
+			lines.Add(Path(c.transform) + ": " + (value is Component v ? Path(v.transform) : value is System.Collections.IList list ? string.Join(", ", list.Cast<object>()) : value));
+		}
+		return string.Join("\n", lines);
 	}
 
 	/// <summary>The renderer's stand-in: active labels with their text, and active buttons.</summary>

@@ -28,6 +28,23 @@ namespace UnityEngine
 		/// index on a public array field is 31 (OnlineAvatarGUI.dataLabel[31]), so 32.</summary>
 		public const int ArraySize = 32;
 
+		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
+		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), and a
+		/// game component field that refers to an object of its own (a waiter's body, not the client's).</summary>
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; }
+		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
+
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false)
+		{
+			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own };
+		}
+
+		static SceneField SceneFieldOf(FieldInfo f)
+		{
+			SceneField sf;
+			return s_sceneFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out sf) ? sf : null;
+		}
+
 		/// <summary>How deep chains of new game-component children may go when filling scene data.</summary>
 		const int MaxBuildDepth = 12;
 
@@ -163,7 +180,7 @@ namespace UnityEngine
 			WWW.WaitAll();
 			foreach (GameObject go in s_objects) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
 			s_objects.Clear(); s_behaviours.Clear(); s_tickers.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
-			s_scenes.Clear(); s_pendingLoad = null; s_loadedLevel = -1; s_loadedLevelName = "";
+			s_scenes.Clear(); s_sceneFields.Clear(); s_pendingLoad = null; s_loadedLevel = -1; s_loadedLevelName = "";
 			s_built.Clear(); s_buildNesting = 0;
 			s_time = s_unscaled = 0;
 			Time.s_time = Time.s_deltaTime = Time.s_unscaled = Time.s_unscaledDelta = Time.s_levelLoadTime = 0f;
@@ -810,13 +827,14 @@ namespace UnityEngine
 				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f)));
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f), SceneFieldOf(f) != null && SceneFieldOf(f).Own));
 					else used.Add(cur);
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
 					Type et = ft.GetElementType();
-					Array arr = cur as Array ?? Array.CreateInstance(et, ArraySize);
+					SceneField sf = SceneFieldOf(f);
+					Array arr = cur as Array ?? Array.CreateInstance(et, sf != null && sf.Count > 0 ? sf.Count : ArraySize);
 					int levels = ElementParentLevels(f);
 					// Or their holder is, when a handler reads the number from the sent button's parent; the element is then named as its field.
 					bool slots = levels == 0 && (IsStubType(et) || et == typeof(GameObject)) && s_sentParentReaders.Any(r => r.IsAssignableFrom(c.GetType()));
@@ -824,7 +842,8 @@ namespace UnityEngine
 						if (arr.GetValue(i) == null)
 						{
 							// Elements are named by their number from 1: the code reads a button's number from its name.
-							Object made = MakeRef(c, et, slots ? f.Name : (i + 1).ToString(), used, depth, arrayDepth + 1, arrayDepth > 0);
+							string name = sf != null && sf.Names != null ? string.Format(sf.Names, i + sf.First) : slots ? f.Name : (i + 1).ToString();
+							Object made = MakeRef(c, et, name, used, depth, arrayDepth + 1, arrayDepth > 0, false, sf != null && sf.Own);
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
 							else if (slots) PutInHolders(c, made, (i + 1).ToString(), 1, "");
 							arr.SetValue(made, i);
@@ -1043,7 +1062,7 @@ namespace UnityEngine
 						f.SetValue(o, BlankAsset(f.FieldType, f.Name));
 		}
 
-		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray, bool inHolder = false)
+		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray, bool inHolder = false, bool ownObject = false)
 		{
 			GameObject go = owner.m_gameObject;
 			if (inHolder && !IsAsset(ft) && (IsStubType(ft) || ft == typeof(GameObject) || ft == typeof(Object) || FindForField(owner, ft, used, nestedArray) == null))
@@ -1072,7 +1091,7 @@ namespace UnityEngine
 					// (choiceBubble.bubble: the bubble that shows it); else among the parents, else already in the
 					// scene, else a new filled child.
 					bool own = !char.IsDigit(name[0]) && go.name.EndsWith(name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ft) == null;
-					made = own ? null : FindForField(owner, ft, used, nestedArray);
+					made = own || ownObject ? null : FindForField(owner, ft, used, nestedArray);
 					if (made == null)
 					{
 						if (ft.IsAbstract || depth >= MaxBuildDepth || IsSceneRoot(ft)) return null;
