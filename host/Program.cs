@@ -52,6 +52,7 @@ public static class Program
 		Engine.SetSceneField(typeof(MapSubscreen), "buildings", 10);
 		Engine.SetSceneField(typeof(FruitMachine), "wheel", 3);
 		Engine.SetSceneField(typeof(FruitMachine), "wheelClass", 3);
+		Engine.SetSceneField(typeof(WheelOfFortune), "segment", 12);
 		foreach (string field in new[] { "choiceButton", "buttonLabel", "backgroundSprite", "truthSprite", "answerSprite", "truthLabel" })
 			Engine.SetSceneField(typeof(ChoiceBubble), field, 5);
 		foreach (string field in new[] { "tabs", "buttonSprites", "buttonIcons", "tabButtons" })

@@ -232,7 +232,7 @@ public class TaxiHomeScreen : MonoBehaviour {
 
         Top.Stats.Analytics.AddDateCompleteParameter("Date Success", (!flowDate.restaurantFlow.dateScoring.badDate).ToString());
         Top.Stats.Analytics.AddDateCompleteParameter("Lies Told", flowDate.restaurantFlow.dateScoring.lies.ToString());
-        Top.Stats.Analytics.AddDateCompleteParameter("Strikes", flowDate.restaurantFlow.dateScoring.strikes.ToString());
+        Top.Stats.Analytics.AddDateCompleteParameter("Strikes", flowDate.restaurantFlow.dateScoring.candidateStrikes.ToString());
 
         string[] data = ConversationData.GetRowFromID("#date_cat_button", ConversationData.date_event_scoring);
         if (data != null)
