@@ -50,6 +50,9 @@ public static class Program
 		Engine.RegisterScene(-1, "Empty", typeof(Empty));
 		// What the scenes hold that the code counts on (README: what the scenes held).
 		Engine.SetSceneField(typeof(MapSubscreen), "buildings", 10);
+		Engine.SetSceneField(typeof(CreateScreenChoice), "characterBody", 3);
+		Engine.SetSceneField(typeof(CreateScreenChoice), "characterButton", 3);
+		Engine.SetSceneField(typeof(CreateScreenStereotype), "stereotypeButtons", 10);
 		Engine.SetSceneField(typeof(FruitMachine), "wheel", 3);
 		Engine.SetSceneField(typeof(FruitMachine), "wheelClass", 3);
 		Engine.SetSceneField(typeof(WheelOfFortune), "segment", 12);
@@ -184,7 +187,7 @@ public static class Program
 	static string Inspect(string word)
 	{
 		int dot = word.LastIndexOf('.');
-		Type type = game.GetType(word.Substring(0, dot));
+		Type type = game.GetType(word.Substring(0, dot)) ?? typeof(Engine).Assembly.GetType(word.Substring(0, dot));
 		if (type == null)
 			return "no type " + word.Substring(0, dot);
 		MemberInfo member = type.GetMember(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault();
