@@ -607,7 +607,6 @@ public class MainMenu1 : MonoBehaviour {
 			
 			Top.Kitty.ShowMessage("#kittyplayerbday03", birthdayText, expression, kittyMessageUI);
 			
-			Top.AddCoinsToPlayer(100);
 			audioSource.PlayOneShot(moneyAudio);
 		}
 		else if (hash == "#kittyplayerbday03")

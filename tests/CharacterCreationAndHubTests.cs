@@ -363,11 +363,12 @@ public class CharacterCreationAndHubTests
 		TapKitty();
 		TapKitty();
 		Assert.Contains("Here are 100 coins!", Labels());
-		Assert.Equal(coins + 100, Player.GetCoins());
 		TapKitty();
 		TapKitty();
 		Assert.True(Menu.coinBonusPopup.gameObject.activeInHierarchy);
 		Assert.Equal("100", Menu.coinBonusPopup.coinLabel.text);
+		Click("CoinBonusPopup.CoinFlyAnimationComplete");
+		Assert.Equal(coins + 100, Player.GetCoins());
 
 		// Not again the same year.
 		Menu.BackToMainScreen(true);
