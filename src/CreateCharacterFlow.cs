@@ -540,6 +540,8 @@ public class CreateCharacterFlow : MonoBehaviour
 				playerPersonality[2] = Player.character.pIntro;
 				playerPersonality[3] = Player.character.pOld;
 				playerPersonality[4] = Player.character.pRom;
+				// The summary rescores the fifth category from its answers, so a skip keeps the saved one.
+				pAnswers[4,0] = pAnswers[4,1] = pAnswers[4,2] = Player.character.pRom;
 				playerLikesEyes = Player.character.eyeColourPreference;
 				playerLikesHair = Player.character.hairColourPreference;
 			}

@@ -189,8 +189,19 @@ public class CharacterCreationAndHubTests
 		Click("KittySubscreen.AdvanceColliderClicked");
 		Assert.True(Player.createdCharacter);
 		Assert.False(flow.gameObject.activeInHierarchy);
-		// Back on the main menu, Kitty's clipboard leads to the first unlock.
+		// Back on the main menu, Kitty's clipboard leads to the map, where the first district is unlocked.
 		Assert.True(Menu.kittyScreen.gameObject.activeInHierarchy);
+		Engine.Run(2f);
+		Click("KittySubscreen.AdvanceColliderClicked");
+		Engine.Run(3f);
+		Click("MapSubscreen.StereotypeClicked", "2");
+		Engine.Run(1f);
+		Click("MapSubscreen.ContinueButtonClicked");
+		Engine.Run(3f);
+		Assert.Contains("Hippy clients unlocked.", Labels());
+		Click("KittySubscreen.AdvanceColliderClicked");
+		Engine.Run(3f);
+		Assert.Contains("namebadge/playerName: Bea Jones", Labels());
 
 		Player.LoadGame("GameA");
 		Assert.True(Player.createdCharacter);
@@ -202,7 +213,7 @@ public class CharacterCreationAndHubTests
 	[Fact]
 	public void EditingTheCharacterFromTheProfileScreenChangesIt()
 	{
-		StartWithSavedPlayer();
+		StartWithSavedPlayer(() => Player.character.pRom = true);
 		Click("MainMenu1.ShowPlayerProfileScreen");
 		Assert.Contains("Cleo Brown", Labels());
 		Click("PlayerProfileScreen.EditCharacterGUI");
@@ -228,6 +239,7 @@ public class CharacterCreationAndHubTests
 
 		Player.LoadGame("GameA");
 		Assert.Equal("Dora", Player.character.customFirstName);
+		Assert.True(Player.character.pRom);
 	}
 
 	[Fact]
