@@ -46,6 +46,7 @@ public class ProgressionShopAndPauseTests
 	}
 
 	[Theory]
+	[InlineData(1, "stereotype", 3)]
 	[InlineData(2, "personality conv", 12)]
 	[InlineData(4, "kick clients", 17)]
 	public void DebugXpRaisesTheLevelAndTheCeremonyUnlocks(int fromLevel, string kind, int unlocked)
@@ -60,7 +61,19 @@ public class ProgressionShopAndPauseTests
 
 		Program.Click("KittySubscreen.AdvanceColliderClicked");
 		Engine.Run(4f);
-		if (kind == "personality conv")
+		if (kind == "stereotype")
+		{
+			// Kitty's word, then the map: a district picked and confirmed.
+			Program.Click("KittySubscreen.AdvanceColliderClicked");
+			Engine.Run(3f);
+			Program.Click("MapSubscreen.StereotypeClicked", "3");
+			Engine.Run(1f);
+			Program.Click("MapSubscreen.ContinueButtonClicked");
+			Engine.Run(3f);
+			Assert.Equal("Chic clients unlocked.", Label("FlowMainMenu/screen1/kittyScreen/speechBubble/bubbleText"));
+			Program.Click("KittySubscreen.AdvanceColliderClicked");
+		}
+		else if (kind == "personality conv")
 		{
 			Program.Click("PersonalityProgressionSubscreen.ButtonSelected", "2");
 			Program.Click("PersonalityProgressionSubscreen.ContinuePressed");
@@ -81,6 +94,7 @@ public class ProgressionShopAndPauseTests
 		Assert.Equal(Player.level, Progression.houseLevel);
 		Assert.Equal(kind == "kick clients", Progression.canKickClients);
 		Assert.Equal(kind == "personality conv", Progression.conversationsUnlocked.Contains(10));
+		Assert.Equal(kind == "stereotype", Progression.stereotypesUnlocked.Contains(3));
 	}
 
 	[Fact]
