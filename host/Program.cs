@@ -183,7 +183,7 @@ public static class Program
 		return Convert.ChangeType(word, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>What the editor's inspector shows: a field or property of each active object of the type (a lit cell, a wheel's segment).</summary>
+	/// <summary>What the editor's inspector shows: a field or property of each active object of the type (a lit cell, a wheel's segment, whether a panel shows).</summary>
 	static string Inspect(string word)
 	{
 		int dot = word.LastIndexOf('.');
@@ -195,7 +195,7 @@ public static class Program
 		foreach (Component c in Engine.FindObjectsOfType(type).OfType<Component>().Where(c => c.gameObject.activeInHierarchy))
 		{
 			object value = member is FieldInfo f ? f.GetValue(c) : member is PropertyInfo p ? p.GetValue(c) : null;
-			lines.Add(Path(c.transform) + ": " + (value is Component v ? Path(v.transform) : value is System.Collections.IList list ? string.Join(", ", list.Cast<object>()) : value));
+			lines.Add(Path(c.transform) + ": " + (value is Component v ? Path(v.transform) : value is GameObject g ? Path(g.transform) + (g.activeInHierarchy ? " (shown)" : " (hidden)") : value is System.Collections.IList list ? string.Join(", ", list.Cast<object>()) : value));
 		}
 		return string.Join("\n", lines);
 	}
