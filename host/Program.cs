@@ -75,6 +75,10 @@ public static class Program
 		Engine.SetSceneField(typeof(Phone), "phoneButtons", 10, "{0}", 0);
 		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
+		Engine.SetSceneField(typeof(MailSubscreen), "mailButtons", 6);
+		foreach (string field in new[] { "tabSprites", "tabButtons" })
+			Engine.SetSceneField(typeof(MailSubscreen), field, 3);
+		Engine.SetSceneField(typeof(OnlineHighScoresScreen), "highscoreButtonPrefab", 0, under: "highscoreTableParent");
 		if (string.IsNullOrEmpty(sceneRoot))
 		{
 			Engine.LoadScene(0);

@@ -29,14 +29,15 @@ namespace UnityEngine
 		public const int ArraySize = 32;
 
 		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
-		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), and a
-		/// game component field that refers to an object of its own (a waiter's body, not the client's).</summary>
-		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; }
+		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), a
+		/// game component field that refers to an object of its own (a waiter's body, not the client's), and the
+		/// field of the object whose container holds it (Under: a list's row prefab inside its panel).</summary>
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null)
 		{
-			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own };
+			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under };
 		}
 
 		static SceneField SceneFieldOf(FieldInfo f)
@@ -829,6 +830,9 @@ namespace UnityEngine
 				{
 					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f), SceneFieldOf(f) != null && SceneFieldOf(f).Own));
 					else used.Add(cur);
+					// Its container sits inside another field's object (filled before it).
+					if (cur == null && SceneFieldOf(f) != null && SceneFieldOf(f).Under != null && f.GetValue(c) is GameObject placed)
+						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(SceneFieldOf(f).Under).GetValue(c)).transform;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
