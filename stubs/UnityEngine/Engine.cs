@@ -828,7 +828,7 @@ namespace UnityEngine
 				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f), SceneFieldOf(f) != null && SceneFieldOf(f).Own));
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), SceneFieldOf(f) != null && SceneFieldOf(f).Own));
 					else used.Add(cur);
 					// Its container sits inside another field's object (filled before it).
 					if (cur == null && SceneFieldOf(f) != null && SceneFieldOf(f).Under != null && f.GetValue(c) is GameObject placed)
@@ -947,6 +947,27 @@ namespace UnityEngine
 				if (found) break;
 			}
 			return s_ownerOnOwnObject[key] = found;
+		}
+
+		// A game component whose own code shows or hides its object's parent (SetActiveSelf(gameObject.transform.parent.gameObject, ...):
+		// a popup with its own backdrop) sits in a holder of its own in its scene, not straight under its owner.
+		static readonly Dictionary<Type, bool> s_showsOwnParent = new Dictionary<Type, bool>();
+
+		static bool ShowsOwnParent(Type t)
+		{
+			bool shows;
+			if (s_showsOwnParent.TryGetValue(t, out shows)) return shows;
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				MethodBody body;
+				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				for (int i = 0; il != null && i + 20 < il.Length && !shows; i++)
+					shows = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && CalledName(t.Module, il, i + 6) == "get_transform"
+						&& CalledName(t.Module, il, i + 11) == "get_parent" && CalledName(t.Module, il, i + 16) == "get_gameObject";
+				if (shows) break;
+			}
+			return s_showsOwnParent[t] = shows;
 		}
 
 		static bool StartsHidden(Type t)
