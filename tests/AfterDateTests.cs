@@ -149,6 +149,28 @@ public class AfterDateTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheCandidatesOpinionOfTheClientsLooksScoresAsTheOtherTopicsReactionsDo()
+	{
+		DateScoring scoring = DateTests.StartDate().dateScoring;
+		var looks = new (string[][] sheet, PhysicalAppearanceDataProvider lines)[] {
+			(ConversationData.hairstyle, new PhysicalAppearanceDataProviderHairstyle()),
+			(ConversationData.face, new PhysicalAppearanceDataProviderFace()),
+			(ConversationData.clothes, new PhysicalAppearanceDataProviderClothes()) };
+		foreach (var look in looks)
+		{
+			string[][] sheet = look.sheet;
+			ConversationTools.NewConversation(ref sheet, scoring.gameObject);
+			// Opinion -2..2: the candidate's score moves -20, -10, 0, +10, +20, the worst with a strike.
+			for (int opinion = -2; opinion <= 2; opinion++)
+			{
+				scoring.Reset();
+				ConversationTools.NextLine(look.lines.GetDialogueCandidateOpinion(opinion)[0]);
+				Assert.Equal(new[] { new[] { -20, 1 }, new[] { -10, 0 }, new[] { 0, 0 }, new[] { 10, 0 }, new[] { 20, 0 } }[opinion + 2], new[] { scoring.candidateScore, scoring.candidateStrikes });
+			}
+		}
+	}
+
+	[Fact]
 	public void TheCatPaysItsSheetCoinsOnce()
 	{
 		FlowDate date = DateToTheTaxiHome(0, false);
