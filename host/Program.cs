@@ -79,6 +79,15 @@ public static class Program
 		foreach (string field in new[] { "tabSprites", "tabButtons" })
 			Engine.SetSceneField(typeof(MailSubscreen), field, 3);
 		Engine.SetSceneField(typeof(OnlineHighScoresScreen), "highscoreButtonPrefab", 0, under: "highscoreTableParent");
+		// The mid-date games: a card's two corners, the three rounds of rock-paper-scissors, the six desserts
+		// and answer buttons (one for each kind of part, in the enum's order), the four signal bars.
+		foreach (string field in new[] { "cardLetter", "suitSymbol" })
+			Engine.SetSceneField(typeof(PlayingCard), field, 2);
+		Engine.SetSceneField(typeof(RockPaperScissors), "scoreSprite", 3);
+		Engine.SetSceneField(typeof(RockPaperScissors), "tickerAudio", 3);
+		Engine.SetSceneField(typeof(Trolley), "dessertSprite", 6);
+		Engine.SetSceneField(typeof(SpotTheDifferenceGame), "buttons", 6, each: (button, i) => ((SpotTheDifferenceButton)button).appearance = (SpotTheDifferenceGame.AppearanceType)i);
+		Engine.SetSceneField(typeof(FindInPictureGame), "signalBarTopSprite", 4);
 		if (string.IsNullOrEmpty(sceneRoot))
 		{
 			Engine.LoadScene(0);

@@ -285,9 +285,6 @@ public class MidDateMiniGameTests : IDisposable
 	{
 		StartMiniGame(5);
 		SpotTheDifferenceGame game = flow.spotTheDifference.spotTheDifferenceGame;
-		// The scene's six answer buttons, one for each kind of part.
-		for (int i = 0; i < game.buttons.Length; i++)
-			game.buttons[i].appearance = (SpotTheDifferenceGame.AppearanceType)(i % 6);
 		Character c = Top.candidate;
 		int[] before = { c.hairstyle, c.accessories_hair, c.colour_hair_accessory, c.colour_hair, c.glasses, c.earring, c.colour_glasses, c.colour_earring, c.make_up, c.facial_hair };
 		// The date leaves after the second line and comes back changed; the seed fixes the change.

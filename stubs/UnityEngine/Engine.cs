@@ -30,14 +30,15 @@ namespace UnityEngine
 
 		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
 		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), a
-		/// game component field that refers to an object of its own (a waiter's body, not the client's), and the
-		/// field of the object whose container holds it (Under: a list's row prefab inside its panel).</summary>
-		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; }
+		/// game component field that refers to an object of its own (a waiter's body, not the client's), the
+		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), and what
+		/// the scene sets on each element (Each: the element and its index).</summary>
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public Action<Object, int> Each; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, Action<Object, int> each = null)
 		{
-			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under };
+			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, Each = each };
 		}
 
 		static SceneField SceneFieldOf(FieldInfo f)
@@ -851,6 +852,7 @@ namespace UnityEngine
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
 							else if (slots) PutInHolders(c, made, (i + 1).ToString(), 1, "");
 							arr.SetValue(made, i);
+							if (sf != null && sf.Each != null && made != null) sf.Each(made, i);
 						}
 					if (cur == null) f.SetValue(c, arr);
 				}
