@@ -27,6 +27,8 @@ public class MidDateMiniGameTests : IDisposable
 		DebugPauseScreen.midDateEvent = id;
 		DebugPauseScreen.useDebugMidEvent = true;
 		Progression.miniGamesFailed = new bool[15];
+		// The first venue's difficulty (static: an earlier test's envelope may have chosen another).
+		Top.dateVenueDifficulty = 1;
 		UnityEngine.Random.seed = 11;
 		Program.Start("FlowDate");
 		// A player who has taken the taxi before (its tutorial's callback would move the date on).
