@@ -73,8 +73,12 @@ public static class Program
 		Engine.SetSceneField(typeof(MakeWaiter), "characterBody", 0, own: true);
 		Engine.SetSceneField(typeof(CharacterBody), "charAnim", 0, own: true);
 		Engine.SetSceneField(typeof(Phone), "phoneButtons", 10, "{0}", 0);
+		Engine.SetSceneField(typeof(Phone), "waiter", 0, own: true);
+		Engine.SetSceneField(typeof(Phone), "waiterBubble", 0, own: true);
 		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
+		Engine.SetSceneField(typeof(SplitTheBillGame), "heads", 2, own: true);
+		Engine.SetSceneField(typeof(ChocolateBoxGame), "uiSpeechBubble", 0, own: true);
 		Engine.SetSceneField(typeof(MailSubscreen), "mailButtons", 6);
 		foreach (string field in new[] { "tabSprites", "tabButtons" })
 			Engine.SetSceneField(typeof(MailSubscreen), field, 3);
