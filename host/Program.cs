@@ -78,6 +78,7 @@ public static class Program
 		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "heads", 2, own: true);
+		Engine.SetSceneField(typeof(SplitTheBillGame), "rightScale", 0, own: true);
 		Engine.SetSceneField(typeof(ChocolateBoxGame), "uiSpeechBubble", 0, own: true);
 		Engine.SetSceneField(typeof(MailSubscreen), "mailButtons", 6);
 		foreach (string field in new[] { "tabSprites", "tabButtons" })
@@ -186,9 +187,12 @@ public static class Program
 		return "clicked " + Path(target.transform) + " " + type.Name + "." + methodName;
 	}
 
-	/// <summary>A typed argument: a number, bool or text, or the object path (or its end) of an active object that a button would send.</summary>
+	/// <summary>A typed argument: a number, bool or text, or the object path (or its end) of an active object that a button would send
+	/// (or that hits, for a collision message).</summary>
 	static object Argument(string word, Type type)
 	{
+		if (type == typeof(Collision2D))
+			return new Collision2D { collider = (Collider2D)Argument(word, typeof(Collider2D)) };
 		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject found = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>()

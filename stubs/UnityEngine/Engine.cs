@@ -824,7 +824,7 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object cur = f.GetValue(c);
-				if (cur == null && !IsRead(f) && !IsSingleton(ft)) continue;
+				if (cur == null && !IsRead(f) && !IsSingleton(ft) && SceneFieldOf(f) == null) continue;
 				// A field of the component's own type (an "Instance" slot its Awake fills) is left empty, as a scene leaves it.
 				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
@@ -1262,7 +1262,7 @@ namespace UnityEngine
 		// GetComponent on scene data: the component a scene would have had, blank (game components filled).
 		internal static Component SupplyComponent(GameObject go, Type type)
 		{
-			if (!CalledFromGame()) return null;
+			if (!CalledFromGame() || AddedByGame(type)) return null;
 			if (IsStubType(type)) type = Concrete(type);
 			if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
 			Component made = null;
@@ -1292,6 +1292,45 @@ namespace UnityEngine
 				}
 			});
 			return made.ToArray();
+		}
+
+		// A game component the game's own code adds (AddComponent<T>(), AddComponent(typeof(T))) is its to add: a
+		// scene doesn't hold it beforehand, so asking for it (a gold peg not yet made gold) finds none.
+		static HashSet<Type> s_addedByGame;
+
+		static bool AddedByGame(Type type)
+		{
+			if (IsStubType(type)) return false;
+			if (s_addedByGame == null)
+			{
+				s_addedByGame = new HashSet<Type>();
+				Module mod = type.Module;
+				Type[] types;
+				try { types = mod.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+				foreach (Type t in types)
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						MethodBody body;
+						try { body = m.GetMethodBody(); } catch (Exception) { continue; }
+						byte[] il = body != null ? body.GetILAsByteArray() : null;
+						for (int i = 0; il != null && i + 4 < il.Length; i++)
+						{
+							MethodBase called = null;
+							Type added = null;
+							try
+							{
+								if (il[i] == 0xD0 && i + 14 < il.Length && CalledName(mod, il, i + 10) == "AddComponent")
+									added = mod.ResolveType(il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24));
+								else if ((il[i] == 0x28 || il[i] == 0x6F) && CalledName(mod, il, i) == "AddComponent")
+									called = mod.ResolveMethod(il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24));
+							}
+							catch (Exception) { continue; }
+							if (called != null && called.IsGenericMethod) added = called.GetGenericArguments()[0];
+							if (added != null && !IsStubType(added)) s_addedByGame.Add(added);
+						}
+					}
+			}
+			return s_addedByGame.Contains(type);
 		}
 
 		// Only the game's own calls get scene data supplied: the NGUI and SDK stand-ins look things
