@@ -67,9 +67,10 @@ public static class Program
 		foreach (string field in new[] { "choiceButton", "buttonLabel", "backgroundSprite", "iconSprite" })
 			Engine.SetSceneField(typeof(FinalChoiceBubble), field, 3);
 		Engine.SetSceneField(typeof(SimonSays), "button", 9);
-		foreach (string field in new[] { "waiterButtons", "buttonLabel", "crossSprite", "buttonBackground" })
-			Engine.SetSceneField(typeof(LineUp), field, 3);
-		Engine.SetSceneField(typeof(LineUp), "lineupCharacter", 3, own: true);
+		Engine.SetSceneField(typeof(LineUp), "waiterButtons", 3);
+		foreach (string field in new[] { "buttonLabel", "crossSprite", "buttonBackground" })
+			Engine.SetSceneField(typeof(LineUp), field, 3, field, inside: "waiterButtons");
+		Engine.SetSceneField(typeof(LineUp), "lineupCharacter", 3, own: true, shown: true);
 		Engine.SetSceneField(typeof(MakeWaiter), "characterBody", 0, own: true);
 		Engine.SetSceneField(typeof(CharacterBody), "charAnim", 0, own: true);
 		Engine.SetSceneField(typeof(Phone), "phoneButtons", 10, "{0}", 0);

@@ -31,14 +31,16 @@ namespace UnityEngine
 		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
 		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), a
 		/// game component field that refers to an object of its own (a waiter's body, not the client's), the
-		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), and what
+		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), the array
+		/// field whose element of the same number holds each element (In: a button's own label), whether its objects
+		/// show from the start though their own code shows and hides them (the line-up's waiters), and what
 		/// the scene sets on each element (Each: the element and its index).</summary>
-		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public Action<Object, int> Each; }
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, Action<Object, int> each = null)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null)
 		{
-			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, Each = each };
+			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each };
 		}
 
 		static SceneField SceneFieldOf(FieldInfo f)
@@ -851,6 +853,8 @@ namespace UnityEngine
 							Object made = MakeRef(c, et, name, used, depth, arrayDepth + 1, arrayDepth > 0, false, sf != null && sf.Own);
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
 							else if (slots) PutInHolders(c, made, (i + 1).ToString(), 1, "");
+							else if (sf != null && sf.In != null) PutInto(made, ((Array)c.GetType().GetField(sf.In).GetValue(c)).GetValue(i));
+							if (sf != null && sf.Shown && made is Component) ((Component)made).m_gameObject.m_activeSelf = true;
 							arr.SetValue(made, i);
 							if (sf != null && sf.Each != null && made != null) sf.Each(made, i);
 						}
@@ -909,6 +913,17 @@ namespace UnityEngine
 			t.m_parent.m_children.Remove(t);
 			t.m_parent = holder.m_transform;
 			holder.m_transform.m_children.Add(t);
+		}
+
+		static void PutInto(Object made, object holder)
+		{
+			Component mc = made as Component;
+			GameObject into = holder as GameObject ?? (holder as Component)?.m_gameObject;
+			if (mc == null || into == null) return;
+			Transform t = mc.m_gameObject.m_transform;
+			t.m_parent.m_children.Remove(t);
+			t.m_parent = into.m_transform;
+			into.m_transform.m_children.Add(t);
 		}
 
 		static string CalledName(Module mod, byte[] il, int at)
