@@ -70,37 +70,6 @@ public class EndDateMiniGameTests : IDisposable
 		Assert.Empty(Engine.Exceptions.Where(e => ours.Any(o => e.StackTrace.Contains(" " + o))));
 	}
 
-	// What a scene holds and the scene-data stand-in can't give: as many buttons as the game has, named as the code reads them.
-	static T[] SceneButtons<T>(T[] all, int count, Func<int, string> name) where T : Component
-	{
-		T[] kept = all.Take(count).ToArray();
-		for (int i = 0; i < kept.Length; i++)
-			kept[i].gameObject.name = name(i);
-		foreach (T extra in all.Skip(count))
-			NGUITools.SetActive(extra.gameObject, false);
-		return kept;
-	}
-
-	// The line-up as its scene holds it: three buttons "Button 1-3" and three waiters of its own, each with a body of
-	// its own (the scene data gives its first waiter the restaurant's, and every waiter the client's body).
-	static void LineUpScene(RestaurantFlow flow)
-	{
-		LineUp lineUp = flow.getTheBill.lineUp;
-		lineUp.waiterButtons = SceneButtons(lineUp.waiterButtons, 3, i => "Button " + (i + 1));
-		lineUp.lineupCharacter = lineUp.lineupCharacter.Where(w => w.transform.IsChildOf(lineUp.transform)).Take(3).ToArray();
-		foreach (MakeWaiter waiter in lineUp.lineupCharacter)
-		{
-			GameObject body = (GameObject)UnityEngine.Object.Instantiate(waiter.characterBody.gameObject);
-			body.transform.parent = waiter.transform;
-			waiter.characterBody = body.GetComponent<CharacterBody>();
-		}
-	}
-
-	static GameObject[] SceneButtons(GameObject[] all, int count, Func<int, string> name)
-	{
-		return SceneButtons(all.Select(g => g.transform).ToArray(), count, name).Select(t => t.gameObject).ToArray();
-	}
-
 	// A click on that very object: Program.Click picks the n-th active object of the type. (Handlers that take the
 	// pressed button's GameObject, as a UIButtonMessage sends it, are called directly: a click takes no object.)
 	static void ClickOn(Component target, string handler)
@@ -116,7 +85,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(13, 0, 2);
 		SimonSays simon = flow.complimentsToTheChef.simonSays;
-		simon.button = SceneButtons(simon.button, 9, i => "Button" + (i + 1));
 		NextUntil(flow, () => simon.gameObject.activeInHierarchy && simon.cheatButton.gameObject.activeInHierarchy == false && flow.nextButton.gameObject.activeInHierarchy);
 		Assert.Equal(ConversationData.compliments_to_chef[9][5], simon.button[0].GetComponentInChildren<UILabel>().text);
 
@@ -155,7 +123,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(13, 1000);
 		SimonSays simon = flow.complimentsToTheChef.simonSays;
-		simon.button = SceneButtons(simon.button, 9, i => "Button" + (i + 1));
 		NextUntil(flow, () => simon.gameObject.activeInHierarchy && flow.nextButton.gameObject.activeInHierarchy);
 		Program.Click("ConversationTools.NextButton");
 		Engine.Run(6f);
@@ -181,8 +148,9 @@ public class EndDateMiniGameTests : IDisposable
 		RestaurantFlow flow = StartEndEvent(9);
 		Top.Stats.UpdateStat("Dates Completed");
 		LineUp lineUp = flow.getTheBill.lineUp;
-		LineUpScene(flow);
 		NextUntil(flow, () => lineUp.gameObject.activeInHierarchy);
+		// The three faces show, to be told apart by.
+		Assert.All(lineUp.lineupCharacter, w => Assert.True(w.gameObject.activeInHierarchy));
 		Assert.False(flow.waiter.gameObject.activeInHierarchy);
 		Assert.False(flow.nextButton.gameObject.activeInHierarchy);
 		int real = Array.FindIndex(lineUp.lineupCharacter, w => w.characterBody.character == Top.waiter);
@@ -205,7 +173,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(9, 100);
 		LineUp lineUp = flow.getTheBill.lineUp;
-		LineUpScene(flow);
 		NextUntil(flow, () => lineUp.gameObject.activeInHierarchy);
 		Assert.True(lineUp.handPointerObject.activeInHierarchy);
 		Assert.False(lineUp.cheatButton.gameObject.activeInHierarchy);
@@ -225,7 +192,6 @@ public class EndDateMiniGameTests : IDisposable
 		RestaurantFlow flow = StartEndEvent(9, 9);
 		Top.Stats.UpdateStat("Dates Completed");
 		LineUp lineUp = flow.getTheBill.lineUp;
-		LineUpScene(flow);
 		NextUntil(flow, () => lineUp.gameObject.activeInHierarchy);
 		Assert.True(lineUp.cheatButton.gameObject.activeInHierarchy);
 		Program.Click("LineUp.Cheat");
@@ -240,6 +206,7 @@ public class EndDateMiniGameTests : IDisposable
 		int real = Array.FindIndex(lineUp.lineupCharacter, w => w.characterBody.character == Top.waiter);
 		Assert.True(lineUp.waiterButtons[real].activeSelf);
 		Assert.Equal(2, lineUp.waiterButtons.Count(b => b.activeSelf));
+		Assert.Equal(2, lineUp.buttonLabel.Count(l => l.gameObject.activeInHierarchy));
 		Assert.False(lineUp.cheatButton.gameObject.activeInHierarchy);
 	}
 
@@ -250,7 +217,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(10, 0, 2);
 		Phone phone = flow.phoneATaxi.phone;
-		phone.phoneButtons = SceneButtons(phone.phoneButtons, 10, i => i.ToString());
 		NextUntil(flow, () => phone.gameObject.activeInHierarchy && phone.waiterBubble.bubbleText.text.Contains("-"));
 		Assert.False(flow.nextButton.gameObject.activeInHierarchy);
 		string said = phone.waiterBubble.bubbleText.text;
@@ -280,7 +246,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(10, 10);
 		Phone phone = flow.phoneATaxi.phone;
-		phone.phoneButtons = SceneButtons(phone.phoneButtons, 10, i => i.ToString());
 		NextUntil(flow, () => phone.gameObject.activeInHierarchy && phone.waiterBubble.bubbleText.text.Contains(":"));
 		phone.NumberButton(phone.phoneButtons[1].gameObject);
 		Assert.False(phone.waiterBubble.gameObject.activeSelf);
@@ -301,7 +266,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(11);
 		TipTheWaiterUI ui = flow.tipTheWaiter.tipTheWaiterUI;
-		ui.buttons = SceneButtons(ui.buttons, 4, i => "Button" + (i + 1));
 		NextUntil(flow, () => ui.gameObject.activeInHierarchy);
 		Assert.False(flow.nextButton.gameObject.activeInHierarchy);
 		float percent = float.Parse(ui.percentageLabel.text.Replace("% of", ""));
@@ -322,7 +286,6 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(11, 25);
 		TipTheWaiterUI ui = flow.tipTheWaiter.tipTheWaiterUI;
-		ui.buttons = SceneButtons(ui.buttons, 4, i => "Button" + (i + 1));
 		NextUntil(flow, () => ui.gameObject.activeInHierarchy);
 		Program.Click("TipTheWaiterUI.CheatButtonClicked");
 		Program.Click("TipTheWaiterUI.CheatButtonClicked");
@@ -367,30 +330,7 @@ public class EndDateMiniGameTests : IDisposable
 		return string.Join("|", bubbles.Select(b => b.bubbleText.text));
 	}
 
-	// The split-the-bill board as its scene holds it: three peg layouts of pegs, a coin prefab with a body; no physics
-	// runs here, so a test lands each dropped coin in a scale as the engine's trigger would.
-	static SplitTheBillGame SplitBoard(RestaurantFlow flow)
-	{
-		SplitTheBillGame game = flow.splitTheBill.game;
-		game.pegConfigurations = game.pegConfigurations.Take(3).ToArray();
-		foreach (GameObject layout in game.pegConfigurations)
-			for (int i = 0; i < 6; i++)
-			{
-				GameObject peg = new GameObject("peg");
-				peg.transform.parent = layout.transform;
-				peg.AddComponent<BoxCollider2D>();
-				peg.AddComponent<UISprite>();
-			}
-		// No code reads rightScale (a coin not in the left scale is in the right), so the scene data leaves it out.
-		Assert.Null(game.rightScale);
-		game.rightScale = new GameObject("rightScale").AddComponent<SplitTheBillScale>();
-		game.rightScale.transform.parent = game.transform;
-		game.rightScale.game = game;
-		game.coinPrefab.AddComponent<Rigidbody2D>();
-		game.coinPrefab.AddComponent<BoxCollider2D>();
-		return game;
-	}
-
+	// No physics runs here: each dropped coin lands in a scale as the engine's trigger message would have it.
 	static void DropCoins(SplitTheBillGame game, int count, int intoLeft)
 	{
 		for (int i = 0; i < count; i++)
@@ -413,7 +353,7 @@ public class EndDateMiniGameTests : IDisposable
 	{
 		RestaurantFlow flow = StartEndEvent(12);
 		Top.candidate.pOld = candidateOldFashioned;
-		SplitTheBillGame game = SplitBoard(flow);
+		SplitTheBillGame game = flow.splitTheBill.game;
 		NextUntil(flow, () => game.gameObject.activeInHierarchy);
 		Assert.Equal(3, game.pegConfigurations[0].GetComponentsInChildren<SplitTheBillGoldPeg>().Length);
 		Assert.Equal("8", game.coinsRemainingLabel.text);
@@ -432,7 +372,7 @@ public class EndDateMiniGameTests : IDisposable
 	public void SplitTheBillGoldPegPaysOnceAndAnExtraCoinIsBoughtForCoinsAndRefusedWithout()
 	{
 		RestaurantFlow flow = StartEndEvent(12, 5);
-		SplitTheBillGame game = SplitBoard(flow);
+		SplitTheBillGame game = flow.splitTheBill.game;
 		NextUntil(flow, () => game.gameObject.activeInHierarchy);
 		SplitTheBillGoldPeg gold = game.pegConfigurations[0].GetComponentsInChildren<SplitTheBillGoldPeg>()[0];
 		gold.SendMessage("OnCollisionEnter2D", new Collision2D());
