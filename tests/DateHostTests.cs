@@ -26,6 +26,8 @@ public class DateHostTests : System.IDisposable
 	public void TheChoiceBubbleShowsItsButtonsAndTheMachineNamesItsTopics()
 	{
 		RestaurantFlow flow = DateTests.StartDate();
+		// A player past the first date: every unlocked topic is on the machine (a first date offers only those that suit both).
+		Top.Stats.UpdateStat("Dates Completed");
 		bool clicked = false, named = false;
 		for (int i = 0; i < 200 && DateTests.Active(flow) && !(clicked && named); i++)
 		{
@@ -40,6 +42,13 @@ public class DateHostTests : System.IDisposable
 			{
 				Assert.Equal(Key(item.buttonTopic), Key(item.label.text));
 				named = true;
+			}
+			FruitMachine machine = flow.fruitMachine;
+			if (DateTests.Active(machine) && DateTests.Active(machine.wheelClass[0].upButton))
+			{
+				// The occupation talk always ends in a choice: its cell is picked as the host picks one.
+				FruitMachineItem job = Engine.FindAll<FruitMachineItem>().First(x => DateTests.Active(x) && Key(x.buttonTopic) == "occu");
+				Assert.StartsWith("clicked", Program.Command("click FruitMachine.ChooseConversation fruitMachine/" + job.transform.parent.name + "/" + job.name));
 			}
 			DateTests.Act(flow, 1);
 		}
