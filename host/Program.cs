@@ -78,6 +78,9 @@ public static class Program
 		Engine.SetSceneField(typeof(Phone), "waiterBubble", 0, own: true);
 		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
+		// The online statistics panel's rows: hair colours 1-9, eye colours 1-6, four star ratings, ten stereotypes and personalities.
+		foreach (var rows in new[] { ("hairColour", 9), ("eyeColour", 6), ("starRating", 4), ("stereotype", 10), ("personality", 10) })
+			Engine.SetSceneField(typeof(AvatarDataTop), "dataCategory", rows.Item2, on: rows.Item1);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "heads", 2, own: true);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "rightScale", 0, own: true);
 		Engine.SetSceneField(typeof(ChocolateBoxGame), "uiSpeechBubble", 0, own: true);

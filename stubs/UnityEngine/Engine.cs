@@ -29,7 +29,7 @@ namespace UnityEngine
 		public const int ArraySize = 32;
 
 		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
-		/// list ("Type.field"): how many elements an array has, their names ({0} their number from First), a
+		/// list ("Type.field", or only on the object named on): how many elements an array has, their names ({0} their number from First), a
 		/// game component field that refers to an object of its own (a waiter's body, not the client's), the
 		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), the array
 		/// field whose element of the same number holds each element (In: a button's own label), whether its objects
@@ -38,15 +38,15 @@ namespace UnityEngine
 		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null, string on = null)
 		{
-			s_sceneFields[type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each };
+			s_sceneFields[(on != null ? on + "/" : "") + type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each };
 		}
 
-		static SceneField SceneFieldOf(FieldInfo f)
+		static SceneField SceneFieldOf(FieldInfo f, Component c)
 		{
 			SceneField sf;
-			return s_sceneFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out sf) ? sf : null;
+			return s_sceneFields.TryGetValue(c.name + "/" + f.DeclaringType.Name + "." + f.Name, out sf) || s_sceneFields.TryGetValue(f.DeclaringType.Name + "." + f.Name, out sf) ? sf : null;
 		}
 
 		/// <summary>How deep chains of new game-component children may go when filling scene data.</summary>
@@ -826,21 +826,21 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object cur = f.GetValue(c);
-				if (cur == null && !IsRead(f) && !IsSingleton(ft) && SceneFieldOf(f) == null) continue;
+				if (cur == null && !IsRead(f) && !IsSingleton(ft) && SceneFieldOf(f, c) == null) continue;
 				// A field of the component's own type (an "Instance" slot its Awake fills) is left empty, as a scene leaves it.
 				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), SceneFieldOf(f) != null && SceneFieldOf(f).Own));
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), SceneFieldOf(f, c) != null && SceneFieldOf(f, c).Own));
 					else used.Add(cur);
 					// Its container sits inside another field's object (filled before it).
-					if (cur == null && SceneFieldOf(f) != null && SceneFieldOf(f).Under != null && f.GetValue(c) is GameObject placed)
-						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(SceneFieldOf(f).Under).GetValue(c)).transform;
+					if (cur == null && SceneFieldOf(f, c) != null && SceneFieldOf(f, c).Under != null && f.GetValue(c) is GameObject placed)
+						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(SceneFieldOf(f, c).Under).GetValue(c)).transform;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
 					Type et = ft.GetElementType();
-					SceneField sf = SceneFieldOf(f);
+					SceneField sf = SceneFieldOf(f, c);
 					Array arr = cur as Array ?? Array.CreateInstance(et, sf != null && sf.Count > 0 ? sf.Count : ArraySize);
 					int levels = ElementParentLevels(f);
 					// Or their holder is, when a handler reads the number from the sent button's parent; the element is then named as its field.
