@@ -189,7 +189,7 @@ namespace UnityEngine
 			s_time = s_unscaled = 0;
 			Time.s_time = Time.s_deltaTime = Time.s_unscaled = Time.s_unscaledDelta = Time.s_levelLoadTime = 0f;
 			Time.s_frameCount = 0; Time.timeScale = 1f;
-			Input.Clear(); Resources.s_cache.Clear(); Social.Reset();
+			Input.Clear(); Resources.s_cache.Clear(); s_atlases.Clear(); Social.Reset();
 			AudioListener.pause = false; AudioListener.volume = 1f;
 			Exceptions.Clear(); s_reported.Clear(); QuitRequested = false;
 		}
@@ -1126,6 +1126,7 @@ namespace UnityEngine
 					if (ct == null) return null;
 					bool own = !char.IsDigit(name[0]) && string.Equals(name, go.name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ct) == null;
 					made = CreateComponent(own ? go : NewSceneObject(name, go), ct, true);
+					if (made != null) FillAssets(made);
 				}
 				else
 				{
@@ -1239,6 +1240,8 @@ namespace UnityEngine
 		// A scene's root screen belongs to its own scene: a field of that type is never built elsewhere.
 		static bool IsSceneRoot(Type t) { return s_scenes.Any(s => Array.IndexOf(s.rootTypes, t) >= 0); }
 
+		static readonly Dictionary<string, UIAtlas> s_atlases = new Dictionary<string, UIAtlas>();
+
 		// A blank asset of that type, named so (prefabs are scene-data GameObjects outside the scene).
 		internal static Object BlankAsset(Type type, string name)
 		{
@@ -1252,10 +1255,20 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract) return null;
+				UIAtlas atlas;
+				if (type == typeof(UIAtlas) && s_atlases.TryGetValue(name, out atlas)) return atlas;
 				GameObject go = new GameObject(name, true);
 				go.m_sceneData = true;
 				Component c = CreateComponent(go, type, true);
 				if (c != null) FillAssets(c);
+				// An atlas is one asset that the sprites and tools referring to it by that name share; its art
+				// missing, it holds one blank sprite.
+				atlas = c as UIAtlas;
+				if (atlas != null)
+				{
+					atlas.spriteList.Add(new UISpriteData { name = name });
+					s_atlases[name] = atlas;
+				}
 				return c;
 			}
 			if (type == typeof(Texture) || type == typeof(Object)) o = new Texture2D(2, 2);
