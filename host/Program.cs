@@ -122,7 +122,8 @@ public static class Program
 			// kept across loads) loads the data and the player, then that scene replaces the title screen.
 			Engine.LoadScene(0);
 			Engine.Step();
-			Engine.RegisterScene(-2, sceneRoot, root);
+			// With the scene's other roots that its code looks for (MatchTesting's letter-score overlay).
+			Engine.RegisterScene(-2, sceneRoot, root == typeof(MatchTesting) ? new[] { root, typeof(DebugLetterScoring) } : new[] { root });
 			Engine.LoadScene(sceneRoot);
 		}
 		Engine.Step();
