@@ -112,6 +112,21 @@ public class DebugScenesTests : IDisposable
 	}
 
 	[Fact]
+	public void DatabaseTestingShowsTheSimulatedDatesOnTheStatisticsPanel()
+	{
+		Program.Start("DatabaseTesting");
+		for (int i = 0; i < 4; i++)
+			Program.Click("DatabaseTesting.SendOnADate");
+
+		OnlineAvatarGUI panel = Engine.FindAll<OnlineAvatarGUI>().First();
+		Assert.Equal("4", panel.totalDates.text);
+		// The scene's nine hair colour rows, successful and unsuccessful dates by the date's hair colour.
+		Assert.Equal(9, panel.hairColour.dataCategory.Length);
+		Assert.Equal(panel.totalSuccessful.text, panel.hairColour.dataCategory.Sum(row => int.Parse(row.dataLabel[0].text)).ToString());
+		Assert.Equal(panel.totalUnsuccessful.text, panel.hairColour.dataCategory.Sum(row => int.Parse(row.dataLabel[1].text)).ToString());
+	}
+
+	[Fact]
 	public void AnalyseInterestsWritesTheCountOfEachTag()
 	{
 		CopyResources();
