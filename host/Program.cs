@@ -78,6 +78,7 @@ public static class Program
 		Engine.SetSceneField(typeof(Phone), "waiterBubble", 0, own: true);
 		Engine.SetSceneField(typeof(TipTheWaiterUI), "buttons", 4);
 		Engine.SetSceneField(typeof(SplitTheBillGame), "pegConfigurations", 3);
+		Engine.SetSceneField(typeof(UIInput), "label", 0); // an input field's own label, that shows what is typed
 		// The online statistics panel's rows: hair colours 1-9, eye colours 1-6, four star ratings, ten stereotypes and personalities.
 		foreach (var rows in new[] { ("hairColour", 9), ("eyeColour", 6), ("starRating", 4), ("stereotype", 10), ("personality", 10) })
 			Engine.SetSceneField(typeof(AvatarDataTop), "dataCategory", rows.Item2, on: rows.Item1);
@@ -157,10 +158,23 @@ public static class Program
 			NGUITools.SetActive(shown, true);
 			Engine.Step();
 			return "opened " + Path(shown.transform);
+		case "type":
+			// What typing into an input field, or choosing from a popup list, does: its value becomes the text.
+			Component input = Engine.FindObjectsOfType(typeof(UIPopupList)).Concat(Engine.FindObjectsOfType(typeof(UIInput))).OfType<Component>()
+				.FirstOrDefault(c => c.gameObject.activeInHierarchy && (Path(c.transform) == words[1] || Path(c.transform).EndsWith("/" + words[1])));
+			string text = string.Join(" ", words.Skip(2));
+			if (input is UIPopupList list)
+				list.value = text;
+			else if (input is UIInput field)
+				field.value = text;
+			else
+				return "no input " + words[1];
+			Engine.Step();
+			return "typed " + text;
 		case "inspect":
 			return Inspect(words[1]);
 		default:
-			return "commands: click Type.Method [n] [args], open path, inspect Type.member, key K, wait S, screen, quit";
+			return "commands: click Type.Method [n] [args], open path, type path text, inspect Type.member, key K, wait S, screen, quit";
 		}
 	}
 

@@ -98,14 +98,12 @@ public class DebugScenesTests : IDisposable
 		Program.Click("CharacterTesting.NewCharacter");
 		string saved = scene.testCharacter.CharacterExport();
 		string name = scene.testCharacter.firstName + " " + scene.testCharacter.lastName;
-		// The input field's label, as the scene holds it, then the typed name.
-		scene.saveInput.label = new GameObject("label").AddComponent<UILabel>();
-		scene.saveInput.value = "Mine";
+		Program.Command("type saveInput Mine");
 		Program.Click("CharacterTesting.SaveCharacter");
 		Assert.Contains("Mine.txt", scene.loadList.items);
 
 		Program.Click("CharacterTesting.RandomCharacter");
-		scene.loadList.value = "Mine.txt";
+		Program.Command("type loadList Mine.txt");
 		Program.Click("CharacterTesting.LoadCharacter");
 		Assert.Equal(saved, scene.testCharacter.CharacterExport());
 		Assert.Equal(name, scene.bossNameInput.value);

@@ -820,8 +820,15 @@ namespace UnityEngine
 		// level multiplies only blank engine/NGUI children, never whole filled subtrees.
 		static void Fill(Component c, int depth, int arrayDepth)
 		{
-			if (IsStubType(c.GetType())) { FillAssets(c); return; }
 			HashSet<object> used = new HashSet<object>(ReferenceEqualityComparer.Instance);
+			if (IsStubType(c.GetType()))
+			{
+				FillAssets(c);
+				// And the parts the host says a scene gives it (an input's label).
+				foreach (FieldInfo f in SerializedFields(c.GetType()))
+					if (f.GetValue(c) == null && SceneFieldOf(f, c) != null) f.SetValue(c, MakeRef(c, f.FieldType, f.Name, used, depth, arrayDepth, false));
+				return;
+			}
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
@@ -1126,7 +1133,7 @@ namespace UnityEngine
 					if (ct == null) return null;
 					bool own = !char.IsDigit(name[0]) && string.Equals(name, go.name, StringComparison.OrdinalIgnoreCase) && go.FindComponent(ct) == null;
 					made = CreateComponent(own ? go : NewSceneObject(name, go), ct, true);
-					if (made != null) FillAssets(made);
+					if (made != null) Fill((Component)made, depth + 1, arrayDepth);
 				}
 				else
 				{
