@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The start: does the engine's part and no more. It registers the scenes, builds scene 0 (the Top prefab and
 /// the title screen) or the scene root named by the first argument, runs the player loop and reads typed
-/// commands for the engine's input and screen: click Type.Method [n] [args], open path, inspect Type.member, key K, wait S,
+/// commands for the engine's input and screen: click Type.Method [n] [args], open path, type path text, inspect Type.member, key K, wait S,
 /// screen, quit.
 /// </summary>
 public static class Program
