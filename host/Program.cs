@@ -152,7 +152,7 @@ public static class Program
 			return "key " + key;
 		case "open":
 			// What a button wired in the editor to activate an object does (the pause menu's debug button shows its panel).
-			GameObject shown = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>().FirstOrDefault(g => Path(g.transform) == words[1] || Path(g.transform).EndsWith("/" + words[1]));
+			GameObject shown = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>().FirstOrDefault(g => At(g.transform, words[1]));
 			if (shown == null)
 				return "no object " + words[1];
 			NGUITools.SetActive(shown, true);
@@ -161,7 +161,7 @@ public static class Program
 		case "type":
 			// What typing into an input field, or choosing from a popup list, does: its value becomes the text.
 			Component input = Engine.FindObjectsOfType(typeof(UIPopupList)).Concat(Engine.FindObjectsOfType(typeof(UIInput))).OfType<Component>()
-				.FirstOrDefault(c => c.gameObject.activeInHierarchy && (Path(c.transform) == words[1] || Path(c.transform).EndsWith("/" + words[1])));
+				.FirstOrDefault(c => c.gameObject.activeInHierarchy && At(c.transform, words[1]));
 			string text = string.Join(" ", words.Skip(2));
 			if (input is UIPopupList list)
 				list.value = text;
@@ -182,7 +182,7 @@ public static class Program
 	public static string Click(params string[] words)
 	{
 		int dot = words[0].LastIndexOf('.');
-		Type type = game.GetType(words[0].Substring(0, dot)) ?? typeof(Engine).Assembly.GetType(words[0].Substring(0, dot));
+		Type type = FindType(words[0].Substring(0, dot));
 		if (type == null)
 			return "no type " + words[0].Substring(0, dot);
 		string methodName = words[0].Substring(dot + 1);
@@ -215,7 +215,7 @@ public static class Program
 		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject found = Engine.FindObjectsOfType(typeof(GameObject)).OfType<GameObject>()
-				.FirstOrDefault(g => g.activeInHierarchy && (Path(g.transform) == word || Path(g.transform).EndsWith("/" + word)));
+				.FirstOrDefault(g => g.activeInHierarchy && At(g.transform, word));
 			if (found == null)
 				throw new ArgumentException("no active object " + word);
 			return type == typeof(GameObject) ? found : found.GetComponent(type);
@@ -227,7 +227,7 @@ public static class Program
 	static string Inspect(string word)
 	{
 		int dot = word.LastIndexOf('.');
-		Type type = game.GetType(word.Substring(0, dot)) ?? typeof(Engine).Assembly.GetType(word.Substring(0, dot));
+		Type type = FindType(word.Substring(0, dot));
 		if (type == null)
 			return "no type " + word.Substring(0, dot);
 		MemberInfo member = type.GetMember(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault();
@@ -252,6 +252,18 @@ public static class Program
 				lines.Add("button " + Path(button.transform));
 		lines.Sort(StringComparer.Ordinal);
 		return string.Join("\n", lines);
+	}
+
+	/// <summary>A game type, or an engine or NGUI one.</summary>
+	static Type FindType(string name)
+	{
+		return game.GetType(name) ?? typeof(Engine).Assembly.GetType(name);
+	}
+
+	/// <summary>Whether the object is at that path, or at a path ending so.</summary>
+	static bool At(Transform t, string path)
+	{
+		return Path(t) == path || Path(t).EndsWith("/" + path);
 	}
 
 	static string Path(Transform t)

@@ -833,21 +833,21 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object cur = f.GetValue(c);
-				if (cur == null && !IsRead(f) && !IsSingleton(ft) && SceneFieldOf(f, c) == null) continue;
+				SceneField sf = SceneFieldOf(f, c);
+				if (cur == null && !IsRead(f) && !IsSingleton(ft) && sf == null) continue;
 				// A field of the component's own type (an "Instance" slot its Awake fills) is left empty, as a scene leaves it.
 				if (cur == null && ft == c.GetType()) continue;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), SceneFieldOf(f, c) != null && SceneFieldOf(f, c).Own));
+					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), sf != null && sf.Own));
 					else used.Add(cur);
 					// Its container sits inside another field's object (filled before it).
-					if (cur == null && SceneFieldOf(f, c) != null && SceneFieldOf(f, c).Under != null && f.GetValue(c) is GameObject placed)
-						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(SceneFieldOf(f, c).Under).GetValue(c)).transform;
+					if (cur == null && sf != null && sf.Under != null && f.GetValue(c) is GameObject placed)
+						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(sf.Under).GetValue(c)).transform;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
 					Type et = ft.GetElementType();
-					SceneField sf = SceneFieldOf(f, c);
 					Array arr = cur as Array ?? Array.CreateInstance(et, sf != null && sf.Count > 0 ? sf.Count : ArraySize);
 					int levels = ElementParentLevels(f);
 					// Or their holder is, when a handler reads the number from the sent button's parent; the element is then named as its field.
@@ -916,10 +916,7 @@ namespace UnityEngine
 			GameObject holder = owner.m_gameObject;
 			for (int h = 0; h < holders; h++)
 				holder = NewSceneObject(name + suffix, holder);
-			Transform t = mc.m_gameObject.m_transform;
-			t.m_parent.m_children.Remove(t);
-			t.m_parent = holder.m_transform;
-			holder.m_transform.m_children.Add(t);
+			Reparent(mc.m_gameObject.m_transform, holder);
 		}
 
 		static void PutInto(Object made, object holder)
@@ -927,10 +924,28 @@ namespace UnityEngine
 			Component mc = made as Component;
 			GameObject into = holder as GameObject ?? (holder as Component)?.m_gameObject;
 			if (mc == null || into == null) return;
-			Transform t = mc.m_gameObject.m_transform;
+			Reparent(mc.m_gameObject.m_transform, into);
+		}
+
+		// Moves a scene-data object under another as the scene holds it (its local place kept).
+		static void Reparent(Transform t, GameObject into)
+		{
 			t.m_parent.m_children.Remove(t);
 			t.m_parent = into.m_transform;
 			into.m_transform.m_children.Add(t);
+		}
+
+		// A method's IL, or null where it has none to read.
+		static byte[] ILOf(MethodBase m)
+		{
+			try { MethodBody body = m.GetMethodBody(); return body != null ? body.GetILAsByteArray() : null; }
+			catch (Exception) { return null; }
+		}
+
+		// A module's types, those that load.
+		static Type[] LoadableTypes(Module mod)
+		{
+			try { return mod.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
 		}
 
 		static string CalledName(Module mod, byte[] il, int at)
@@ -956,9 +971,7 @@ namespace UnityEngine
 			if (s_ownerOnOwnObject.TryGetValue(key, out found)) return found;
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				MethodBody body;
-				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				byte[] il = ILOf(m);
 				for (int i = 0; il != null && i + 4 < il.Length && !found; i++)
 				{
 					// this.GetComponent<T>(): ldarg.0 then the call.
@@ -983,9 +996,7 @@ namespace UnityEngine
 			if (s_showsOwnParent.TryGetValue(t, out shows)) return shows;
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				MethodBody body;
-				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				byte[] il = ILOf(m);
 				for (int i = 0; il != null && i + 20 < il.Length && !shows; i++)
 					shows = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && CalledName(t.Module, il, i + 6) == "get_transform"
 						&& CalledName(t.Module, il, i + 11) == "get_parent" && CalledName(t.Module, il, i + 16) == "get_gameObject";
@@ -1000,9 +1011,7 @@ namespace UnityEngine
 			if (s_startsHidden.TryGetValue(t, out hidden)) return hidden;
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				MethodBody body;
-				try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-				byte[] il = body != null ? body.GetILAsByteArray() : null;
+				byte[] il = ILOf(m);
 				for (int i = 0; il != null && i + 10 < il.Length && !hidden; i++)
 					hidden = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && (CalledName(t.Module, il, i + 6) == "get_activeSelf"
 						|| il[i + 6] == 0x17 && CalledName(t.Module, il, i + 7) == "SetActive");
@@ -1028,15 +1037,11 @@ namespace UnityEngine
 				s_readFields[mod] = read = new HashSet<int>();
 				HashSet<int> parentRead = s_parentReadFields[mod] = new HashSet<int>();
 				Dictionary<int, int> elementLevels = s_elementParentLevels[mod] = new Dictionary<int, int>();
-				Type[] types;
-				try { types = mod.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-				foreach (Type t in types)
+				foreach (Type t in LoadableTypes(mod))
 					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Cast<MethodBase>().Concat(t.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
 					{
-						MethodBody body;
-						try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-						byte[] il = body != null ? body.GetILAsByteArray() : null;
+						byte[] il = ILOf(m);
 						if (il == null) continue;
 						for (int i = 0; i + 4 < il.Length; i++)
 						{
@@ -1229,9 +1234,7 @@ namespace UnityEngine
 			if (!IsStubType(type))
 				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					MethodBody body;
-					try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-					byte[] il = body != null ? body.GetILAsByteArray() : null;
+					byte[] il = ILOf(m);
 					for (int i = 0; il != null && i + 4 < il.Length && !keeps; i++)
 						keeps = il[i] == 0x28 && (il[i + 4] == 0x0A || il[i + 4] == 0x06) && CalledName(m.Module, il, i) == "DontDestroyOnLoad";
 				}
@@ -1340,14 +1343,10 @@ namespace UnityEngine
 			{
 				s_addedByGame = new HashSet<Type>();
 				Module mod = type.Module;
-				Type[] types;
-				try { types = mod.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-				foreach (Type t in types)
+				foreach (Type t in LoadableTypes(mod))
 					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						MethodBody body;
-						try { body = m.GetMethodBody(); } catch (Exception) { continue; }
-						byte[] il = body != null ? body.GetILAsByteArray() : null;
+						byte[] il = ILOf(m);
 						for (int i = 0; il != null && i + 4 < il.Length; i++)
 						{
 							MethodBase called = null;
