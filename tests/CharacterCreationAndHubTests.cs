@@ -70,20 +70,6 @@ public class CharacterCreationAndHubTests
 		Click("TopKittyMessage.HideMessage");
 	}
 
-	// A button wired with a UIButtonMessage sends its own object; the scene names the buttons as the code reads them.
-	static GameObject SceneButton(UIButton button, string name, string holder = null)
-	{
-		button.gameObject.name = name;
-		if (holder != null)
-		{
-			Transform parent = button.transform.parent;
-			GameObject slot = new GameObject(holder);
-			slot.transform.parent = parent;
-			button.transform.parent = slot.transform;
-		}
-		return button.gameObject;
-	}
-
 	[Fact]
 	public void AFirstRunCreatesTheCharacterThroughEveryStep()
 	{
@@ -123,7 +109,7 @@ public class CharacterCreationAndHubTests
 		Click("CreateCharacterFlow.NextScreen");
 		Assert.True(flow.screenStereotype.gameObject.activeInHierarchy);
 		Assert.False(NextShown());
-		flow.screenStereotype.SelectStereotype(SceneButton(flow.screenStereotype.stereotypeButtons[2], "Button 3"));
+		Click("CreateScreenStereotype.SelectStereotype", "screenStereotype/3");
 		Assert.Equal(2, flow.screenStereotype.stereotypeNumber);
 		Click("CreateCharacterFlow.NextScreen");
 
@@ -134,7 +120,7 @@ public class CharacterCreationAndHubTests
 		Assert.All(flow.screenChoice.characterBody.Take(3), b => Assert.Equal("Bea", b.character.customFirstName));
 		Click("CreateScreenChoice.GenerateButton");
 		Assert.NotEqual(first[1], flow.screenChoice.characterBody[1].character.CharacterExport());
-		flow.screenChoice.SelectCharacter(SceneButton(flow.screenChoice.characterButton[1], "button", "2"));
+		Click("CreateScreenChoice.SelectCharacter", "screenChoice/2/characterButton");
 		Assert.Same(flow.screenChoice.characterBody[1].character, flow.playerCharacter);
 		Click("CreateScreenChoice.EditCharacter");
 
