@@ -89,6 +89,15 @@ public static class Program
 		foreach (string field in new[] { "tabSprites", "tabButtons" })
 			Engine.SetSceneField(typeof(MailSubscreen), field, 3);
 		Engine.SetSceneField(typeof(OnlineHighScoresScreen), "highscoreButtonPrefab", 0, under: "highscoreTableParent");
+		// Parts the scenes hold shown that no code shows (the candidate's bio, the tips' kitty and bubble); bodies and badges of their own.
+		foreach (var shown in new[] { (typeof(HotSeatScreen), "candidateBio"), (typeof(SalonScreen), "candidateBio"), (typeof(MatchTesting), "bioLeft"),
+			(typeof(MatchTesting), "bioRight"), (typeof(WaiterTesting), "waiter"), (typeof(PauseMenu), "kitty") })
+			Engine.SetSceneField(shown.Item1, shown.Item2, 0, shown: true);
+		Engine.SetSceneField(typeof(SmallKitty), "bubble", 0, shown: true, on: "kitty");
+		Engine.SetSceneField(typeof(TitleScreen), "body", 0, own: true);
+		foreach (string field in new[] { "yourNameBadge", "otherNameBadge" })
+			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 0, own: true);
+		Engine.SetSceneField(typeof(NameBadge), "characterSprites", 0, own: true);
 		// The mid-date games: a card's two corners, the three rounds of rock-paper-scissors, the six desserts
 		// and answer buttons (one for each kind of part, in the enum's order), the four signal bars.
 		foreach (string field in new[] { "cardLetter", "suitSymbol" })

@@ -114,6 +114,7 @@ public class AgencyTests : System.IDisposable
 		string[] tabOne = Page(hotSeat);
 		Program.Click("DatabaseButton.OnClick", "0");
 		Assert.Equal(tabOne[0], hotSeat.candidateBio.characterName.text);
+		Assert.True(hotSeat.candidateBio.gameObject.activeInHierarchy);
 		hotSeat.ShowDatabase();
 		Program.Click("DatabaseTabs.TabTwo");
 		string[] tabTwo = Page(hotSeat);
@@ -358,6 +359,8 @@ public class AgencyTests : System.IDisposable
 		Program.Click("FlowDatingAgency.Flow", "10");
 		SalonScreen salon = agency.salon;
 		Character client = Top.client;
+		Program.Click("SalonScreen.CandidateButton");
+		Assert.True(salon.candidateBio.characterName.gameObject.activeInHierarchy);
 
 		// Hair colour: three options at the sheet's price and the time price.
 		Program.Click("SalonScreen.ShowHairColourOptions");

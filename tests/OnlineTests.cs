@@ -169,6 +169,11 @@ public class OnlineTests : IDisposable
 		Assert.Equal(friend.firstName, OnlineHighScores.Instance.GetCharacterForFriendID("friend-a").firstName);
 		Assert.Equal("Ann Friend", screen.otherNameBadge.playerName.text);
 		Assert.Equal(new[] { "5", "5" }, screen.comparisonMatchesThisWeekLabels.Take(2).Select(l => l.text));
+		// The personality view and back, then back to the table.
+		Program.Click("OnlineHighScoresScreen.ChangeComparison");
+		Program.Click("OnlineHighScoresScreen.ChangeComparison");
+		Program.Click("OnlineHighScoresScreen.BackButtonClicked");
+		Assert.True(screen.highscoreTableParent.activeInHierarchy);
 	}
 
 	[Fact]

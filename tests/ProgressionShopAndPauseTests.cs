@@ -209,9 +209,9 @@ public class ProgressionShopAndPauseTests
 		Program.Click("PauseMenu.ChangeTipCategoryUp");
 		string category = Top.pauseMenu.tipCategoryLabel.text;
 		string[] tips = ConversationData.kitty_tips.Skip(1).Where(r => r[1] == category).Select(r => r[2]).ToArray();
-		Assert.Contains(Top.pauseMenu.kitty.bubble.bubbleText.text, tips);
+		Assert.Contains(Label("Top/pauseScreen/kitty/bubble/bubbleText"), tips);
 		Program.Click("PauseMenu.NextTip");
-		Assert.Contains(Top.pauseMenu.kitty.bubble.bubbleText.text, tips);
+		Assert.Contains(Label("Top/pauseScreen/kitty/bubble/bubbleText"), tips);
 		Program.Click("PauseMenu.UnPaused");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(AudioListener.pause);

@@ -16,7 +16,11 @@ public class StartTests
 		Assert.NotNull(Player.character);
 
 		Program.Click("TitleScreen.GoToMainMenu");
-		Engine.Run(10f);
+		Engine.Run(1.5f);
+		// The loading screen's Kitty tip.
+		Assert.Contains(Top.Instance.loadingScreen.kitty.bubble.bubbleText.text, ConversationData.kitty_tips.Select(r => r[2]));
+		Assert.True(Top.Instance.loadingScreen.kitty.bubble.bubbleText.gameObject.activeInHierarchy);
+		Engine.Run(8.5f);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Single(Engine.FindAll<FlowMainMenu>());
 		Assert.Empty(Engine.FindAll<TitleScreen>());

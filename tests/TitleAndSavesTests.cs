@@ -102,6 +102,7 @@ public class TitleAndSavesTests
 		TitleScreen title = Engine.FindAll<TitleScreen>().First();
 		Assert.Equal("GameA", Player.saveName);
 		Assert.Same(Player.character, title.body.character);
+		Assert.True(title.body.gameObject.activeInHierarchy);
 		Assert.Equal("Ann", Player.character.customFirstName);
 		Assert.Equal(250u, Player.GetCoins());
 		Assert.True(Player.level > 1);

@@ -844,6 +844,7 @@ namespace UnityEngine
 					// Its container sits inside another field's object (filled before it).
 					if (cur == null && sf != null && sf.Under != null && f.GetValue(c) is GameObject placed)
 						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(sf.Under).GetValue(c)).transform;
+					if (cur == null && sf != null && sf.Shown && f.GetValue(c) is Component shownPart) shownPart.m_gameObject.m_activeSelf = true;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 				{
@@ -1119,7 +1120,7 @@ namespace UnityEngine
 		static Object MakeRef(Component owner, Type ft, string name, HashSet<object> used, int depth, int arrayDepth, bool nestedArray, bool inHolder = false, bool ownObject = false)
 		{
 			GameObject go = owner.m_gameObject;
-			if (inHolder && !IsAsset(ft) && (IsStubType(ft) || ft == typeof(GameObject) || ft == typeof(Object) || FindForField(owner, ft, used, nestedArray) == null))
+			if (inHolder && !IsAsset(ft) && (IsStubType(ft) || ft == typeof(GameObject) || ft == typeof(Object) || ownObject || FindForField(owner, ft, used, nestedArray) == null))
 				go = NewSceneObject(name + "Holder", go);
 			Object made;
 			if (IsAsset(ft))
