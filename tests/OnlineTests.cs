@@ -209,6 +209,20 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void TheWeeklyLeaderboardLetterReadsTheRankAndTableWithNoToken()
+	{
+		Post("/playerstats", StatsDoc("me", "fb-me", "Me Player", 0, 4, 4, "{\"fb-a\":\"friend-a\",\"fb-b\":\"friend-b\"}"));
+		Post("/playerstats", StatsDoc("friend-a", "fb-a", "Ann Friend", 5, 1, 9));
+		Post("/playerstats", StatsDoc("friend-b", "fb-b", "Bob Friend", 2, 7, 7));
+		StartAtMainMenu("avatar-me", "me", "fb-me", () => Player.highscoreSaveData.lastDailyUpdateTime = DateTime.UtcNow.AddDays(-7));
+
+		string text = Top.lettersFacebook.Single().letterText;
+		Assert.Contains("2nd in the Couples Made table", text);
+		Assert.Contains("2nd in the Reputation table", text);
+		Assert.DoesNotContain("@", text);
+	}
+
+	[Fact]
 	public void TurningOnlineOffDeletesThePlayersRecordsOnTheServer()
 	{
 		Post("/playerstats", StatsDoc("me", "fb-me", "Me Player", 1, 0, 1));
