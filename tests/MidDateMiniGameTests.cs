@@ -159,6 +159,24 @@ public class MidDateMiniGameTests : IDisposable
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
+	public void AWonMiniGameRaisesTheDatesScoreAndALostOneLowersItWithAStrike(bool win)
+	{
+		StartMiniGame(1);
+		// Squashing the spider wins with a date who hates spiders and loses with one who likes them.
+		Top.candidate.pControl = win;
+		DateScoring scoring = flow.dateScoring;
+		int before = scoring.candidateScore;
+		Next(2);
+		Program.Click("Spider.Squash");
+		AssertHandedBack();
+		Assert.Equal(win ? 1 : -1, Math.Sign(scoring.candidateScore - before));
+		Assert.Equal(win ? 0 : 1, scoring.candidateStrikes);
+		Assert.Equal(scoring.candidateScore + "%", scoring.candidateTotalBar.percentLabel.text);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
 	public void StifleAFartGuessesHigherOrLowerOnTheCards(bool guessRight)
 	{
 		StartMiniGame(2);
