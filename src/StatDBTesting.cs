@@ -16,9 +16,9 @@ public class StatDBTesting : MonoBehaviour
 	public int reputationUpPoints = 120;
 	public int reputationDownPoints = 150;
 	
-	void Update () 
+	void Start () 
 	{
-	
+		StartCoroutine(CreateTestCharacters());
 	}
 	
 	IEnumerator CreateTestCharacters()
