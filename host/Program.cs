@@ -49,12 +49,14 @@ public static class Program
 		Engine.RegisterScene(4, "GameCompleteScreen", typeof(GameCompleteScreen));
 		Engine.RegisterScene(-1, "Empty", typeof(Empty));
 		// What the scenes hold that the code counts on (README: what the scenes held).
-		Engine.SetSceneField(typeof(MapSubscreen), "buildings", 10);
+		Engine.SetSceneField(typeof(MapSubscreen), "buildings", 10, each: (building, i) => ((MapBuilding)building).stereotypeIndex = i);
 		Engine.SetSceneField(typeof(CreateScreenChoice), "characterBody", 3);
 		Engine.SetSceneField(typeof(CreateScreenChoice), "characterButton", 3);
 		Engine.SetSceneField(typeof(CreateScreenStereotype), "stereotypeButtons", 10);
 		Engine.SetSceneField(typeof(FruitMachine), "wheel", 3);
-		Engine.SetSceneField(typeof(FruitMachine), "wheelClass", 3);
+		// A wheel's cells sit in its reel (parentObject), the reel the machine spins, under the wheel's window (panel).
+		Engine.SetSceneField(typeof(FruitMachine), "wheelClass", 3, inside: "wheel", each: (w, i) => { FruitMachineWheel wheel = (FruitMachineWheel)w; wheel.parentObject = wheel.transform.parent; wheel.panel.transform.parent = wheel.parentObject.parent; });
+		Engine.SetSceneField(typeof(FruitMachine), "wheelStartVelocity", 0, value: 24f);
 		Engine.SetSceneField(typeof(WheelOfFortune), "segment", 12);
 		foreach (string field in new[] { "choiceButton", "buttonLabel", "backgroundSprite", "truthSprite", "answerSprite", "truthLabel" })
 			Engine.SetSceneField(typeof(ChoiceBubble), field, 5);
@@ -107,6 +109,9 @@ public static class Program
 		Engine.SetSceneField(typeof(Trolley), "dessertSprite", 6);
 		Engine.SetSceneField(typeof(SpotTheDifferenceGame), "buttons", 6, each: (button, i) => ((SpotTheDifferenceButton)button).appearance = (SpotTheDifferenceGame.AppearanceType)i);
 		Engine.SetSceneField(typeof(FindInPictureGame), "signalBarTopSprite", 4);
+		// A bio's three hobby backings; the envelope layouts for 1 to 12 venues, named by their count, in rows of up to 4.
+		Engine.SetSceneField(typeof(Bio), "interestBackings", 3);
+		Engine.SetSceneField(typeof(EnvelopeScreen), "envelopeConfigurations", 12, each: (p, i) => { EnvelopePositioner rows = (EnvelopePositioner)p; rows.row1Amount = Math.Min(i + 1, 4); rows.row3Amount = Math.Max(i - 7, 0); rows.row2Amount = i + 1 - rows.row1Amount - rows.row3Amount; });
 		if (string.IsNullOrEmpty(sceneRoot))
 		{
 			Engine.LoadScene(0);

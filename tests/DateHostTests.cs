@@ -48,11 +48,22 @@ public class DateHostTests : System.IDisposable
 			{
 				// The occupation talk always ends in a choice: its cell is picked as the host picks one.
 				FruitMachineItem job = Engine.FindAll<FruitMachineItem>().First(x => DateTests.Active(x) && Key(x.buttonTopic) == "occu");
-				Assert.StartsWith("clicked", Program.Command("click FruitMachine.ChooseConversation fruitMachine/" + job.transform.parent.name + "/" + job.name));
+				Assert.StartsWith("clicked", Program.Command("click FruitMachine.ChooseConversation fruitMachine/" + job.transform.parent.parent.name + "/" + job.transform.parent.name + "/" + job.name));
 			}
 			DateTests.Act(flow, 1);
 		}
 		Assert.True(clicked, "no choice bubble came up");
 		Assert.True(named, "no fruit machine came up");
+	}
+
+	[Fact]
+	public void TheFruitMachinesReelsStopWhereTheirSpinTakesThem()
+	{
+		Program.Start("Test");
+		foreach (string line in new[] { "wait 2", "click FruitMachine.SpinWheels", "wait 10" })
+			Program.Command(line);
+		// A reel spins on while those before it slow down, so each stops further on, none on its first cell.
+		int[] stops = Engine.FindAll<FruitMachine>().Single().buttonSelected.Take(3).ToArray();
+		Assert.True(stops[0] > 0 && stops[1] > stops[0] && stops[2] > stops[1], string.Join(", ", stops));
 	}
 }

@@ -63,10 +63,10 @@ public class ProgressionShopAndPauseTests
 		Engine.Run(4f);
 		if (kind == "stereotype")
 		{
-			// Kitty's word, then the map: a district picked and confirmed.
+			// Kitty's word, then the map: the fourth building tapped and confirmed.
 			Program.Click("KittySubscreen.AdvanceColliderClicked");
 			Engine.Run(3f);
-			Program.Click("MapSubscreen.StereotypeClicked", "3");
+			Program.Click("MapBuilding.OnClick", "3");
 			Engine.Run(1f);
 			Program.Click("MapSubscreen.ContinueButtonClicked");
 			Engine.Run(3f);

@@ -34,13 +34,13 @@ namespace UnityEngine
 		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), the array
 		/// field whose element of the same number holds each element (In: a button's own label), whether its objects
 		/// show from the start though their own code shows and hides them (the line-up's waiters), and what
-		/// the scene sets on each element (Each: the element and its index).</summary>
-		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; }
+		/// the scene sets on each element (Each: the element and its index), or the value it sets in a number field (Value).</summary>
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; public object Value; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null, string on = null)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null, string on = null, object value = null)
 		{
-			s_sceneFields[(on != null ? on + "/" : "") + type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each };
+			s_sceneFields[(on != null ? on + "/" : "") + type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each, Value = value };
 		}
 
 		static SceneField SceneFieldOf(FieldInfo f, Component c)
@@ -868,6 +868,7 @@ namespace UnityEngine
 						}
 					if (cur == null) f.SetValue(c, arr);
 				}
+				else if (sf != null && sf.Value != null) f.SetValue(c, sf.Value);
 				else if (cur == null) f.SetValue(c, DefaultValue(ft, 0));
 			}
 		}
