@@ -14,6 +14,8 @@ public static class GameFixture
 	public static void Reset()
 	{
 		Engine.Reset();
+		// A new process starts the game's dates count at 0: dates left by earlier tests would bring up the rate-game popup.
+		Top.datesSinceRateGamePopup = 0;
 		string saves = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (Directory.Exists(saves))
 			Directory.Delete(saves, true);
