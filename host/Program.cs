@@ -74,6 +74,7 @@ public static class Program
 			Engine.SetSceneField(typeof(LineUp), field, 3, field, inside: "waiterButtons");
 		Engine.SetSceneField(typeof(LineUp), "lineupCharacter", 3, own: true, shown: true);
 		Engine.SetSceneField(typeof(MakeWaiter), "characterBody", 0, own: true);
+		Engine.SetSceneField(typeof(MakeWaiter), "charAnim", 0, of: "characterBody");
 		Engine.SetSceneField(typeof(CharacterBody), "charAnim", 0, own: true);
 		Engine.SetSceneField(typeof(Phone), "phoneButtons", 10, "{0}", 0);
 		Engine.SetSceneField(typeof(Phone), "waiter", 0, own: true);
@@ -100,6 +101,9 @@ public static class Program
 		foreach (string field in new[] { "yourNameBadge", "otherNameBadge" })
 			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 0, own: true);
 		Engine.SetSceneField(typeof(NameBadge), "characterSprites", 0, own: true);
+		// The letter-score overlay's row templates, in holders inside the panel that its ToggleStats shows and ClearStats empties.
+		foreach (string field in new[] { "categoryNameLabel", "clientNameLabel", "candidateNameLabel" })
+			Engine.SetSceneField(typeof(DebugLetterScoring), field, 0, under: "informationObject");
 		// The mid-date games: a card's two corners, the three rounds of rock-paper-scissors, the six desserts
 		// and answer buttons (one for each kind of part, in the enum's order), the four signal bars.
 		foreach (string field in new[] { "cardLetter", "suitSymbol" })
@@ -112,6 +116,27 @@ public static class Program
 		// A bio's three hobby backings; the envelope layouts for 1 to 12 venues, named by their count, in rows of up to 4.
 		Engine.SetSceneField(typeof(Bio), "interestBackings", 3);
 		Engine.SetSceneField(typeof(EnvelopeScreen), "envelopeConfigurations", 12, each: (p, i) => { EnvelopePositioner rows = (EnvelopePositioner)p; rows.row1Amount = Math.Min(i + 1, 4); rows.row3Amount = Math.Max(i - 7, 0); rows.row2Amount = i + 1 - rows.row1Amount - rows.row3Amount; });
+		// The kitty's bubble sprites, by whose name the glitzy frame finds the bubble it frames (the title's and the bubble-below
+		// message's beside their labels).
+		foreach (Type bubble in new[] { typeof(SpeechBubble), typeof(KittyMessageTitle), typeof(KittyMessageMultiline) })
+			Engine.SetSceneField(bubble, "bubbleSprite", 0, each: (sprite, i) => ((UISprite)sprite).spriteName = "speechbubble");
+		foreach (Type message in new[] { typeof(KittyMessageTitle), typeof(KittyMessageBubbleBelow) })
+			Engine.SetSceneField(message, "label", 0, each: (label, i) => new GameObject("bubbleSprite", typeof(UISprite)) { transform = { parent = ((UILabel)label).transform.parent } }.GetComponent<UISprite>().spriteName = "speechbubble");
+		// What the scenes held hidden: the mailbox's new-mail icon; the spider game, with the spider in it; the memory cloud
+		// template, in a hidden holder of its own (its copies show).
+		Engine.SetSceneField(typeof(MainMenu1), "mailboxNewIconGO", 0, each: (icon, i) => ((GameObject)icon).SetActive(false));
+		Engine.SetSceneField(typeof(SpiderGame), "spiderGameParentObject", 0, each: (game, i) =>
+		{
+			((GameObject)game).transform.parent.GetComponent<SpiderGame>().spider.transform.parent = ((GameObject)game).transform;
+			((GameObject)game).SetActive(false);
+		});
+		Engine.SetSceneField(typeof(ChildhoodMemories), "memoryCloudPrefab", 0, each: (cloud, i) =>
+		{
+			GameObject holder = new GameObject("memoryCloudPrefabHolder");
+			holder.transform.parent = ((Component)cloud).transform.parent;
+			((Component)cloud).transform.parent = holder.transform;
+			holder.SetActive(false);
+		});
 		if (string.IsNullOrEmpty(sceneRoot))
 		{
 			Engine.LoadScene(0);

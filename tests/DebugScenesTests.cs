@@ -72,6 +72,24 @@ public class DebugScenesTests : IDisposable
 	}
 
 	[Fact]
+	public void ASecondMatchReplacesTheRowsOfLetterScores()
+	{
+		Program.Start("MatchTesting");
+		Transform rows = Engine.FindAll<DebugLetterScoring>().Single().categoryNameLabel.transform.parent;
+		int count = rows.childCount;
+		Program.Click("MatchTesting.TwoRandomCharacters");
+		Assert.Equal(count, rows.childCount);
+	}
+
+	[Fact]
+	public void RestaurantTestingReplacesTheSetItLoads()
+	{
+		Program.Start("RestaurantTesting");
+		Program.Command("key Q");
+		Assert.Equal(1, Engine.FindAll<RestaurantTesting>().Single().backgroundPanel.transform.childCount);
+	}
+
+	[Fact]
 	public void TheSpreadsheetToolBringsBackThePublishedSheets()
 	{
 		string original = CopyResources();

@@ -65,8 +65,8 @@ public class EndDateMiniGameTests : IDisposable
 	static void AssertEndOfDate(RestaurantFlow flow)
 	{
 		NextUntil(flow, () => flow.stageNumber == 14);
-		// None thrown by the date or the mini-games (the Kitty bubbles are another area's).
-		string[] ours = { "RestaurantFlow", "ConversationTools", "GetTheBill", "LineUp", "Phone", "TipTheWaiter", "SplitTheBill", "ComplimentsToChef", "SimonSays", "ChocolateBox" };
+		// None thrown by the date, the mini-games, the waiter's animator or Kitty's glitzy bubble.
+		string[] ours = { "RestaurantFlow", "ConversationTools", "GetTheBill", "LineUp", "Phone", "TipTheWaiter", "SplitTheBill", "ComplimentsToChef", "SimonSays", "ChocolateBox", "CharAnim", "KittyMessageGlitzyBubble" };
 		Assert.Empty(Engine.Exceptions.Where(e => ours.Any(o => e.StackTrace.Contains(" " + o))));
 	}
 

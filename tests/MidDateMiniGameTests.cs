@@ -232,7 +232,7 @@ public class MidDateMiniGameTests : IDisposable
 		// The clouds in the grid, numbered as the host's click numbers the active ones.
 		ChildhoodMemoryCloud[] active = Engine.FindAll<ChildhoodMemoryCloud>().Where(c => c.gameObject.activeInHierarchy).ToArray();
 		ChildhoodMemoryCloud[] clouds = active.Where(c => c.transform.parent == memories.cloudsParent.transform).ToArray();
-		Assert.Equal(8, clouds.Length);
+		Assert.Equal(8, active.Length);
 		Assert.Equal("Guesses Remaining = 3", memories.guessesRemainingLabel.text);
 		// The hint buys a fourth guess for 50 coins, once the coins are there.
 		Program.Click("ChildhoodMemories.CheatButtonClicked");

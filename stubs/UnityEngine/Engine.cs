@@ -33,14 +33,15 @@ namespace UnityEngine
 		/// game component field that refers to an object of its own (a waiter's body, not the client's), the
 		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), the array
 		/// field whose element of the same number holds each element (In: a button's own label), whether its objects
-		/// show from the start though their own code shows and hides them (the line-up's waiters), and what
-		/// the scene sets on each element (Each: the element and its index), or the value it sets in a number field (Value).</summary>
-		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; public object Value; }
+		/// show from the start though their own code shows and hides them (the line-up's waiters), what
+		/// the scene sets on each element or on the object (Each: the element and its index), or the value it sets in a number field (Value), and the field of the same name of another field's object
+		/// that it is (Of: a waiter's animator, its body's).</summary>
+		public class SceneField { public int Count; public string Names; public int First = 1; public bool Own; public string Under; public string In; public bool Shown; public Action<Object, int> Each; public object Value; public string Of; }
 		static readonly Dictionary<string, SceneField> s_sceneFields = new Dictionary<string, SceneField>();
 
-		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null, string on = null, object value = null)
+		public static void SetSceneField(Type type, string field, int count, string names = null, int first = 1, bool own = false, string under = null, string inside = null, bool shown = false, Action<Object, int> each = null, string on = null, object value = null, string of = null)
 		{
-			s_sceneFields[(on != null ? on + "/" : "") + type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each, Value = value };
+			s_sceneFields[(on != null ? on + "/" : "") + type.Name + "." + field] = new SceneField { Count = count, Names = names, First = first, Own = own, Under = under, In = inside, Shown = shown, Each = each, Value = value, Of = of };
 		}
 
 		static SceneField SceneFieldOf(FieldInfo f, Component c)
@@ -454,13 +455,14 @@ namespace UnityEngine
 					CancelInvoke(mb, null);
 					if (mb.m_awoken && !mb.m_destroyCalled) { mb.m_destroyCalled = true; Call(mb, "OnDestroy"); }
 				}
+			// Out of its parent while it is live (a destroyed object equals no other, itself neither).
+			Transform t = go.m_transform;
+			if (t.m_parent != null) { t.m_parent.m_children.Remove(t); t.m_parent = null; }
 			foreach (GameObject g in tree)
 			{
 				g.m_destroyed = true;
 				foreach (Component c in g.m_components) c.m_destroyed = true;
 			}
-			Transform t = go.m_transform;
-			if (t.m_parent != null) { t.m_parent.m_children.Remove(t); t.m_parent = null; }
 		}
 
 		static void DestroyComponent(Component c)
@@ -829,6 +831,7 @@ namespace UnityEngine
 					if (f.GetValue(c) == null && SceneFieldOf(f, c) != null) f.SetValue(c, MakeRef(c, f.FieldType, f.Name, used, depth, arrayDepth, false));
 				return;
 			}
+			List<FieldInfo> of = new List<FieldInfo>();
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				Type ft = f.FieldType;
@@ -837,13 +840,15 @@ namespace UnityEngine
 				if (cur == null && !IsRead(f) && !IsSingleton(ft) && sf == null) continue;
 				// A field of the component's own type (an "Instance" slot its Awake fills) is left empty, as a scene leaves it.
 				if (cur == null && ft == c.GetType()) continue;
+				if (cur == null && sf != null && sf.Of != null) { of.Add(f); continue; }
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
 					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), sf != null && sf.Own));
 					else used.Add(cur);
+					if (cur == null && sf != null && sf.Each != null && f.GetValue(c) is Object one) sf.Each(one, 0);
 					// Its container sits inside another field's object (filled before it).
-					if (cur == null && sf != null && sf.Under != null && f.GetValue(c) is GameObject placed)
-						placed.transform.parent.parent = ((GameObject)c.GetType().GetField(sf.Under).GetValue(c)).transform;
+					if (cur == null && sf != null && sf.Under != null)
+						(f.GetValue(c) as GameObject ?? ((Component)f.GetValue(c)).m_gameObject).transform.parent.parent = ((GameObject)c.GetType().GetField(sf.Under).GetValue(c)).transform;
 					if (cur == null && sf != null && sf.Shown && f.GetValue(c) is Component shownPart) shownPart.m_gameObject.m_activeSelf = true;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
@@ -870,6 +875,11 @@ namespace UnityEngine
 				}
 				else if (sf != null && sf.Value != null) f.SetValue(c, sf.Value);
 				else if (cur == null) f.SetValue(c, DefaultValue(ft, 0));
+			}
+			foreach (FieldInfo f in of)
+			{
+				object holder = c.GetType().GetField(SceneFieldOf(f, c).Of).GetValue(c);
+				f.SetValue(c, holder.GetType().GetField(f.Name).GetValue(holder));
 			}
 		}
 
