@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The start: does the engine's part and no more. It registers the scenes, builds scene 0 (the Top prefab and
 /// the title screen) or the scene root named by the first argument, runs the player loop and reads typed
-/// commands for the engine's input and screen: click Type.Method [n] [args], open path, type path text, inspect Type.member, key K, wait S,
+/// commands for the engine's input and screen: click Type.Method [n] [args], open path, type path text, drag path x1 y1 x2 y2 [steps], inspect Type.member, key K, wait S,
 /// screen, quit.
 /// </summary>
 public static class Program
@@ -212,8 +212,10 @@ public static class Program
 			return "typed " + text;
 		case "inspect":
 			return Inspect(words[1]);
+		case "drag":
+			return Drag(words.Skip(1).ToArray());
 		default:
-			return "commands: click Type.Method [n] [args], open path, type path text, inspect Type.member, key K, wait S, screen, quit";
+			return "commands: click Type.Method [n] [args], open path, type path text, drag path x1 y1 x2 y2 [steps], inspect Type.member, key K, wait S, screen, quit";
 		}
 	}
 
@@ -243,6 +245,32 @@ public static class Program
 			behaviour.StartCoroutine(routine);
 		Engine.Step();
 		return "clicked " + Path(target.transform) + " " + type.Name + "." + methodName;
+	}
+
+	/// <summary>A finger as NGUI's UICamera delivers it to the object under it: pressed at the first screen position, moved to the
+	/// second in steps (a frame each), lifted; UICamera.current is the UI camera, the touch is over the object.</summary>
+	static string Drag(string[] words)
+	{
+		GameObject touched = (GameObject)Argument(words[0], typeof(GameObject));
+		float[] xy = words.Skip(1).Take(4).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		int steps = words.Length > 5 ? int.Parse(words[5]) : 10;
+		UICamera.current = (UICamera)UnityEngine.Object.FindObjectOfType(typeof(UICamera)) ?? new GameObject("UI camera").AddComponent<UICamera>();
+		UICamera.currentTouch = new UICamera.MouseOrTouch { current = touched };
+		UICamera.lastTouchPosition = new Vector2(xy[0], xy[1]);
+		touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Engine.Step();
+		for (int i = 1; i <= steps; i++)
+		{
+			Vector2 last = UICamera.lastTouchPosition;
+			UICamera.lastTouchPosition = Vector2.Lerp(new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]), (float)i / steps);
+			touched.SendMessage("OnDrag", UICamera.lastTouchPosition - last, SendMessageOptions.DontRequireReceiver);
+			Engine.Step();
+		}
+		touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		UICamera.current = null;
+		UICamera.currentTouch = null;
+		Engine.Step();
+		return "dragged " + Path(touched.transform);
 	}
 
 	/// <summary>A typed argument: a number, bool or text, or the object path (or its end) of an active object that a button would send

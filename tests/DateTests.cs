@@ -212,6 +212,24 @@ public class DateTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheLeverDraggedPastItsBottomSpinsTheReels()
+	{
+		RestaurantFlow flow = StartDate();
+		for (int i = 0; i < 100 && !Active(flow.fruitMachine); i++)
+			Act(flow, 1);
+		// The screen's centre (568, 320) is the UI root's origin; the lever spins below 50 UI pixels above it. The reels
+		// that stop show Kitty's tutorial, then their buttons.
+		foreach (int y in new[] { 400, 300 })
+		{
+			Assert.StartsWith("dragged", Program.Command("drag fruitMachine/lever 583 490 583 " + y));
+			Engine.Run(8f);
+			Program.Click("TopKittyMessage.HideMessage");
+			Engine.Run(1f);
+			Assert.Equal(y == 300, Active(flow.fruitMachine.wheelClass[0].upButton));
+		}
+	}
+
+	[Fact]
 	public void ThreeStrikesAbandonTheDate()
 	{
 		RestaurantFlow flow = StartDate();

@@ -393,6 +393,21 @@ public class EndDateMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void ChocolateBoxFavouriteFliesItsCoinsToTheCounter()
+	{
+		RestaurantFlow flow = StartEndEvent(14);
+		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
+		NextUntil(flow, () => box.gameObject.activeInHierarchy);
+		Program.Click("ChocolateBoxGame.AnimateInFinished");
+		NextUntil(flow, () => box.cheatButton.gameObject.activeInHierarchy);
+		// A seed whose first flavour drawn is the candidate's favourite, so the first good pick is it.
+		UnityEngine.Random.seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.seed = s; return UnityEngine.Random.Range(0, 12) == flow.chocolateBox.candidateFavouriteNumber; });
+		ClickOn(box.chocolateArray.First(c => c.gameObject.activeSelf && !c.isBad), "OnClick");
+		Engine.Run(3f);
+		Assert.Equal("10", Top.kittyButton.coinTotal.text);
+	}
+
+	[Fact]
 	public void ChocolateBoxHintTakesOutABadChocolateForCoinsAndIsRefusedWithout()
 	{
 		RestaurantFlow flow = StartEndEvent(14, 15, 3);

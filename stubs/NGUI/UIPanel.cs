@@ -1,4 +1,4 @@
-// Stand-in for NGUI 3's UIPanel, UIRoot and UIDrawCall: a panel keeps its alpha and clipping; nothing is drawn.
+// Stand-in for NGUI 3's UIPanel, UIRoot and UIDrawCall: a panel keeps its alpha and clipping, the root scales itself; nothing is drawn.
 using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
@@ -58,4 +58,11 @@ public class UIPanel : UIRect
 public class UIRoot : MonoBehaviour
 {
 	public int manualHeight = 720;
+
+	// Fixed size, the style the game's manualHeight is for: manualHeight pixels are the UI camera's 2 world units high.
+	void Update()
+	{
+		float size = 2f / manualHeight;
+		transform.localScale = new Vector3(size, size, size);
+	}
 }
