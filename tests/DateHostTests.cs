@@ -65,5 +65,9 @@ public class DateHostTests : System.IDisposable
 		// A reel spins on while those before it slow down, so each stops further on, none on its first cell.
 		int[] stops = Engine.FindAll<FruitMachine>().Single().buttonSelected.Take(3).ToArray();
 		Assert.True(stops[0] > 0 && stops[1] > stops[0] && stops[2] > stops[1], string.Join(", ", stops));
+		// A second spin: frames vary in length, as a device's do, so the reels stop elsewhere.
+		foreach (string line in new[] { "click FruitMachine.Populate", "click FruitMachine.SpinWheels", "wait 10" })
+			Program.Command(line);
+		Assert.NotEqual(stops, Engine.FindAll<FruitMachine>().Single().buttonSelected.Take(3).ToArray());
 	}
 }

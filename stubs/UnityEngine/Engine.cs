@@ -61,6 +61,7 @@ namespace UnityEngine
 		static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
 		static readonly List<KeyValuePair<Object, double>> s_destroyQueue = new List<KeyValuePair<Object, double>>();
 		static double s_time, s_unscaled;
+		static System.Random s_frameJitter = new System.Random(1);
 		static bool s_inStep, s_inEndOfFrame;
 
 		sealed class PendingInvoke { public MonoBehaviour owner; public string method; public double time; public float repeat; }
@@ -140,11 +141,13 @@ namespace UnityEngine
 			try
 			{
 				Time.s_frameCount++;
-				double scaled = FrameTime * Time.timeScale;
-				s_unscaled += FrameTime;
+				// A device's frames vary in length: FrameTime give or take 5%, from a generator seeded at each start.
+				float frame = FrameTime * (0.95f + 0.1f * (float)s_frameJitter.NextDouble());
+				double scaled = frame * Time.timeScale;
+				s_unscaled += frame;
 				s_time += scaled;
 				Time.s_unscaled = (float)s_unscaled;
-				Time.s_unscaledDelta = FrameTime;
+				Time.s_unscaledDelta = frame;
 				Time.s_time = (float)s_time;
 				Time.s_deltaTime = (float)scaled;
 
@@ -187,7 +190,7 @@ namespace UnityEngine
 			s_objects.Clear(); s_behaviours.Clear(); s_tickers.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
 			s_scenes.Clear(); s_sceneFields.Clear(); s_pendingLoad = null; s_loadedLevel = -1; s_loadedLevelName = "";
 			s_built.Clear(); s_buildNesting = 0;
-			s_time = s_unscaled = 0;
+			s_time = s_unscaled = 0; s_frameJitter = new System.Random(1);
 			Time.s_time = Time.s_deltaTime = Time.s_unscaled = Time.s_unscaledDelta = Time.s_levelLoadTime = 0f;
 			Time.s_frameCount = 0; Time.timeScale = 1f;
 			Input.Clear(); Resources.s_cache.Clear(); s_atlases.Clear(); Social.Reset();
