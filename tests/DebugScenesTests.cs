@@ -162,6 +162,7 @@ public class DebugScenesTests : IDisposable
 	[Fact]
 	public void TheDatabaseCheckerListsTheAvatarsAndNamesTheDuplicates()
 	{
+		GameFixture.LoadData();
 		for (int i = 0; i < 3; i++)
 		{
 			Character avatar = ScriptableObject.CreateInstance<Character>();

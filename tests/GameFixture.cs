@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +14,26 @@ using Xunit;
 /// </summary>
 public static class GameFixture
 {
+	// The game's static fields as a new process holds them (the tests share one process): what earlier tests leave in
+	// them (a dates count that brings up the rate-game popup, a pending level-up) would change what the next one sees.
+	static (FieldInfo field, object value)[] s_statics;
+
+	[ModuleInitializer]
+	internal static void KeepStatics()
+	{
+		Type[] types;
+		try { types = typeof(Top).Assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+		s_statics = types.Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+	}
+
+	static object Copy(object value) { return value is Array array ? array.Clone() : value; }
+
 	public static void Reset()
 	{
 		Engine.Reset();
-		// A new process starts the game's dates count at 0: dates left by earlier tests would bring up the rate-game popup.
-		Top.datesSinceRateGamePopup = 0;
+		foreach (var (field, value) in s_statics)
+			field.SetValue(null, Copy(value));
 		string saves = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (Directory.Exists(saves))
 			Directory.Delete(saves, true);

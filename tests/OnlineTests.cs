@@ -141,6 +141,7 @@ public class OnlineTests : IDisposable
 		Post("/playerstats", StatsDoc("me", "fb-me", "Me Player", 0, 0, 0, "{\"fb-a\":\"\",\"fb-b\":\"\",\"fb-c\":\"\"}"));
 		Post("/playerstats", StatsDoc("friend-a", "fb-a", "Ann Friend", 5, 1, 9));
 		Post("/playerstats", StatsDoc("friend-b", "fb-b", "Bob Friend", 2, 7, 7));
+		GameFixture.LoadData();
 		Character friend = ScriptableObject.CreateInstance<Character>();
 		friend.NewRandomCharacter();
 		Post("/matchmaker", "{\"_id\":\"friend-a\",\"character_data\":\"" + Cryptography.Encrypt(friend.OnlineExport()) + "\"}");
