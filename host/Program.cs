@@ -121,7 +121,12 @@ public static class Program
 		foreach (Type bubble in new[] { typeof(SpeechBubble), typeof(KittyMessageTitle), typeof(KittyMessageMultiline) })
 			Engine.SetSceneField(bubble, "bubbleSprite", 0, each: (sprite, i) => ((UISprite)sprite).spriteName = "speechbubble");
 		foreach (Type message in new[] { typeof(KittyMessageTitle), typeof(KittyMessageBubbleBelow) })
-			Engine.SetSceneField(message, "label", 0, each: (label, i) => new GameObject("bubbleSprite", typeof(UISprite)) { transform = { parent = ((UILabel)label).transform.parent } }.GetComponent<UISprite>().spriteName = "speechbubble");
+			Engine.SetSceneField(message, "label", 0, each: (label, i) =>
+			{
+				GameObject sprite = new GameObject("bubbleSprite", typeof(UISprite));
+				sprite.transform.parent = ((UILabel)label).transform.parent;
+				sprite.GetComponent<UISprite>().spriteName = "speechbubble";
+			});
 		// What the scenes held hidden: the mailbox's new-mail icon; the spider game, with the spider in it; the memory cloud
 		// template, in a hidden holder of its own (its copies show).
 		Engine.SetSceneField(typeof(MainMenu1), "mailboxNewIconGO", 0, each: (icon, i) => ((GameObject)icon).SetActive(false));
