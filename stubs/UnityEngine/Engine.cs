@@ -983,22 +983,29 @@ namespace UnityEngine
 		{
 			bool found;
 			KeyValuePair<Type, Type> key = new KeyValuePair<Type, Type>(t, owner);
-			if (s_ownerOnOwnObject.TryGetValue(key, out found)) return found;
+			if (!s_ownerOnOwnObject.TryGetValue(key, out found))
+				s_ownerOnOwnObject[key] = found = OwnCodeHas(t, 4, (il, i) =>
+				{
+					// this.GetComponent<T>(): ldarg.0 then the call.
+					if ((il[i] != 0x28 && il[i] != 0x6F) || i == 0 || il[i - 1] != 0x02) return false;
+					MethodInfo called;
+					try { called = t.Module.ResolveMethod(il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24)) as MethodInfo; }
+					catch (Exception) { return false; }
+					return called != null && called.Name == "GetComponent" && called.DeclaringType == typeof(Component) && called.IsGenericMethod && called.GetGenericArguments()[0].IsAssignableFrom(owner);
+				});
+			return found;
+		}
+
+		// Whether the type's own methods hold, at some offset with span more bytes after it, what the match looks for.
+		static bool OwnCodeHas(Type t, int span, Func<byte[], int, bool> match)
+		{
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				byte[] il = ILOf(m);
-				for (int i = 0; il != null && i + 4 < il.Length && !found; i++)
-				{
-					// this.GetComponent<T>(): ldarg.0 then the call.
-					if ((il[i] != 0x28 && il[i] != 0x6F) || i == 0 || il[i - 1] != 0x02) continue;
-					MethodInfo called;
-					try { called = t.Module.ResolveMethod(il[i + 1] | (il[i + 2] << 8) | (il[i + 3] << 16) | (il[i + 4] << 24)) as MethodInfo; }
-					catch (Exception) { continue; }
-					found = called != null && called.Name == "GetComponent" && called.DeclaringType == typeof(Component) && called.IsGenericMethod && called.GetGenericArguments()[0].IsAssignableFrom(owner);
-				}
-				if (found) break;
+				for (int i = 0; il != null && i + span < il.Length; i++)
+					if (match(il, i)) return true;
 			}
-			return s_ownerOnOwnObject[key] = found;
+			return false;
 		}
 
 		// A game component whose own code shows or hides its object's parent (SetActiveSelf(gameObject.transform.parent.gameObject, ...):
@@ -1008,31 +1015,19 @@ namespace UnityEngine
 		static bool ShowsOwnParent(Type t)
 		{
 			bool shows;
-			if (s_showsOwnParent.TryGetValue(t, out shows)) return shows;
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				byte[] il = ILOf(m);
-				for (int i = 0; il != null && i + 20 < il.Length && !shows; i++)
-					shows = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && CalledName(t.Module, il, i + 6) == "get_transform"
-						&& CalledName(t.Module, il, i + 11) == "get_parent" && CalledName(t.Module, il, i + 16) == "get_gameObject";
-				if (shows) break;
-			}
-			return s_showsOwnParent[t] = shows;
+			if (!s_showsOwnParent.TryGetValue(t, out shows))
+				s_showsOwnParent[t] = shows = OwnCodeHas(t, 20, (il, i) => il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject"
+					&& CalledName(t.Module, il, i + 6) == "get_transform" && CalledName(t.Module, il, i + 11) == "get_parent" && CalledName(t.Module, il, i + 16) == "get_gameObject");
+			return shows;
 		}
 
 		static bool StartsHidden(Type t)
 		{
 			bool hidden;
-			if (s_startsHidden.TryGetValue(t, out hidden)) return hidden;
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				byte[] il = ILOf(m);
-				for (int i = 0; il != null && i + 10 < il.Length && !hidden; i++)
-					hidden = il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject" && (CalledName(t.Module, il, i + 6) == "get_activeSelf"
-						|| il[i + 6] == 0x17 && CalledName(t.Module, il, i + 7) == "SetActive");
-				if (hidden) break;
-			}
-			return s_startsHidden[t] = hidden;
+			if (!s_startsHidden.TryGetValue(t, out hidden))
+				s_startsHidden[t] = hidden = OwnCodeHas(t, 10, (il, i) => il[i] == 0x02 && CalledName(t.Module, il, i + 1) == "get_gameObject"
+					&& (CalledName(t.Module, il, i + 6) == "get_activeSelf" || il[i + 6] == 0x17 && CalledName(t.Module, il, i + 7) == "SetActive"));
+			return hidden;
 		}
 
 		// A game component that keeps a static reference to its own type (set in its Awake) is
