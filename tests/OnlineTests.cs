@@ -178,7 +178,7 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
-	public void TheWeeklyLeaderboardLetterPaysItsBonusCoinsOnce()
+	public void TheWeeklyLeaderboardLetterReadsTheRanksAndPaysItsBonusCoinsOnce()
 	{
 		// Last week: Bob 7, the player 4, Ann 1, so the player was 2nd of 3 in both tables: 10 coins each.
 		Post("/playerstats", StatsDoc("me", "fb-me", "Me Player", 0, 4, 4, "{\"fb-a\":\"friend-a\",\"fb-b\":\"friend-b\"}"));
@@ -188,6 +188,9 @@ public class OnlineTests : IDisposable
 
 		FacebookInformation letter = Top.lettersFacebook.Single();
 		Assert.Equal(20, letter.bonusCoins);
+		Assert.Contains("2nd in the Couples Made table", letter.letterText);
+		Assert.Contains("2nd in the Reputation table", letter.letterText);
+		Assert.DoesNotContain("@", letter.letterText);
 		Assert.Equal(DateHelper.ResetTime(DateTime.UtcNow), DateHelper.ResetTime(Player.highscoreSaveData.lastDailyUpdateTime));
 		uint coins = Player.GetCoins();
 
@@ -207,20 +210,6 @@ public class OnlineTests : IDisposable
 		Assert.True(letter.letterRead);
 		Assert.False(screen.coinRewardObject.activeSelf);
 		Assert.Equal(coins + 20, Player.GetCoins());
-	}
-
-	[Fact]
-	public void TheWeeklyLeaderboardLetterReadsTheRankAndTableWithNoToken()
-	{
-		Post("/playerstats", StatsDoc("me", "fb-me", "Me Player", 0, 4, 4, "{\"fb-a\":\"friend-a\",\"fb-b\":\"friend-b\"}"));
-		Post("/playerstats", StatsDoc("friend-a", "fb-a", "Ann Friend", 5, 1, 9));
-		Post("/playerstats", StatsDoc("friend-b", "fb-b", "Bob Friend", 2, 7, 7));
-		StartAtMainMenu("avatar-me", "me", "fb-me", () => Player.highscoreSaveData.lastDailyUpdateTime = DateTime.UtcNow.AddDays(-7));
-
-		string text = Top.lettersFacebook.Single().letterText;
-		Assert.Contains("2nd in the Couples Made table", text);
-		Assert.Contains("2nd in the Reputation table", text);
-		Assert.DoesNotContain("@", text);
 	}
 
 	[Fact]
