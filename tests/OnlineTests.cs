@@ -170,11 +170,16 @@ public class OnlineTests : IDisposable
 		Assert.Equal(friend.firstName, OnlineHighScores.Instance.GetCharacterForFriendID("friend-a").firstName);
 		Assert.Equal("Ann Friend", screen.otherNameBadge.playerName.text);
 		Assert.Equal(new[] { "5", "5" }, screen.comparisonMatchesThisWeekLabels.Take(2).Select(l => l.text));
-		// The personality view and back, then back to the table.
+		Assert.False(screen.yourBio.gameObject.activeInHierarchy);
+		// The personality view shows both players' icons, filled from their characters, and not the number rows; then back.
 		Program.Click("OnlineHighScoresScreen.ChangeComparison");
+		Assert.True(screen.yourPersonalityIcons.gameObject.activeInHierarchy && screen.otherBio.gameObject.activeInHierarchy);
+		Assert.Equal(friend.pActive ? "active" : "relaxed", screen.otherPersonalityIcons.personalityIcons[0].spriteName);
+		Assert.False(screen.comparisonMatchesThisWeekLabels[0].gameObject.activeInHierarchy);
 		Program.Click("OnlineHighScoresScreen.ChangeComparison");
 		Program.Click("OnlineHighScoresScreen.BackButtonClicked");
 		Assert.True(screen.highscoreTableParent.activeInHierarchy);
+		Assert.False(screen.comparisonStatsParent.activeInHierarchy);
 	}
 
 	[Fact]
