@@ -259,6 +259,10 @@ public static class Program
 		if (method == null)
 			return "no handler " + type.Name + "." + methodName + " taking " + rest.Length + " arguments";
 		object[] values = method.GetParameters().Select((p, i) => Argument(rest[i], p.ParameterType)).ToArray();
+		// A touch, and the button it sends, reach no object whose collider is off; a physics message's collider is no touch.
+		IEnumerable<GameObject> touched = values.OfType<GameObject>().Concat(values.OfType<Component>().Where(c => !(c is Collider2D)).Select(c => c.gameObject));
+		foreach (GameObject missed in (methodName == "OnClick" || methodName == "OnPress" ? touched.Append(target.gameObject) : touched).Where(g => !Touchable(g)))
+			return "missed " + Path(missed.transform) + ": its collider is off";
 		object result = method.Invoke(target, values);
 		if (result is IEnumerator routine && target is MonoBehaviour behaviour)
 			behaviour.StartCoroutine(routine);
@@ -271,6 +275,8 @@ public static class Program
 	static string Drag(string[] words)
 	{
 		GameObject touched = (GameObject)Argument(words[0], typeof(GameObject));
+		if (!Touchable(touched))
+			return "missed " + Path(touched.transform) + ": its collider is off";
 		float[] xy = words.Skip(1).Take(4).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 		int steps = words.Length > 5 ? int.Parse(words[5]) : 10;
 		UICamera.current = (UICamera)UnityEngine.Object.FindObjectOfType(typeof(UICamera)) ?? new GameObject("UI camera").AddComponent<UICamera>();
@@ -290,6 +296,12 @@ public static class Program
 		UICamera.currentTouch = null;
 		Engine.Step();
 		return "dragged " + Path(touched.transform);
+	}
+
+	/// <summary>Whether NGUI's ray can reach the object: it has no collider the code switched off.</summary>
+	static bool Touchable(GameObject touched)
+	{
+		return touched.GetComponents<Collider>().All(c => c.enabled);
 	}
 
 	/// <summary>A typed argument: a number, bool or text, or the object path (or its end) of an active object that a button would send

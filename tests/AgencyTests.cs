@@ -135,8 +135,15 @@ public class AgencyTests : System.IDisposable
 		Program.Click("AreYouSure.NextScreenInFlow");
 		Assert.True(Top.clientChosen);
 
-		// The envelopes: the first date is at venue 1.
+		// The envelopes, closed and shuffled after Kitty's tip and word (a tap before misses them): the first date is at venue 1.
 		Assert.Equal(3, Top.Instance.innerStage);
+		foreach (string word in new[] { "tutorial tip 21", "Pick an envelope" })
+		{
+			Engine.Run(1f);
+			Assert.Contains(word, Program.Screen());
+			Program.Click("TopKittyMessage.HideMessage");
+		}
+		Engine.Run(8f);
 		Envelope[] envelopes = Engine.FindAll<Envelope>().Where(e => e.gameObject.activeInHierarchy).ToArray();
 		Program.Click("Envelope.OnClick", System.Array.FindIndex(envelopes, e => e.dateLocation == 1).ToString());
 		Engine.Run(4f);

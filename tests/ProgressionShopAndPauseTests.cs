@@ -63,14 +63,16 @@ public class ProgressionShopAndPauseTests
 		Engine.Run(4f);
 		if (kind == "stereotype")
 		{
-			// Kitty's word, then the map: the fourth building tapped and confirmed.
+			// Kitty's word, then the map: a building not offered takes no tap; the fourth is tapped and confirmed.
 			Program.Click("KittySubscreen.AdvanceColliderClicked");
 			Engine.Run(3f);
+			Assert.StartsWith("missed", Program.Click("MapBuilding.OnClick", "6"));
 			Program.Click("MapBuilding.OnClick", "3");
 			Engine.Run(1f);
 			Program.Click("MapSubscreen.ContinueButtonClicked");
 			Engine.Run(3f);
 			Assert.Equal("Chic clients unlocked.", Label("FlowMainMenu/screen1/kittyScreen/speechBubble/bubbleText"));
+			Assert.DoesNotContain(6, Progression.stereotypesUnlocked);
 			Program.Click("KittySubscreen.AdvanceColliderClicked");
 		}
 		else if (kind == "personality conv")
