@@ -101,20 +101,15 @@ public static class Program
 		foreach (string field in new[] { "yourNameBadge", "otherNameBadge" })
 			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 0, own: true);
 		Engine.SetSceneField(typeof(NameBadge), "characterSprites", 0, own: true);
-		// The friend comparison's parts, each inside the object of the online screen's field that holds it in the scene: its two
-		// views in the comparison; each player's personality icons and bio in the personality view, shown there; the number rows
-		// (yours and theirs) in the stats view.
-		Action<UnityEngine.Object, int> Into(string holder) => (part, i) =>
-		{
-			Transform t = part is GameObject g ? g.transform : ((Component)part).transform;
-			t.parent = ((GameObject)typeof(OnlineHighScoresScreen).GetField(holder).GetValue(t.parent.GetComponent<OnlineHighScoresScreen>())).transform;
-		};
+		// The friend comparison's parts, inside the objects of the online screen that hold them in the scene: its two views in the
+		// comparison; each player's personality icons and bio in the personality view, shown there; the number rows (yours and
+		// theirs) in the stats view.
 		foreach (string view in new[] { "comparisonPersonalityParent", "comparisonStatsParent" })
-			Engine.SetSceneField(typeof(OnlineHighScoresScreen), view, 0, each: Into("friendComparisonParent"));
+			Engine.SetSceneField(typeof(OnlineHighScoresScreen), view, 0, under: "friendComparisonParent");
 		foreach (string field in new[] { "yourPersonalityIcons", "otherPersonalityIcons", "yourBio", "otherBio" })
-			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 0, own: true, shown: true, each: Into("comparisonPersonalityParent"));
+			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 0, own: true, under: "comparisonPersonalityParent", shown: true);
 		foreach (string field in new[] { "comparisonMatchesThisWeekLabels", "comparisonMatchesBestLabels", "comparisonReputationThisWeekLabels", "comparisonReputationBestLabels" })
-			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 2, field + "{0}", each: Into("comparisonStatsParent"));
+			Engine.SetSceneField(typeof(OnlineHighScoresScreen), field, 2, field + "{0}", under: "comparisonStatsParent");
 		// The letter-score overlay's row templates, in holders inside the panel that its ToggleStats shows and ClearStats empties.
 		foreach (string field in new[] { "categoryNameLabel", "clientNameLabel", "candidateNameLabel" })
 			Engine.SetSceneField(typeof(DebugLetterScoring), field, 0, under: "informationObject");

@@ -31,7 +31,7 @@ namespace UnityEngine
 		/// <summary>What a scene holds that the code counts on and the scene data can't guess, given with the build
 		/// list ("Type.field", or only on the object named on): how many elements an array has, their names ({0} their number from First), a
 		/// game component field that refers to an object of its own (a waiter's body, not the client's), the
-		/// field of the object whose container holds it (Under: a list's row prefab inside its panel), the array
+		/// field of the object that holds it, or its holder where it has one (Under: a list's row prefab inside its panel, a view inside its panel), the array
 		/// field whose element of the same number holds each element (In: a button's own label), whether its objects
 		/// show from the start though their own code shows and hides them (the line-up's waiters), what
 		/// the scene sets on each element or on the object (Each: the element and its index), or the value it sets in a number field (Value), and the field of the same name of another field's object
@@ -849,9 +849,7 @@ namespace UnityEngine
 					if (cur == null) f.SetValue(c, MakeRef(c, ft, f.Name, used, depth, arrayDepth, false, IsParentRead(f) || ShowsOwnParent(ft), sf != null && sf.Own));
 					else used.Add(cur);
 					if (cur == null && sf != null && sf.Each != null && f.GetValue(c) is Object one) sf.Each(one, 0);
-					// Its container sits inside another field's object (filled before it).
-					if (cur == null && sf != null && sf.Under != null)
-						(f.GetValue(c) as GameObject ?? ((Component)f.GetValue(c)).m_gameObject).transform.parent.parent = ((GameObject)c.GetType().GetField(sf.Under).GetValue(c)).transform;
+					if (cur == null && sf != null && sf.Under != null) PutUnder(c, sf.Under, f.GetValue(c));
 					if (cur == null && sf != null && sf.Shown && f.GetValue(c) is Component shownPart) shownPart.m_gameObject.m_activeSelf = true;
 				}
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
@@ -870,6 +868,7 @@ namespace UnityEngine
 							if (levels > 1) PutInHolders(c, made, f.Name + "[" + i + "]", levels - 1);
 							else if (slots) PutInHolders(c, made, (i + 1).ToString(), 1, "");
 							else if (sf != null && sf.In != null) PutInto(made, ((Array)c.GetType().GetField(sf.In).GetValue(c)).GetValue(i));
+							else if (sf != null && sf.Under != null && made != null) PutUnder(c, sf.Under, made);
 							if (sf != null && sf.Shown && made is Component) ((Component)made).m_gameObject.m_activeSelf = true;
 							arr.SetValue(made, i);
 							if (sf != null && sf.Each != null && made != null) sf.Each(made, i);
@@ -940,6 +939,14 @@ namespace UnityEngine
 			GameObject into = holder as GameObject ?? (holder as Component)?.m_gameObject;
 			if (mc == null || into == null) return;
 			Reparent(mc.m_gameObject.m_transform, into);
+		}
+
+		// Puts a made part inside the object of another of the owner's fields (filled before it): the part itself, or its holder
+		// where it sits in one.
+		static void PutUnder(Component owner, string field, object made)
+		{
+			Transform t = (made as GameObject ?? ((Component)made).m_gameObject).m_transform;
+			Reparent(t.m_parent == owner.m_gameObject.m_transform ? t : t.m_parent, (GameObject)owner.GetType().GetField(field).GetValue(owner));
 		}
 
 		// Moves a scene-data object under another as the scene holds it (its local place kept).
