@@ -189,6 +189,10 @@ public class AfterDateTests : System.IDisposable
 		Top.AddCoinsToPlayer(500);
 		uint coins = Player.GetCoins();
 		int completed = Player.gameCompletedCount;
+		// The town's name is drawn from the clock's seed (Player.NewPlayer): drawn again from a fixed one, so that the new name
+		// can't be the old one by chance.
+		UnityEngine.Random.seed = 5;
+		Player.playerTown = TownNameGenerator.GenerateTownName();
 		string town = Player.playerTown;
 		Top.defeatedKitty = true;
 		Top.Instance.GoToGameCompleteScreen();

@@ -46,8 +46,12 @@ public class DateHostTests : System.IDisposable
 			FruitMachine machine = flow.fruitMachine;
 			if (DateTests.Active(machine) && DateTests.Active(machine.wheelClass[0].upButton))
 			{
-				// The occupation talk always ends in a choice: its cell is picked as the host picks one.
-				FruitMachineItem job = Engine.FindAll<FruitMachineItem>().First(x => DateTests.Active(x) && Key(x.buttonTopic) == "occu");
+				// A lit cell, one a reel, takes a touch once its animation's event is typed (README): the occupation talk, which always
+				// ends in a choice, where its cell is lit, else the first reel's.
+				var cells = Engine.FindAll<FruitMachineItem>().Where(DateTests.Active).ToList();
+				FruitMachineItem[] lit = cells.Where(x => x.background.activeSelf).ToArray();
+				FruitMachineItem job = lit.FirstOrDefault(x => Key(x.buttonTopic) == "occu") ?? lit[0];
+				Program.Command("click FruitMachineItem.ButtonAnimationFinished " + cells.IndexOf(job));
 				Assert.StartsWith("clicked", Program.Command("click FruitMachine.ChooseConversation fruitMachine/" + job.transform.parent.parent.name + "/" + job.transform.parent.name + "/" + job.name));
 			}
 			DateTests.Act(flow, 1);

@@ -34,8 +34,10 @@ public class DateTests : System.IDisposable
 		DebugPauseScreen.endDateEvent = 9;
 		ConversationTools.clientLying = false;
 		Program.Start("FlowDate");
-		// After the start: the game seeds its random numbers from the clock when it loads the player.
+		// After the start: the game seeds its random numbers from the clock when it loads the player, and draws the client and
+		// candidate from it; they are drawn again from a fixed seed, as Top.Initialize first draws them.
 		UnityEngine.Random.seed = 5;
+		CreateCharacters.MakeClientAndCandidate();
 		Engine.Run(8f);
 		Program.Click("TaxiToRestaurantScreen.TaxiArrived");
 		Engine.Run(1f);
@@ -63,6 +65,13 @@ public class DateTests : System.IDisposable
 			kitty.HideMessage();
 			Engine.Run(1f);
 			return "kitty";
+		}
+		if (Active(flow.flyingDateItemEvent))
+		{
+			// One move of the flow in ten sends an item across instead, and the item's end moves the flow on: the player watches it go
+			// (a Next pressed meanwhile, still shown from the last line, would move the flow twice and skip a stage).
+			Engine.Run(1f);
+			return "flying";
 		}
 		if (Active(flow.wheelOfFortune))
 		{
