@@ -18,6 +18,10 @@ public class ProgressionShopAndPauseTests
 		Program.Click("TitleScreen.GoToMainMenu");
 		Engine.Run(10f);
 		Player.createdCharacter = true;
+		// Not the player's birthday, whose message would come first: the character is drawn from the clock's seed, born today one
+		// time in 365.
+		Player.character.birthdayMonth = System.DateTime.UtcNow.Month == 6 ? 7 : 6;
+		Player.character.birthdayDay = 1;
 		Progression.UnlockProgression(0);
 		Player.xpTotal = uint.Parse(ConversationData.level_thresholds[level][2]);
 		Player.UpdateLevel();
