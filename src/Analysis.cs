@@ -148,6 +148,7 @@ public class Analysis : MonoBehaviour
 		clientTip = 0;
 		candidateTip = 0;
 		totalCoins = 0;
+		coupleInfo = null;
 		
 		// Populate the name badge
 		nameBadge.Populate();
