@@ -56,7 +56,7 @@ public class AvatarInformationRetriever : MonoBehaviour {
 				
 				headers ["Authorization"] = OnlineHelper.GetMatchmakerDBAuthString ();
 				
-				WWW downloadCharacter = new WWW ("http://matchmaker-db.example/matchmaker/" + Player.character.onlineID, null, headers);
+				WWW downloadCharacter = new WWW ("https://matchmaker-db.example/matchmaker/" + Player.character.onlineID, null, headers);
 				
 				yield return downloadCharacter;
 				
