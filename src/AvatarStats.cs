@@ -226,7 +226,15 @@ public class AvatarStats : ScriptableObject
 		// arrays. Without it, counts from an earlier load would be counted twice.
 		ResetStats();
 		
-		GetStats (mainCharacter);
+		// A saved string that fails to parse is left as it is, not written over with partial counts.
+		try
+		{
+			GetStats (mainCharacter);
+		}
+		catch (Exception)
+		{
+			return;
+		}
 		
 		// This counter goes up for every call, even when the date type is not recognised below.
 		totalNumberOfDatesBeenOn += 1;
@@ -724,7 +732,8 @@ public class AvatarStats : ScriptableObject
 	/// <summary>
 	/// Parses a string made by WriteStatsToString and adds each value onto the arrays already held
 	/// here; it never replaces them. Callers that want only this record must call ResetStats first,
-	/// and the arrays must already exist, which ResetStats also ensures.
+	/// and the arrays must already exist, which ResetStats also ensures. A parse error is logged and
+	/// thrown on, so the caller can keep a bad string from being written back.
 	/// </summary>
 	public void GetStatsFromString(string statsString)
 	{
@@ -1089,8 +1098,10 @@ public class AvatarStats : ScriptableObject
 			}
 		}
 		
-		catch
+		catch (Exception e)
 		{
+			Debug.LogError ("Failed to parse stats string: " + e);
+			throw;
 		}
 	}
 	
