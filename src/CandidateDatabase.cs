@@ -296,9 +296,8 @@ public class CandidateDatabase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Characters with genderNumber 1 sort first, by name. For two characters that are both not 1,
-	/// the method returns 1 in both argument orders, so the relative order among the rest is not
-	/// defined.
+	/// Characters with genderNumber 1 sort first, by name. The rest follow after them, also
+	/// ordered by name.
 	/// </summary>
 	public static int CompareGenderFemale(Character char1, Character char2)
 	{
@@ -314,7 +313,7 @@ public class CandidateDatabase : MonoBehaviour
 		{
 			return 1;
 		}
-		return 1;
+		return string.Compare(char1.firstName + " " + char1.lastName, char2.firstName + " " + char2.lastName);
 	}
 
 	public static int CompareGenderMale(Character char1, Character char2)
@@ -331,12 +330,12 @@ public class CandidateDatabase : MonoBehaviour
 		{
 			return 1;
 		}
-		return 1;
+		return string.Compare(char1.firstName + " " + char1.lastName, char2.firstName + " " + char2.lastName);
 	}
 
 	/// <summary>
 	/// Same pattern as the gender comparers, keyed on likesNumber: 0 here, 1 for women, 2 for both.
-	/// Non-matching pairs always return 1.
+	/// Non-matching pairs are ordered by name.
 	/// </summary>
 	public static int CompareLikesMen(Character char1, Character char2)
 	{
@@ -352,7 +351,7 @@ public class CandidateDatabase : MonoBehaviour
 		{
 			return 1;
 		}
-		return 1;
+		return string.Compare(char1.firstName + " " + char1.lastName, char2.firstName + " " + char2.lastName);
 	}
 
 	public static int CompareLikesWomen(Character char1, Character char2)
@@ -369,7 +368,7 @@ public class CandidateDatabase : MonoBehaviour
 		{
 			return 1;
 		}
-		return 1;
+		return string.Compare(char1.firstName + " " + char1.lastName, char2.firstName + " " + char2.lastName);
 	}
 
 	public static int CompareLikesBoth(Character char1, Character char2)
@@ -386,7 +385,7 @@ public class CandidateDatabase : MonoBehaviour
 		{
 			return 1;
 		}
-		return 1;
+		return string.Compare(char1.firstName + " " + char1.lastName, char2.firstName + " " + char2.lastName);
 	}
 
 	public HotSeatScreen hotSeatScreen;

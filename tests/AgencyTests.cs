@@ -276,6 +276,10 @@ public class AgencyTests : System.IDisposable
 		Assert.Equal(scores.OrderBy(s => s), scores);
 		foreach (Character c in Top.databaseList.Where(c => c.candidateListScore == 6))
 			Assert.True(c.likesNumber != 2 && c.likesNumber != client.genderNumber || client.likesNumber != 2 && client.likesNumber != c.genderNumber);
+		// Sorted by gender: women first, then the rest, each group by name.
+		Assert.StartsWith("clicked", Program.Click("CandidateDatabase.SortGender"));
+		string[] sorted = Top.databaseList.Select(c => (c.genderNumber == 1 ? "0" : "1") + c.firstName + " " + c.lastName).ToArray();
+		Assert.Equal(sorted.OrderBy(n => n, System.StringComparer.CurrentCulture), sorted);
 
 		// Hearts show for the candidate; a bad date or an unsuitable one gets the stamp and no date button.
 		PickCandidate(hotSeat, Name(hearts));
