@@ -170,7 +170,7 @@ public class ChocolateBoxGame : MonoBehaviour
 			while (num < 0)
 			{
 				num = UnityEngine.Random.Range(0, this.chocolateArray.Length);
-				if (!this.chocolateArray[num].isBad)
+				if (!this.chocolateArray[num].isBad || !this.chocolateArray[num].gameObject.activeSelf)
 				{
 					num = -1;
 				}

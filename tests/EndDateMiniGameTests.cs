@@ -425,6 +425,25 @@ public class EndDateMiniGameTests : IDisposable
 		Assert.Equal(5, box.chocolateArray.Count(c => c.isBad && c.gameObject.activeSelf));
 	}
 
+	[Fact]
+	public void ChocolateBoxHintAfterTwoBadChocolatesTakesOutTheLastOne()
+	{
+		RestaurantFlow flow = StartEndEvent(14, 15);
+		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
+		NextUntil(flow, () => box.gameObject.activeInHierarchy);
+		Program.Click("ChocolateBoxGame.AnimateInFinished");
+		for (int i = 0; i < 2; i++)
+		{
+			NextUntil(flow, () => box.cheatButton.gameObject.activeInHierarchy);
+			ClickOn(box.chocolateArray.First(c => c.gameObject.activeSelf && c.isBad), "OnClick");
+		}
+		NextUntil(flow, () => box.cheatButton.gameObject.activeInHierarchy);
+		// A seed whose first chocolate drawn is one of the two eaten.
+		UnityEngine.Random.seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.seed = s; ChocolateBoxChocolate c = box.chocolateArray[UnityEngine.Random.Range(0, box.chocolateArray.Length)]; return c.isBad && !c.gameObject.activeSelf; });
+		Program.Click("ChocolateBoxGame.CheatButtonClicked");
+		Assert.DoesNotContain(box.chocolateArray, c => c.isBad && c.gameObject.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(0, 9, "Spot the waiter line 1.", "Get the bill")]
 	[InlineData(2, 10, "Ring a taxi line 1.", "Phone a taxi")]
