@@ -522,8 +522,8 @@ public class CreateCharacterFlow : MonoBehaviour
 		
 		/// <summary>
 		/// Seeds the screens from the saved character when one exists, and otherwise from the
-		/// cached fields. The saved branch sets the eye and hair preferences on this object only,
-		/// and the FillPlayerDetails() call at the end then overwrites them from screenGenderSex.
+		/// cached fields. The FillPlayerDetails() call at the end then copies them back from the
+		/// screens.
 		/// </summary>
 		void FillPlayerDetailsFirstTime(){
 			if(Player.createdCharacter){
@@ -542,8 +542,8 @@ public class CreateCharacterFlow : MonoBehaviour
 				playerPersonality[4] = Player.character.pRom;
 				// The summary rescores the fifth category from its answers, so a skip keeps the saved one.
 				pAnswers[4,0] = pAnswers[4,1] = pAnswers[4,2] = Player.character.pRom;
-				playerLikesEyes = Player.character.eyeColourPreference;
-				playerLikesHair = Player.character.hairColourPreference;
+				screenGenderSex.likeEyeColour = Player.character.eyeColourPreference;
+				screenGenderSex.likeHairColour = Player.character.hairColourPreference;
 			}
 			else {
 				screenName.firstName = playerFirstName;
