@@ -108,7 +108,8 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     /// <summary>
     /// Advances the glasses colour until it reaches one listed in column 2 of the current glasses
-    /// row, which is split on "/". Only the male tables are read, whatever the gender. If no colour
+    /// row, which is split on "/". The glasses row comes from the table for the character's gender;
+    /// colour names come from the male colour table. If no colour
     /// name matches, the recursion never ends.
     /// </summary>
     public void GlassesColourUp()
@@ -120,7 +121,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
             this.characterBody.character.colour_glasses = 1;
         }
         bool flag = false;
-        string[] array = CharacterData.glasses_male[this.characterBody.character.glasses][2].Split(new char[]
+        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
         {
             "/"[0]
         });
@@ -156,7 +157,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
             this.characterBody.character.colour_glasses = CharacterData.colour_clothes_male.Length - 1;
         }
         bool flag = false;
-        string[] array = CharacterData.glasses_male[this.characterBody.character.glasses][2].Split(new char[]
+        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
         {
             "/"[0]
         });
@@ -254,8 +255,8 @@ public class CreateScreenHeadDecor : MonoBehaviour
     }
 
     /// <summary>
-    /// Works the same way as GlassesColourUp, using column 2 of earrings_male as the allowed colour
-    /// list.
+    /// Works the same way as GlassesColourUp, using column 2 of the earring table for the
+    /// character's gender as the allowed colour list.
     /// </summary>
     public void EarringColourUp()
     {
@@ -266,7 +267,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
             this.characterBody.character.colour_earring = 1;
         }
         bool flag = false;
-        string[] array = CharacterData.earrings_male[this.characterBody.character.earring][2].Split(new char[]
+        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
         {
             "/"[0]
         });
@@ -300,7 +301,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
             this.characterBody.character.colour_earring = CharacterData.colour_clothes_male.Length - 1;
         }
         bool flag = false;
-        string[] array = CharacterData.earrings_male[this.characterBody.character.earring][2].Split(new char[]
+        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
         {
             "/"[0]
         });
