@@ -38,6 +38,8 @@ public class CreateScreenName : MonoBehaviour
             this.firstNameInput.value = this.createFlow.playerFirstName;
             this.lastNameInput.value = this.createFlow.playerSurname;
         }
+        this.dateDay = this.createFlow.playerBirthdayDay;
+        this.dateMonth = this.createFlow.playerBirthdayMonth;
         this.birthdayDay.text = this.createFlow.playerBirthdayDay.ToString();
         // The month label is looked up with the key "#months" plus the month number, from 1 to 12.
         this.birthdayMonth.text = (string) ConversationData.englishText["#months" + this.createFlow.playerBirthdayMonth];
