@@ -740,7 +740,10 @@ public class FindInPictureGame : MonoBehaviour
 		//wait a moment
 		yield return new WaitForSeconds(1.25f);
 
-		tweenAlpha.PlayReverse();
+		if (tweenAlpha != null)
+		{
+			tweenAlpha.PlayReverse();
+		}
 		yield return new WaitForSeconds(0.5f);
 		NGUITools.SetActive(resultLabel.gameObject, false);
 		yield return new WaitForSeconds(0.25f);
