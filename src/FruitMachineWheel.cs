@@ -219,8 +219,9 @@ public class FruitMachineWheel : MonoBehaviour {
 	/// </summary>
 	public void MoveDown () {
 		if (Player.HasEnoughCoins ((int) nudgeCost)) {
+			Vector3 start = GetShiftStartPosition ();
 			shiftDirection = ShiftDirection.Up;
-			targetShiftPosition = new Vector3(parentObject.localPosition.x, parentObject.localPosition.y - cellHeight, parentObject.localPosition.z);
+			targetShiftPosition = new Vector3(start.x, start.y - cellHeight, start.z);
 			nudges -= 1;
 			// The buttons hide once the third nudge of a round is spent; Populate restores the
 			// count to 3.
@@ -242,10 +243,19 @@ public class FruitMachineWheel : MonoBehaviour {
 		}
 	}
 	
+	private Vector3 GetShiftStartPosition () {
+		if (shiftDirection == ShiftDirection.None) {
+			return parentObject.localPosition;
+		}
+		selectedItem += (shiftDirection == ShiftDirection.Up) ? 1 : -1;
+		return targetShiftPosition;
+	}
+	
 	public void MoveUp () {
 		if (Player.HasEnoughCoins ((int) nudgeCost)) {
+			Vector3 start = GetShiftStartPosition ();
 			shiftDirection = ShiftDirection.Down;
-			targetShiftPosition = new Vector3(parentObject.localPosition.x, parentObject.localPosition.y + cellHeight, parentObject.localPosition.z);
+			targetShiftPosition = new Vector3(start.x, start.y + cellHeight, start.z);
 			nudges -= 1;
 			if (nudges <= 0) {
 				TurnOffButtons();
