@@ -75,9 +75,8 @@ public class GameStat
 		int loadedSaveVersionNumber = System.Convert.ToInt32(dict["version_number"]);
 
 		statID = (string)dict["id"];
-		// Values are converted to whole numbers, so a saved 2.5 loads back as 2 or 3 depending on
-		// rounding.
-		totalVal = System.Convert.ToInt32(dict["totalVal"]);
-		weeklyVal = System.Convert.ToInt32(dict["weeklyVal"]);
+		// Values are converted back to floats, so a saved 2.5 loads back as 2.5.
+		totalVal = System.Convert.ToSingle(dict["totalVal"]);
+		weeklyVal = System.Convert.ToSingle(dict["weeklyVal"]);
 	}
 }
