@@ -75,8 +75,8 @@ public class Hearts : MonoBehaviour
         }
         else
         {
-            // heartsShown is never reset here, so it has to be 0 when Fill is called for lighting
-            // to start at the first heart.
+            // heartsShown is reset here so that lighting starts at the first heart.
+            heartsShown = 0;
             heartIcons[heartsShown].color = Color.white;
             PlayHeartAudio();
         }
