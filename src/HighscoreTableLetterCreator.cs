@@ -346,9 +346,8 @@ public class HighscoreTableLetterCreator
 		}
 		else
 		{
-			// playerInfo is null when the player has no entry, and this dereference then throws;
-			// the line below does the same for the daily path.
-			rankInformation.previousRank = playerInfo.lastRank;
+			// playerInfo is null when the player has no entry; such a player counts as unranked.
+			rankInformation.previousRank = playerInfo != null ? playerInfo.lastRank : int.MaxValue;
 		}
 
 		//Check for unranked placement so that they will be in last place
@@ -356,7 +355,7 @@ public class HighscoreTableLetterCreator
 		{
 			rankInformation.previousRank = highscores.Count;
 		}
-		rankInformation.currentRank = playerInfo.currentRank;
+		rankInformation.currentRank = playerInfo != null ? playerInfo.currentRank : highscores.Count;
 		rankInformation.tableLength = highscores.Count;
 		rankInformation.tableName = displayTableName;
 
