@@ -27,6 +27,7 @@ public class HotSeatScreen : MonoBehaviour
 		NGUITools.SetActive(this.kickClientGUI.gameObject, false);
 		this.clientBubble.Hide();
 		this.database.Populate();
+		var previousClientVoice = Top.lastClientSpeechType;
 		this.FillClient();
 		if (Top.client.newCharacter)
 		{
@@ -37,10 +38,11 @@ public class HotSeatScreen : MonoBehaviour
 				// Rerolls the voice until it differs from the previous client's voice, so two
 				// clients in a row never share one. This runs only the first time a client is used
 				// in game.
-				while (Top.client.speechVoice == Top.lastClientSpeechType)
+				while (Top.client.speechVoice == previousClientVoice)
 				{
 					SpeechType.CreateSpeechType(Top.client);
 				}
+				Top.lastClientSpeechType = Top.client.speechVoice;
 				Top.client.usedInGame = true;
 			}
 			this.database.Hide();
@@ -120,8 +122,8 @@ public class HotSeatScreen : MonoBehaviour
 		{
 			NGUITools.SetActive(this.clientBioFBTexture.transform.parent.gameObject, false);
 		}
-		// Record this client's voice so the next new client's reroll loop can avoid it. It must
-		// stay after the reroll in Populate has settled the voice.
+		// Record this client's voice so the next new client's reroll loop can avoid it. Populate
+		// records it again after its reroll has settled the voice.
 		Top.lastClientSpeechType = Top.client.speechVoice;
 		// Broken hearts show only for a positive strike count, which also sets how many are drawn.
 		if (Top.client.clientStrikes > 0)
