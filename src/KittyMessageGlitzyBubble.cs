@@ -257,6 +257,8 @@ public class KittyMessageGlitzyBubble : MonoBehaviour
     /// </summary>
     private void SetLightsState()
     {
+        if (lightSprites == null) return;
+
         int firstInactiveIndex = lightSprites.Length;
 
         for (int i = 0; i < lightSprites.Length; i++)
