@@ -193,6 +193,7 @@ public class LetterSubscreen : MonoBehaviour
 		}
 
 		textAppearingAudioSource.Stop();
+		typewriterStartedPaused = false;
 
 		mainTextLabel.text = text;
 		if(typeOfLetter == TypeOfLetter.CoupleLetter)
@@ -203,6 +204,7 @@ public class LetterSubscreen : MonoBehaviour
 		}
 		else if(typeOfLetter ==  TypeOfLetter.AvatarLetter)
 		{
+			NGUITools.SetActive(stampObject, false);
 			NGUITools.SetActive (kittyHead, false);
 			letterPhoto.Hide ();
 		}
@@ -295,6 +297,7 @@ public class LetterSubscreen : MonoBehaviour
 			// step.
 			typewriterEffect.ForceEnd ();
 			typewriterEffect = null;
+			typewriterStartedPaused = false;
 		}
 	}
 	
