@@ -177,8 +177,8 @@ public class Lobby : MonoBehaviour
 
             // populatedWithCount counts the slots already filled and shown, so only slots at or
             // past that count are rebuilt. With a count of 1 and three queued clients, client1 is
-            // only reactivated and clients 2 and 3 are regenerated. Slot 1 is reactivated even
-            // when the queue is empty, while slots 2 and 3 are not.
+            // only reactivated and clients 2 and 3 are regenerated. A slot is reactivated only
+            // when the queue holds a client for it.
             if( Top.queueList.Count >= 1 && populatedWithCount < 1 )
             {
                 client1.body.character = Top.queueList[0];
@@ -187,7 +187,7 @@ public class Lobby : MonoBehaviour
                 client1.UnSelected();
                 client1.body.charAnim.SnapPlayer();
             }
-            else NGUITools.SetActive( client1.gameObject, true );
+            else if( Top.queueList.Count >= 1 ) NGUITools.SetActive( client1.gameObject, true );
             
             if( Top.queueList.Count >= 2 )
             {
