@@ -120,15 +120,20 @@ public class MailSubscreen : MonoBehaviour
 		//End Pagination
 		
 		int i = 0;
-		// Starts at pageNumber * 6 of the full sorted list, which still holds unsent letters, so a
-		// page's first slot is not always the 6 * pageNumber-th shown letter.
-		for(int j = 0 + (pageNumber * 6); j < lettersList.Count; j++)
+		int shown = 0;
+		// Walks the full sorted list, which still holds unsent letters, and skips the first
+		// pageNumber * 6 shown letters so each page starts after the previous one.
+		for(int j = 0; j < lettersList.Count; j++)
 		{
 			LetterInformationBase letter = lettersList[j];
 			// The date check keeps future letters out of the list unless the instantLetters debug
 			// flag is set.
 			if(letter.letterSendDateTime <= System.DateTime.UtcNow || instantLetters)
 			{
+				if(shown++ < pageNumber * 6)
+				{
+					continue;
+				}
 				if(letter.typeOfLetter == TypeOfLetter.AvatarLetter)
 				{
 					mailButtons[i].SetupLetter((AvatarInformation)lettersList[j]);

@@ -244,26 +244,29 @@ public class OnlineTests : IDisposable
 		Assert.True(OnlineScreen().notOnlineParent.activeSelf);
 	}
 
+	static MatchedCoupleInformation Couple(DateTime letterSent)
+	{
+		Character client = ScriptableObject.CreateInstance<Character>();
+		client.NewRandomCharacter();
+		Character candidate = ScriptableObject.CreateInstance<Character>();
+		candidate.NewRandomCharacter();
+		MatchedCoupleInformation made = ScriptableObject.CreateInstance<MatchedCoupleInformation>();
+		made.client = client;
+		made.candidate = candidate;
+		made.coupleStartDateTime = letterSent.AddHours(-1);
+		made.letterSendDateTime = letterSent;
+		CharacterMatcher matcher = new CharacterMatcher();
+		matcher.MatchCharacters(client, candidate);
+		made.PopulateFromMatcher(matcher);
+		made.UpdateRelationshipStatus();
+		return made;
+	}
+
 	[Fact]
 	public void ACoupleLetterPaysItsRewardOnlyOnTheFirstReading()
 	{
 		// A couple from an earlier session: the letter waits in the save until it is due.
-		StartAtMainMenu(string.Empty, string.Empty, string.Empty, () => {
-			Character client = ScriptableObject.CreateInstance<Character>();
-			client.NewRandomCharacter();
-			Character candidate = ScriptableObject.CreateInstance<Character>();
-			candidate.NewRandomCharacter();
-			MatchedCoupleInformation made = ScriptableObject.CreateInstance<MatchedCoupleInformation>();
-			made.client = client;
-			made.candidate = candidate;
-			made.coupleStartDateTime = DateTime.UtcNow.AddHours(-2);
-			made.letterSendDateTime = DateTime.UtcNow.AddHours(-1);
-			CharacterMatcher matcher = new CharacterMatcher();
-			matcher.MatchCharacters(client, candidate);
-			made.PopulateFromMatcher(matcher);
-			made.UpdateRelationshipStatus();
-			Top.lettersPastCouples.Add(made);
-		});
+		StartAtMainMenu(string.Empty, string.Empty, string.Empty, () => Top.lettersPastCouples.Add(Couple(DateTime.UtcNow.AddHours(-1))));
 		MatchedCoupleInformation couple = Top.lettersPastCouples.Single();
 		uint xp = Player.xpTotal;
 		int reputation = Player.reputationTotal;
@@ -283,6 +286,25 @@ public class OnlineTests : IDisposable
 		Assert.Equal(xp + (uint)couple.GetXPFromRelationshipLevel(), Player.xpTotal);
 		Assert.Equal(reputation + couple.GetReputationFromRelationshipLevel(), Player.reputationTotal);
 		Assert.Equal(couple.BuildLetterString(), letter.mainTextLabel.text);
+	}
+
+	[Fact]
+	public void TheMailsSecondPageStartsAfterTheLettersOfTheFirst()
+	{
+		// Seven couple letters have come, an hour apart, and one more is still on its way.
+		StartAtMainMenu(string.Empty, string.Empty, string.Empty, () => {
+			for (int hours = -1; hours < 7; hours++)
+				Top.lettersPastCouples.Add(Couple(DateTime.UtcNow.AddHours(-hours - 0.5)));
+		});
+		DateTime oldest = Top.lettersPastCouples.Min(c => c.letterSendDateTime);
+		Program.Click("MainMenu1.ShowMailSubscreen");
+		MailSubscreen mail = Engine.FindAll<MailSubscreen>().First();
+		DateTime[] firstPage = mail.mailButtons.Where(b => b.gameObject.activeSelf).Select(b => b.LetterSendDateTime).ToArray();
+		Program.Click("MailSubscreen.PageDown");
+		DateTime[] secondPage = mail.mailButtons.Where(b => b.gameObject.activeSelf).Select(b => b.LetterSendDateTime).ToArray();
+		Assert.Equal(6, firstPage.Length);
+		Assert.Empty(firstPage.Intersect(secondPage));
+		Assert.Contains(oldest, secondPage);
 	}
 
 	[Fact]
