@@ -81,7 +81,7 @@ public class MessageWriter : MonoBehaviour {
         messageDictionary.Add("_id", "message");
         messageDictionary.Add("text", inputField.value);
         // The document store uses _rev to tell which version is being replaced, so this must be
-        // the latest downloaded value.
+        // the latest downloaded or uploaded value.
         messageDictionary.Add("_rev", _rev);
         var characterJSON = Json.Serialize(messageDictionary);
 
@@ -97,6 +97,8 @@ public class MessageWriter : MonoBehaviour {
         {
             Debug.Log("Upload Sucessful!");
             uploadButtonLabel.text = "Uploaded!";
+            var responseDict = Json.Deserialize(www.text) as Dictionary<string, object>;
+            _rev = (string)responseDict["rev"];
         }
         else
         {

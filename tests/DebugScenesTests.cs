@@ -228,9 +228,9 @@ public class DebugScenesTests : IDisposable
 		Engine.Run(1);
 		Assert.Equal("Uploaded!", writer.uploadButtonLabel.text);
 		Assert.Equal("Hello from the studio.\n", (string)Get("/messages/message")["text"]);
-		// A second upload with the revision it downloaded at the start is refused by the store.
+		// A second upload without a download between carries the revision the first one made.
 		Program.Click("MessageWriter.UploadMessage");
 		Engine.Run(1);
-		Assert.Equal("Upload", writer.uploadButtonLabel.text);
+		Assert.Equal("Uploaded!", writer.uploadButtonLabel.text);
 	}
 }
