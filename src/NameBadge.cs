@@ -150,13 +150,13 @@ public class NameBadge : MonoBehaviour
 		{
 			playerXP += xpUpSpeed * Time.deltaTime;
 			
-			if (playerXP >= nextLevelXP && Player.level < 20)
+			if (playerXP >= nextLevelXP && playerLevel < 20)
 			{
 				playerLevel ++;
 				
 				uiLastLevelXPScore = nextLevelXP;
 				
-				nextLevelXP = int.Parse(ConversationData.level_thresholds[playerLevel + 1][2]);
+				nextLevelXP = playerLevel < 20 ? int.Parse(ConversationData.level_thresholds[playerLevel + 1][2]) : Player.nextLevelXP;
 				
 				if (levelHeartAnimation != null)
 				{
