@@ -21,6 +21,7 @@ public class NegativeScoringEffect : MonoBehaviour
 		{
 			StopAllCoroutines();
 			currentAnimation.Stop();
+			NGUITools.SetActive( currentAnimation.gameObject, false );
 		}
 	
 		if( level < 1 ) 
