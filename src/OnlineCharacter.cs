@@ -493,14 +493,14 @@ public class OnlineCharacter : MonoBehaviour
         
                 characterData = Cryptography.Decrypt(characterData);
         
-                latestCharacter.OnlineImport(characterData);
+                bool imported = latestCharacter.OnlineImport(characterData);
                 
                 latestCharacter._rev = revisionNumber;
                 latestCharacter.onlineID = sentCharacter.onlineID;
         
                 Debug.Log ("Downloaded Latest: " + latestCharacter.firstName + " " + latestCharacter.lastName);
                 
-                successfulDownload = true;
+                successfulDownload = imported;
             }
             catch
             {
@@ -619,9 +619,12 @@ public class OnlineCharacter : MonoBehaviour
 					characterData = Cryptography.Decrypt(characterData);
     	    	          
 					newCharacter = ScriptableObject.CreateInstance<Character>();
-					newCharacter.OnlineImport(characterData);
+					bool imported = newCharacter.OnlineImport(characterData);
 	    	        	          
-					sentCharacter.avatarStats = newCharacter.avatarStats;
+					if (imported)
+					{
+						sentCharacter.avatarStats = newCharacter.avatarStats;
+					}
     	    	          
 					string revisionNumber = (string)dictionary["_rev"];
 					sentCharacter._rev = revisionNumber;
