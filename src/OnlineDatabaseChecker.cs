@@ -55,10 +55,15 @@ public class OnlineDatabaseChecker : MonoBehaviour {
         yield return www;
         bytesDownloaded += www.bytesDownloaded;
 
-        var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
-        // Assumes the index response has a "rows" array; a failed request or a different body
-        // makes this null and the coroutine stops with running left true.
-        var rowList = dict["rows"] as IList;
+        var dict = string.IsNullOrEmpty(www.error) ? Json.Deserialize(www.text) as Dictionary<string, object> : null;
+        // Expects the index response to have a "rows" array; a failed request or a different body
+        // ends the run without checking anything.
+        var rowList = (dict != null && dict.ContainsKey("rows")) ? dict["rows"] as IList : null;
+        if(rowList == null){
+            Debug.LogWarning("Could not read the character index");
+            running = false;
+            yield break;
+        }
 
         print("Found " + rowList.Count + " characters");
 
@@ -77,7 +82,11 @@ public class OnlineDatabaseChecker : MonoBehaviour {
                 print("Processing character " + i + " with id " + id);
                 bytesDownloaded += www.bytesDownloaded;
 
-                var fullCharacterData = Json.Deserialize(www.text) as Dictionary<string, object>;
+                var fullCharacterData = string.IsNullOrEmpty(www.error) ? Json.Deserialize(www.text) as Dictionary<string, object> : null;
+                if(fullCharacterData == null || !fullCharacterData.ContainsKey("character_data") || !(fullCharacterData["character_data"] is string)){
+                    Debug.LogWarning("Could not read character " + i + " with id " + id);
+                    continue;
+                }
 
                 string characterData = (string)fullCharacterData["character_data"];
                 // The character payload is decrypted before it is imported.
