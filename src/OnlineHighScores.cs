@@ -107,8 +107,8 @@ public class OnlineHighScores : MonoBehaviour
         }
 
         textureDict.Clear();
-        // Pending picture requests are dropped here, but a reply already in flight will still
-        // dequeue from this queue when it arrives.
+        // Pending picture requests are dropped here; a reply already in flight that finds this
+        // queue empty is ignored when it arrives.
         textureQueue.Clear();
     }
 
@@ -556,6 +556,10 @@ public class OnlineHighScores : MonoBehaviour
     {
         // Replies are assumed to arrive in request order; the head of the queue is the ID this
         // texture belongs to.
+        if (textureQueue.Count == 0)
+        {
+            return;
+        }
         string facebookID = textureQueue.Dequeue();
 
         if (success)
