@@ -66,6 +66,7 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 		NGUITools.SetActiveSelf(this.errorParent, false);
 		NGUITools.SetActiveSelf(this.facebookWarningParent, false);
 		NGUITools.SetActiveSelf(this.notOnlineParent, false);
+		NGUITools.SetActiveSelf(this.loginParent, false);
 		this.SetFriendComparisonActive(false);
 		this.personalityComparison = false;
 		NGUITools.SetActiveSelf(this.comparisonPersonalityParent, false);
