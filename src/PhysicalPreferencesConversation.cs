@@ -32,6 +32,7 @@ public class PhysicalPreferencesConversation : MonoBehaviour {
 		
 		if (ShouldHaveConversation()) {
 		lineNumber = 0;
+		dialogueSequence = 0;
 		ConversationTools.candidateEyeColour = CharacterData.colour_eyes[Top.candidate.colour_eyes][0];
 		ConversationTools.clientEyeColour = CharacterData.colour_eyes[Top.client.colour_eyes][0];
 		if (Top.client.genderNumber == 0) {
