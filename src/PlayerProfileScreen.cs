@@ -524,7 +524,9 @@ public class PlayerProfileScreen : MonoBehaviour
     {
         Player.onlineOptIn = true;
 
+        bool keepAvatarOnClose = createAvatarOnClose;
         SetupOnlineStatus();
+        createAvatarOnClose = keepAvatarOnClose;
         NGUITools.SetActive(disableOnlineGUI, false);
         NGUITools.SetActive(homeGUI, true);
 
