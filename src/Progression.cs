@@ -481,8 +481,8 @@ public class Progression : MonoBehaviour
         // The cursors are restored without a check against the list lengths.
         middleGame = System.Convert.ToInt32(progressionDict["middleGame"]);
         endGame = System.Convert.ToInt32(progressionDict["endGame"]);
-        // usedAvatarInfo is not recreated here, so it must already exist, for example from an
-        // earlier NewGame.
+        // usedAvatarInfo is recreated here, so Load works without an earlier NewGame.
+        usedAvatarInfo = new UsedAvatarInformation();
         usedAvatarInfo.Import((string)progressionDict["usedAvatarInfo"]);
         miniGamesFailed = ToolBox.ConvertIListToBoolList(progressionDict["miniGamesFailed"] as IList).ToArray();
     }
