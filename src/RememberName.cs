@@ -134,13 +134,13 @@ public class RememberName : MonoBehaviour {
   }
 
   /// <summary>
-  /// The button name is compared with firstName, so a Facebook friend's customFirstName only counts
-  /// as correct when it equals firstName.
+  /// The button name is compared with the candidate's shown name, which is customFirstName for a
+  /// Facebook friend.
   /// </summary>
   public void Choice() {
     string chosenButtonName = restaurantFlow.choiceBubble.chosenButtonName;
 
-    if (chosenButtonName == Top.candidate.firstName) {
+    if (chosenButtonName == CandidateShownName()) {
       saidCorrectName = true;
       Top.Stats.Analytics.MiniGamePlayed("Remember Name", true);
     } else {
@@ -223,20 +223,25 @@ public class RememberName : MonoBehaviour {
     } else {
       // When shrinking, one random name other than the candidate's is dropped and the rest are
       // copied after slot 0; the new array is one shorter than the old one.
-      string fakeName = Top.candidate.firstName;
-      while (fakeName == Top.candidate.firstName) {
+      string shownName = CandidateShownName();
+      string fakeName = shownName;
+      while (fakeName == shownName) {
         fakeName = nameChoiceArray[Random.Range(0, nameChoiceArray.Length)];
       }
       int arrayPos = 1;
       for (int i = 0; i < nameChoiceArray.Length; i++) {
         print("Char Name " + i + " = " + nameChoiceArray[i]);
-        if (nameChoiceArray[i] != Top.candidate.firstName && nameChoiceArray[i] != fakeName) {
+        if (nameChoiceArray[i] != shownName && nameChoiceArray[i] != fakeName) {
           nameArray[arrayPos++] = nameChoiceArray[i];
         }
       }
     }
     ToolBox.ShuffleThisArray(ref nameArray);
     return nameArray;
+  }
+
+  private string CandidateShownName() {
+    return Top.candidate.facebookFriend ? Top.candidate.customFirstName : Top.candidate.firstName;
   }
 
   private bool CheckArrayContainsName(string[] array, string name) {

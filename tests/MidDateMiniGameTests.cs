@@ -337,12 +337,17 @@ public class MidDateMiniGameTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void RememberNamePicksTheDatesNameAfterAPaidRemoval(bool win)
+	[InlineData(true, false)]
+	[InlineData(false, false)]
+	[InlineData(true, true)]
+	public void RememberNamePicksTheDatesNameAfterAPaidRemoval(bool win, bool friend)
 	{
 		StartMiniGame(6);
 		SetCoins(15);
+		// A friend from the social network goes by the first name they chose.
+		Top.candidate.facebookFriend = friend;
+		Top.candidate.customFirstName = "Quilla";
+		string shown = friend ? "Quilla" : Top.candidate.firstName;
 		PlayUntil(() => flow.choiceBubble.target == flow.rememberName.gameObject);
 		RememberNameUI ui = flow.rememberName.rememberNameUI;
 		PlayUntil(() => Active(ui.removeNameButton));
@@ -353,8 +358,8 @@ public class MidDateMiniGameTests : IDisposable
 		Assert.Equal(5u, Player.GetCoins());
 		string[] names = flow.choiceBubble.choiceButton.Take(4).Select(b => b.gameObject.name).ToArray();
 		Assert.False(Active(flow.choiceBubble.choiceButton[4]));
-		Assert.Contains(Top.candidate.firstName, names);
-		int right = Array.IndexOf(names, Top.candidate.firstName);
+		Assert.Contains(shown, names);
+		int right = Array.IndexOf(names, shown);
 		Choose(flow.rememberName, (win ? right : (right + 1) % 4) + 1);
 		AssertHandedBack();
 		Assert.Equal(!win, Progression.miniGamesFailed[6]);
