@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 
 
@@ -45,6 +46,7 @@ public class SalonScreen : MonoBehaviour
     public UISprite candidateIcon;
     public UILabel candidateName;
     private int resetConversationNumber = -1;
+    private Dictionary<UISprite, string> lockedIconNames = new Dictionary<UISprite, string>();
     #endregion
 
     #region methods
@@ -1088,8 +1090,8 @@ public class SalonScreen : MonoBehaviour
 
     /// <summary>
     /// A locked button is greyed, has its collider turned off so it ignores touches, and has its
-    /// child "icon sprite" swapped for a lock. An unlocked call only turns the sprite pink and does
-    /// not re-enable the collider or restore the icon.
+    /// child "icon sprite" swapped for a lock. An unlocked call turns the sprite pink, re-enables
+    /// the collider and restores the icon that the lock replaced.
     /// </summary>
     private void SetHomeButtonState(UIButton button, bool unlocked)
     {
@@ -1098,6 +1100,18 @@ public class SalonScreen : MonoBehaviour
         if (unlocked)
         {
             uiSprite.spriteName = "button_pink";
+            uiSprite.collider.enabled = true;
+            UISprite[] iconSprites = uiSprite.GetComponentsInChildren<UISprite>();
+            for (int i = 0; i < iconSprites.Length; i++)
+            {
+                if (iconSprites[i].name == "icon sprite" && lockedIconNames.ContainsKey(iconSprites[i]))
+                {
+                    iconSprites[i].spriteName = lockedIconNames[iconSprites[i]];
+                    iconSprites[i].MakePixelPerfect();
+                    lockedIconNames.Remove(iconSprites[i]);
+                    break;
+                }
+            }
         }
         else
         {
@@ -1109,6 +1123,8 @@ public class SalonScreen : MonoBehaviour
             {
                 if (childSprites[i].name == "icon sprite")
                 {
+                    if (!lockedIconNames.ContainsKey(childSprites[i]))
+                        lockedIconNames[childSprites[i]] = childSprites[i].spriteName;
                     childSprites[i].spriteName = "locked_icon";
                     childSprites[i].MakePixelPerfect();
                     break;
