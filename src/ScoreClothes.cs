@@ -302,9 +302,8 @@ public class ScoreClothes : MonoBehaviour {
 		
 		for(int i = 0; i < 10; i++)
 		{
-			// Comparing the re-parsed label text against the max assumes float ToString
-			// round-trips. Ties all turn green.
-			if(float.Parse(totals[i].text) == totalScore.Max())
+			// Each stored total is compared against the max directly. Ties all turn green.
+			if(totalScore[i] == totalScore.Max())
 			{
 				stereotypes[i].color = Color.green;
 				totals[i].color = Color.green;
