@@ -98,13 +98,15 @@ public class ScreenshotScreen : MonoBehaviour
 
     void OnEnable()
     {
-        // These event handlers are added on every enable and never removed in the shown code.
+        // These event handlers are added on every enable and removed again on disable.
         TwitterSNSAgent.OnFailedToPostImage += OnTwitterImageFailed;
         TwitterSNSAgent.OnImagePosted += OnTwitterImagePosted;
     }
 
     void OnDisable()
     {
+        TwitterSNSAgent.OnFailedToPostImage -= OnTwitterImageFailed;
+        TwitterSNSAgent.OnImagePosted -= OnTwitterImagePosted;
         // Frees the captured texture, since a new one is made on every capture.
         Destroy(previewTexture.mainTexture);
         previewTexture.mainTexture = null;
