@@ -89,6 +89,7 @@ public class SplitTheBillGame : MonoBehaviour
 		NGUITools.SetActive(resultLabel.gameObject, false);
 		
 		coinObjectList.Clear();
+		startingCoinAmount = 8;
 		totalCoinsDropped = 0;
 		coinsLeft = 0;
 		coinsRight = 0;
@@ -433,6 +434,12 @@ public class SplitTheBillGame : MonoBehaviour
 		}
 		
 		NGUITools.SetActive(pegConfigurationObject, true);
+		
+		SplitTheBillGoldPeg[] oldGoldPegs = pegConfigurationObject.GetComponentsInChildren<SplitTheBillGoldPeg>(true);
+		for (int i=0; i < oldGoldPegs.Length; i++) {
+			oldGoldPegs[i].GetComponent<UISprite>().spriteName = "peg";
+			DestroyImmediate(oldGoldPegs[i]);
+		}
 		
 		Collider2D[] allColliders = pegConfigurationObject.GetComponentsInChildren<Collider2D>();
 		// The counter only advances when a peg without a gold component is found, so the layout
