@@ -520,8 +520,8 @@ public class TopKittyMessage : MonoBehaviour
 					if(ConversationData.kittyTutorialDictionary.ContainsKey(newHashCharacter))
 					{
 						// currentHashChar is set before ShowTutorial. UpdateCurrentHash leaves the
-						// base as it is because the new hash contains it, so the chain keeps
-						// counting.
+						// base as it is because the new hash is the base plus this letter, so the
+						// chain keeps counting.
 						currentHashChar = newChar;
 						// The tutorial dictionary is checked first for every chained type, so a
 						// new-player chain can continue into a tutorial hash.
@@ -539,6 +539,7 @@ public class TopKittyMessage : MonoBehaviour
 					}
 					else
 					{
+						currentHashChar = ' ';
 						if(MessageFinished != null)
 						{
 							// The base hash is reported, not the last lettered follow-up.
@@ -797,13 +798,13 @@ public class TopKittyMessage : MonoBehaviour
 	/// </param>
 	private void UpdateCurrentHash(string hash)
 	{
-		// If either is empty, or the hash doesn't contain the current base
-		if(string.IsNullOrEmpty(hash) || string.IsNullOrEmpty(currentHashBase) || !hash.Contains(currentHashBase))
+		// If either is empty, or the hash isn't the current base plus the current follow-up letter
+		if(string.IsNullOrEmpty(hash) || string.IsNullOrEmpty(currentHashBase) || currentHashChar == ' ' || hash != currentHashBase + currentHashChar)
 		{
-			currentHash = hash;
 			currentHashBase = hash;
 			currentHashChar = ' ';
 		}
+		currentHash = hash;
 	}
 	
 	
