@@ -90,6 +90,8 @@ public class TransitionGradientMask : MonoBehaviour
 
         renderQuad.renderer.material.mainTexture = renderTexture;
         renderQuad.renderer.material.SetTexture("_MaskTex", maskTexture);
+        cutoff = 0.0f;
+        renderQuad.renderer.material.SetFloat("_Cutoff", cutoff);
 
         if (TransitionFinished != null)
         {
