@@ -78,9 +78,9 @@ public class TransitionMultiHeartSlide : MonoBehaviour
 	
 	public void Reset()
 	{
-		// Divides by three, not two, so with -600 and 900 the hearts stop at 100 rather than at
+		// Divides by two, so with -600 and 900 the hearts stop at
 		// the midpoint 150.
-		middlePosition = (offscreenPositionLeft+offscreenPositionRight)/3.0f;
+		middlePosition = (offscreenPositionLeft+offscreenPositionRight)/2.0f;
 		amountAtTargetPosition = 0;
 		animationIndex = 0;
 		animationTimer = 0;
