@@ -158,9 +158,9 @@ public class UIParticles : MonoBehaviour {
 		pStartSize[particleIndex] = Random.Range(minSize, maxSize);
 		pRotation[particleIndex] = Random.Range(minRotationOverTime, maxRotationOverTime);
 		
-		// This is the emitter's localPosition, but the sprites are its children, so this is an
-		// offset from the emitter in its own space.
-		pSprites[particleIndex].transform.localPosition = transform.localPosition;
+		// The sprites are the emitter's children, so a zero localPosition places them at the
+		// emitter in its own space.
+		pSprites[particleIndex].transform.localPosition = Vector3.zero;
 		
 		float newSpawnSize = pStartSize[particleIndex] * sizeOverTime.Evaluate(0);
 		pSprites[particleIndex].transform.localScale = new Vector3(newSpawnSize,newSpawnSize,1);
