@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the level-up ceremony and its unlocks, the shop, achievements, statistics and the pause menu, driven from
+/// The level-up ceremony and its unlocks, the shop, achievements, statistics and the pause menu, driven from
 /// the host's start; then the rules they rest on (level thresholds, unlock order, prices, an achievement once).
 /// </summary>
 public class ProgressionShopAndPauseTests

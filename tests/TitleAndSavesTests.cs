@@ -33,7 +33,7 @@ public class TitleAndSavesTests
 		Engine.Run(1f);
 	}
 
-	// What character creation leaves behind (issue 7's flow), then the profile screen's way back saves it.
+	// What character creation leaves behind, then the profile screen's way back saves it.
 	static void MakeCharacterAndSave(string firstName, uint coins)
 	{
 		Player.character.customFirstName = firstName;
