@@ -169,41 +169,41 @@ public class HighscoreTableLetterCreator
 			// Rows 3-6 and 7-9 are used for the first changed table, 10-13 and 14-16 for the
 			// second; the check order puts first place before last place when a table has one
 			// entry.
-			int num = 3;
-			if ( numberOfDailyRankChanges == 1 ) num = 10;
+			int firstRow = 3;
+			if ( numberOfDailyRankChanges == 1 ) firstRow = 10;
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num + 1][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][1]) + " ");
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num + 3][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 3][1]) + " ");
 			}
 			else if ( rankInformation.currentRank < rankInformation.previousRank)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][1]) + " ");
 			}
 			else if ( rankInformation.currentRank > rankInformation.previousRank)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][1]) + " ");
 			}
 			
 			
-			num = 7;
-			if ( numberOfDailyRankChanges == 1 ) num = 14;
+			firstRow = 7;
+			if ( numberOfDailyRankChanges == 1 ) firstRow = 14;
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num + 1][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][1]));
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][1]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[num][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][1]));
 			}
 
 			numberOfDailyRankChanges++;
@@ -211,36 +211,36 @@ public class HighscoreTableLetterCreator
         else
 		{
 			// Unchanged ranks use rows 3-5 and 6-8 the first time, 9-11 and 12-14 the second time.
-			int num = 3;
-			if ( numberOfDailySameRanks == 1 ) num = 9;
+			int firstRow = 3;
+			if ( numberOfDailySameRanks == 1 ) firstRow = 9;
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num + 1][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][1]) + " ");
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][1]) + " ");
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][1]) + " ");
 			}
 
-			num = 6;
-			if ( numberOfDailySameRanks == 1 ) num = 12;
+			firstRow = 6;
+			if ( numberOfDailySameRanks == 1 ) firstRow = 12;
 
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num + 1][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][1]));
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][1]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[num][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][1]));
 			}
 
 			numberOfDailySameRanks++;
@@ -258,51 +258,51 @@ public class HighscoreTableLetterCreator
 		
 		// Rows 3-8 belong to the first paragraph and 9-16 to the second; only the second uses the
 		// offset 3 row for last in both tables.
-		int num = 3;
-		if ( secondParagraph ) num = 9;
+		int firstRow = 3;
+		if ( secondParagraph ) firstRow = 9;
 		
 		if ( rankInformation.previousRank == 1)
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num][1]) + " ");
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][1]) + " ");
 		}
 		else if ( rankInformation.previousRank == rankInformation.tableLength )
 		{
 			if ( secondParagraph && bottomInBothTables )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 3][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][1]) + " ");
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][1]) + " ");
 			}		
 		}
 		else
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 1][1]) + " ");
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][1]) + " ");
 		}
 		
 		
-		num = 6;
-		if ( secondParagraph ) num = 13;
+		firstRow = 6;
+		if ( secondParagraph ) firstRow = 13;
 		
 		if ( rankInformation.previousRank == 1)
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num][1]));
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][1]));
 		}
 		else if ( rankInformation.previousRank == rankInformation.tableLength )
 		{
 			if ( secondParagraph && bottomInBothTables )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 3][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][1]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][1]));
 			}		
 		}
 		else
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[num + 1][1]));
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][1]));
 		}
 	}
 
