@@ -164,19 +164,19 @@ public class ChocolateBoxGame : MonoBehaviour
 		if (Player.HasEnoughCoins((int)this.cheatCost))
 		{
 			Top.RemoveCoinsFromPlayer(this.cheatCost);
-			int num = -1;
+			int badChocolate = -1;
 			// This spins until it finds a bad chocolate, so it relies on at least one bad
 			// chocolate existing; the cheat button is offered at most once per round.
-			while (num < 0)
+			while (badChocolate < 0)
 			{
-				num = UnityEngine.Random.Range(0, this.chocolateArray.Length);
-				if (!this.chocolateArray[num].isBad || !this.chocolateArray[num].gameObject.activeSelf)
+				badChocolate = UnityEngine.Random.Range(0, this.chocolateArray.Length);
+				if (!this.chocolateArray[badChocolate].isBad || !this.chocolateArray[badChocolate].gameObject.activeSelf)
 				{
-					num = -1;
+					badChocolate = -1;
 				}
 			}
 			// The cheat only hides the chocolate; isBad stays true.
-			NGUITools.SetActive(this.chocolateArray[num].gameObject, false);
+			NGUITools.SetActive(this.chocolateArray[badChocolate].gameObject, false);
 			NGUITools.SetActive(this.cheatButton.gameObject, false);
 			this.usedCheat = true;
 			this.chocolateBox.restaurantFlow.PlayMoneySoundEffect();
@@ -210,49 +210,49 @@ public class ChocolateBoxGame : MonoBehaviour
 
 	private void DoCandidateLine(bool isBad)
 	{
-		int num = 6;
-		num += Top.candidate.speechVoice;
-		int num2 = -1;
-		string newValue = null;
+		int voiceColumn = 6;
+		voiceColumn += Top.candidate.speechVoice;
+		int lineRow = -1;
+		string flavourName = null;
 		if (isBad)
 		{
-			// Bad lines use rows 17, 18 and 19 for the first, second and third wrong pick. num
+			// Bad lines use rows 17, 18 and 19 for the first, second and third wrong pick. voiceColumn
 			// selects a column by voice, offset from 6.
-			num2 = 17 + (this.chocolatesWrong - 1);
+			lineRow = 17 + (this.chocolatesWrong - 1);
 		}
 		else
 		{
 			if (this.selectedFlavourNumber == this.chocolateBox.candidateFavouriteNumber)
 			{
-				num2 = 9;
+				lineRow = 9;
 			}
 			else
 			{
-				while (num2 < 0)
+				while (lineRow < 0)
 				{
 					// A good non-favourite line picks an unused index from 0 to 8, and the
 					// favourite uses 9; both are stored before the +7 offset into rows 7 to 16.
-					num2 = UnityEngine.Random.Range(0, 9);
+					lineRow = UnityEngine.Random.Range(0, 9);
 					for (int i = 0; i < this.linesUsedArray.Length; i++)
 					{
-						if (this.linesUsedArray[i] == num2)
+						if (this.linesUsedArray[i] == lineRow)
 						{
-							num2 = -1;
+							lineRow = -1;
 							break;
 						}
 					}
 				}
 			}
-			this.linesUsedArray[this.chocolatesSelected - 1] = num2;
-			num2 += 7;
+			this.linesUsedArray[this.chocolatesSelected - 1] = lineRow;
+			lineRow += 7;
 		}
-		string str = "characterAnim_" + ConversationData.chocolate_box[num2][2];
-		this.chocolateBox.restaurantFlow.candidateBody.charAnim.anim.Play(str);
+		string animationName = "characterAnim_" + ConversationData.chocolate_box[lineRow][2];
+		this.chocolateBox.restaurantFlow.candidateBody.charAnim.anim.Play(animationName);
 		// The +1 makes flavour 0 map to row 1. After a bad pick, selectedFlavourNumber is still
 		// the dislike number.
-		newValue = ConversationData.chocolate_names[this.selectedFlavourNumber + 1][1];
-		string text = ConversationData.chocolate_box[num2][num];
-		text = text.Replace("@DefaultString", newValue);
+		flavourName = ConversationData.chocolate_names[this.selectedFlavourNumber + 1][1];
+		string text = ConversationData.chocolate_box[lineRow][voiceColumn];
+		text = text.Replace("@DefaultString", flavourName);
 		this.uiSpeechBubble.NextLine(text);
 	}
 
@@ -273,23 +273,23 @@ public class ChocolateBoxGame : MonoBehaviour
 	/// </summary>
 	private void MakeBadChocolates()
 	{
-		int num = 3;
+		int badChocolateCount = 3;
 		if (Top.dateVenueDifficulty == 2)
 		{
-			num = 4;
+			badChocolateCount = 4;
 		}
 		else if (Top.dateVenueDifficulty == 3)
 		{
-			num = 6;
+			badChocolateCount = 6;
 		}
 		int i = 0;
-		while (i < num)
+		while (i < badChocolateCount)
 		{
-			int num2 = UnityEngine.Random.Range(0, this.chocolateArray.Length);
-			if (!this.chocolateArray[num2].isBad)
+			int chocolate = UnityEngine.Random.Range(0, this.chocolateArray.Length);
+			if (!this.chocolateArray[chocolate].isBad)
 			{
 				i++;
-				this.chocolateArray[num2].isBad = true;
+				this.chocolateArray[chocolate].isBad = true;
 			}
 		}
 	}
