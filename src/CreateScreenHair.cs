@@ -103,8 +103,7 @@ public class CreateScreenHair : MonoBehaviour
     /// </summary>
     public void HairStyleUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.hairstyle++;
+        this.characterBody.character.hairstyle++;
         if (this.characterBody.character.genderNumber == 0)
         {
             if (this.characterBody.character.hairstyle >= CharacterData.hairstyles_male.Length)
@@ -143,8 +142,7 @@ public class CreateScreenHair : MonoBehaviour
 
     public void HairStyleDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.hairstyle--;
+        this.characterBody.character.hairstyle--;
         if (this.characterBody.character.genderNumber == 0)
         {
             // Going below 1 wraps to the last index, keeping the same 1-based range that
@@ -187,8 +185,7 @@ public class CreateScreenHair : MonoBehaviour
     /// </summary>
     public void HairColourUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_hair++;
+        this.characterBody.character.colour_hair++;
         if (this.characterBody.character.colour_hair >= CharacterData.colour_hair_female.Length)
         {
             this.characterBody.character.colour_hair = 1;
@@ -220,8 +217,7 @@ public class CreateScreenHair : MonoBehaviour
 
     public void HairColourDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_hair--;
+        this.characterBody.character.colour_hair--;
         if (this.characterBody.character.colour_hair < 1)
         {
             this.characterBody.character.colour_hair = CharacterData.colour_hair_female.Length - 1;

@@ -31,8 +31,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
     /// </summary>
     public void GlassesUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.glasses++;
+        this.characterBody.character.glasses++;
         if (this.characterBody.character.genderNumber == 0)
         {
             if (this.characterBody.character.glasses >= CharacterData.glasses_male.Length)
@@ -68,8 +67,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     public void GlassesDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.glasses--;
+        this.characterBody.character.glasses--;
         if (this.characterBody.character.genderNumber == 0)
         {
             if (this.characterBody.character.glasses < 1)
@@ -114,30 +112,28 @@ public class CreateScreenHeadDecor : MonoBehaviour
     /// </summary>
     public void GlassesColourUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_glasses++;
+        this.characterBody.character.colour_glasses++;
         if (this.characterBody.character.colour_glasses >= CharacterData.colour_clothes_male.Length)
         {
             this.characterBody.character.colour_glasses = 1;
         }
-        bool flag = false;
-        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
+        bool colourAllowed = false;
+        string[] allowedColours = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
         {
             "/"[0]
         });
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < allowedColours.Length; i++)
         {
-            string b = array2[i];
+            string colourName = allowedColours[i];
             // Matches against column 0 of the colour row, so the names in column 2 must match
             // those exactly, case included.
-            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_glasses][0] == b)
+            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_glasses][0] == colourName)
             {
-                flag = true;
+                colourAllowed = true;
                 break;
             }
         }
-        if (flag)
+        if (colourAllowed)
         {
             this.characterBody.GenerateCharacter();
             this.createFlow.audioSource.PlayOneShot(this.createFlow.selectionAudio[1]);
@@ -150,28 +146,26 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     public void GlassesColourDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_glasses--;
+        this.characterBody.character.colour_glasses--;
         if (this.characterBody.character.colour_glasses < 1)
         {
             this.characterBody.character.colour_glasses = CharacterData.colour_clothes_male.Length - 1;
         }
-        bool flag = false;
-        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
+        bool colourAllowed = false;
+        string[] allowedColours = (this.characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[this.characterBody.character.glasses][2].Split(new char[]
         {
             "/"[0]
         });
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < allowedColours.Length; i++)
         {
-            string b = array2[i];
-            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_glasses][0] == b)
+            string colourName = allowedColours[i];
+            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_glasses][0] == colourName)
             {
-                flag = true;
+                colourAllowed = true;
                 break;
             }
         }
-        if (flag)
+        if (colourAllowed)
         {
             // The sound plays before the rebuild here; the Up version does it the other way round.
             this.createFlow.audioSource.PlayOneShot(this.createFlow.selectionAudio[0]);
@@ -185,8 +179,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     public void EarringUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.earring++;
+        this.characterBody.character.earring++;
         if (this.characterBody.character.genderNumber == 0)
         {
             if (this.characterBody.character.earring >= CharacterData.earrings_male.Length)
@@ -218,8 +211,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     public void EarringDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.earring--;
+        this.characterBody.character.earring--;
         if (this.characterBody.character.genderNumber == 0)
         {
             if (this.characterBody.character.earring < 1)
@@ -260,28 +252,26 @@ public class CreateScreenHeadDecor : MonoBehaviour
     /// </summary>
     public void EarringColourUp()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_earring++;
+        this.characterBody.character.colour_earring++;
         if (this.characterBody.character.colour_earring >= CharacterData.colour_clothes_male.Length)
         {
             this.characterBody.character.colour_earring = 1;
         }
-        bool flag = false;
-        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
+        bool colourAllowed = false;
+        string[] allowedColours = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
         {
             "/"[0]
         });
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < allowedColours.Length; i++)
         {
-            string b = array2[i];
-            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_earring][0] == b)
+            string colourName = allowedColours[i];
+            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_earring][0] == colourName)
             {
-                flag = true;
+                colourAllowed = true;
                 break;
             }
         }
-        if (flag)
+        if (colourAllowed)
         {
             this.characterBody.GenerateCharacter();
             this.createFlow.audioSource.PlayOneShot(this.createFlow.selectionAudio[1]);
@@ -294,28 +284,26 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
     public void EarringColourDown()
     {
-        CharacterBody characterBody = this.characterBody;
-        characterBody.character.colour_earring--;
+        this.characterBody.character.colour_earring--;
         if (this.characterBody.character.colour_earring < 1)
         {
             this.characterBody.character.colour_earring = CharacterData.colour_clothes_male.Length - 1;
         }
-        bool flag = false;
-        string[] array = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
+        bool colourAllowed = false;
+        string[] allowedColours = (this.characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[this.characterBody.character.earring][2].Split(new char[]
         {
             "/"[0]
         });
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < allowedColours.Length; i++)
         {
-            string b = array2[i];
-            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_earring][0] == b)
+            string colourName = allowedColours[i];
+            if (CharacterData.colour_clothes_male[this.characterBody.character.colour_earring][0] == colourName)
             {
-                flag = true;
+                colourAllowed = true;
                 break;
             }
         }
-        if (flag)
+        if (colourAllowed)
         {
             this.characterBody.GenerateCharacter();
             this.createFlow.audioSource.PlayOneShot(this.createFlow.selectionAudio[0]);
@@ -334,8 +322,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
     {
         if (this.characterBody.character.genderNumber == 0)
         {
-            CharacterBody characterBody = this.characterBody;
-            characterBody.character.facial_hair++;
+            this.characterBody.character.facial_hair++;
             if (this.characterBody.character.facial_hair >= CharacterData.facial_hair.Length)
             {
                 this.characterBody.character.facial_hair = 1;
@@ -349,8 +336,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
         }
         else
         {
-            CharacterBody characterBody = this.characterBody;
-            characterBody.character.make_up++;
+            this.characterBody.character.make_up++;
             if (this.characterBody.character.make_up >= CharacterData.make_up.Length)
             {
                 this.characterBody.character.make_up = 1;
@@ -368,8 +354,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
     {
         if (this.characterBody.character.genderNumber == 0)
         {
-            CharacterBody characterBody = this.characterBody;
-            characterBody.character.facial_hair--;
+            this.characterBody.character.facial_hair--;
             if (this.characterBody.character.facial_hair < 1)
             {
                 this.characterBody.character.facial_hair = CharacterData.facial_hair.Length - 1;
@@ -381,8 +366,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
         }
         else
         {
-            CharacterBody characterBody = this.characterBody;
-            characterBody.character.make_up--;
+            this.characterBody.character.make_up--;
             if (this.characterBody.character.make_up < 1)
             {
                 this.characterBody.character.make_up = CharacterData.make_up.Length - 1;
