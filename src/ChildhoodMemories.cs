@@ -40,8 +40,8 @@ public class ChildhoodMemories : MonoBehaviour
 	private bool showKittyMakePairMessage = true;
 
 	/// <summary>
-	/// Ten topic ids; at most 8 pairs are used, so the first num2/2 entries after the shuffle pick
-	/// the topics for a round.
+	/// Ten topic ids; at most 8 pairs are used, so the first cloudCount/2 entries after the shuffle
+	/// pick the topics for a round.
 	/// </summary>
 	private int[] topics = new int[]
 	{
@@ -97,8 +97,7 @@ public class ChildhoodMemories : MonoBehaviour
 		if (this.clouds != null)
 		{
 			int i = 0;
-			int num = this.clouds.Length;
-			while (i < num)
+			while (i < this.clouds.Length)
 			{
 				UnityEngine.Object.Destroy(this.clouds[i].gameObject);
 				i++;
@@ -110,26 +109,26 @@ public class ChildhoodMemories : MonoBehaviour
 		ToolBox.ShuffleThisArray(ref this.topics);
 		// Cloud count by difficulty: 8 by default, 12 for level 2, 16 for level 3. It must stay
 		// even and at most twice the topic count (20).
-		int num2 = 8;
+		int cloudCount = 8;
 		if (this.difficultyLevel == 2)
 		{
-			num2 = 12;
+			cloudCount = 12;
 		}
 		else if (this.difficultyLevel == 3)
 		{
-			num2 = 16;
+			cloudCount = 16;
 		}
-		this.clouds = new ChildhoodMemoryCloud[num2];
-		this.topicGameArray = new int[num2];
+		this.clouds = new ChildhoodMemoryCloud[cloudCount];
+		this.topicGameArray = new int[cloudCount];
 		// Each chosen topic is written twice, so every topic has exactly one matching cloud. For
 		// example, with 8 clouds, topics[0..3] fill slots 0..7 as pairs before the shuffle.
-		for (int j = 0; j < num2 / 2; j++)
+		for (int j = 0; j < cloudCount / 2; j++)
 		{
 			this.topicGameArray[j * 2] = this.topics[j];
 			this.topicGameArray[j * 2 + 1] = this.topics[j];
 		}
 		ToolBox.ShuffleThisArray(ref this.topicGameArray);
-		for (int k = 0; k < num2; k++)
+		for (int k = 0; k < cloudCount; k++)
 		{
 			GameObject gameObject = NGUITools.AddChild(this.cloudsParent, this.memoryCloudPrefab.gameObject);
 			this.clouds[k] = gameObject.GetComponent<ChildhoodMemoryCloud>();
@@ -143,8 +142,8 @@ public class ChildhoodMemories : MonoBehaviour
 		this.SetupPositions();
 		// shufflePositionArray is shuffled here but nothing below reads it; the randomness of the
 		// layout comes from the shuffle of topicGameArray.
-		this.shufflePositionArray = new int[num2];
-		for (int l = 0; l < num2; l++)
+		this.shufflePositionArray = new int[cloudCount];
+		for (int l = 0; l < cloudCount; l++)
 		{
 			this.shufflePositionArray[l] = l;
 		}
@@ -215,8 +214,7 @@ public class ChildhoodMemories : MonoBehaviour
 	public void ReplayOnFailure()
 	{
 		int i = 0;
-		int num = this.clouds.Length;
-		while (i < num)
+		while (i < this.clouds.Length)
 		{
 			this.clouds[i].HideIcon();
 			i++;
@@ -229,8 +227,7 @@ public class ChildhoodMemories : MonoBehaviour
 	{
 		this.SetCollidersEnabled(false);
 		int i = 0;
-		int num = this.clouds.Length;
-		while (i < num)
+		while (i < this.clouds.Length)
 		{
 			this.clouds[i].SetAlpha(0.5f);
 			i++;
@@ -241,8 +238,7 @@ public class ChildhoodMemories : MonoBehaviour
 	{
 		this.SetCollidersEnabled(true);
 		int i = 0;
-		int num = this.clouds.Length;
-		while (i < num)
+		while (i < this.clouds.Length)
 		{
 			this.clouds[i].SetAlpha(1f);
 			i++;
@@ -310,8 +306,7 @@ public class ChildhoodMemories : MonoBehaviour
 	private void AssignMemories()
 	{
 		int i = 0;
-		int num = this.clouds.Length;
-		while (i < num)
+		while (i < this.clouds.Length)
 		{
 			this.clouds[i].SetTopic((ChildhoodMemoriesTopic)this.topicGameArray[i]);
 			i++;
@@ -321,8 +316,7 @@ public class ChildhoodMemories : MonoBehaviour
 	private void SetCollidersEnabled(bool enabled)
 	{
 		int i = 0;
-		int num = this.clouds.Length;
-		while (i < num)
+		while (i < this.clouds.Length)
 		{
 			this.clouds[i].collider.enabled = enabled;
 			i++;
