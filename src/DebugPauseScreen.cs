@@ -115,17 +115,17 @@ public class DebugPauseScreen : MonoBehaviour
 	/// </summary>
 	public void MidMinigameUp()
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = DebugPauseScreen.midDateEvent + 2; i < ConversationData.minigame_names.Length; i++)
 		{
 			if (ConversationData.minigame_names[i][2] == "Mid")
 			{
 				DebugPauseScreen.midDateEvent = i - 1;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			DebugPauseScreen.midDateEvent = -1;
 		}
@@ -134,7 +134,7 @@ public class DebugPauseScreen : MonoBehaviour
 
 	public void MidMinigameDown()
 	{
-		bool flag = false;
+		bool found = false;
 		// Starts at the current id, which is the row just before the current selection, so it
 		// finds the previous "Mid" row. From -1 the loop does not run and the value stays at
 		// default.
@@ -143,11 +143,11 @@ public class DebugPauseScreen : MonoBehaviour
 			if (ConversationData.minigame_names[i][2] == "Mid")
 			{
 				DebugPauseScreen.midDateEvent = i - 1;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			DebugPauseScreen.midDateEvent = -1;
 		}
@@ -156,17 +156,17 @@ public class DebugPauseScreen : MonoBehaviour
 
 	public void EndMinigameUp()
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = DebugPauseScreen.endDateEvent + 2; i < ConversationData.minigame_names.Length; i++)
 		{
 			if (ConversationData.minigame_names[i][2] == "End")
 			{
 				DebugPauseScreen.endDateEvent = i - 1;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			DebugPauseScreen.endDateEvent = -1;
 		}
@@ -175,17 +175,17 @@ public class DebugPauseScreen : MonoBehaviour
 
 	public void EndMinigameDown()
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = DebugPauseScreen.endDateEvent; i >= 0; i--)
 		{
 			if (ConversationData.minigame_names[i][2] == "End")
 			{
 				DebugPauseScreen.endDateEvent = i - 1;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			DebugPauseScreen.endDateEvent = -1;
 		}

@@ -300,10 +300,10 @@ public class HotSeatScreen : MonoBehaviour
 	public void Date()
 	{
 		this.pressedDateButton = true;
-		bool flag = false;
+		bool firstDate = false;
 		if (Player.DatesCompleted() == 0)
 		{
-			flag = true;
+			firstDate = true;
 		}
 		// The name is built as "first last", e.g. "Ann Lee". It must keep the same format as
 		// clientDatabaseMatchingCharacter, or the check never matches.
@@ -311,7 +311,7 @@ public class HotSeatScreen : MonoBehaviour
 		// Before the first completed date, only the candidate whose full name matches the client's
 		// suggested match may be dated. Any other pick shows a guide hint naming that match. From
 		// the second date on, every pick proceeds.
-		if (!flag || text == Top.client.clientDatabaseMatchingCharacter)
+		if (!firstDate || text == Top.client.clientDatabaseMatchingCharacter)
 		{
 			Top.lastDateType = DateType.ReturnFromAreYouSure;
 			this.flowDatingAgency.NextScreen();

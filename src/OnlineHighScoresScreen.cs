@@ -346,13 +346,13 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public void GetFullFriendDetails(string friendID) {
 		this.comparisonPlayer = null;
-		int num = 0;
-		while (num < global::OnlineHighScores.Instance.Friends.Count) {
-			if (global::OnlineHighScores.Instance.Friends[num].ID == friendID) {
-				this.comparisonPlayer = global::OnlineHighScores.Instance.Friends[num];
+		int friendIndex = 0;
+		while (friendIndex < global::OnlineHighScores.Instance.Friends.Count) {
+			if (global::OnlineHighScores.Instance.Friends[friendIndex].ID == friendID) {
+				this.comparisonPlayer = global::OnlineHighScores.Instance.Friends[friendIndex];
 				break;
 			}
-			num++;
+			friendIndex++;
 		}
 		if (this.comparisonPlayer != null) {
 			NGUITools.SetActive(this.highscoreTableParent, false);
@@ -404,18 +404,18 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 		// last threshold plus 1,000,000, so the slider still has a span. Example: thresholds 100
 		// and 250 with currentXP 175 give a slider value of 0.5.
 		int i = 1;
-		int num = int.Parse(ConversationData.level_thresholds[i + 1][2]);
-		while (num <= this.comparisonPlayer.currentXP && i < 20) {
+		int nextLevelXP = int.Parse(ConversationData.level_thresholds[i + 1][2]);
+		while (nextLevelXP <= this.comparisonPlayer.currentXP && i < 20) {
 			i++;
 			if (i == 20) {
-				num += 1000000;
+				nextLevelXP += 1000000;
 			} else {
-				num = int.Parse(ConversationData.level_thresholds[i + 1][2]);
+				nextLevelXP = int.Parse(ConversationData.level_thresholds[i + 1][2]);
 			}
 		}
-		int num2 = int.Parse(ConversationData.level_thresholds[i][2]);
+		int levelXP = int.Parse(ConversationData.level_thresholds[i][2]);
 		this.otherNameBadge.levelNumberText.text = i + string.Empty;
-		this.otherNameBadge.levelSlider.value = (float)(this.comparisonPlayer.currentXP - num2) / (float)(num - num2);
+		this.otherNameBadge.levelSlider.value = (float)(this.comparisonPlayer.currentXP - levelXP) / (float)(nextLevelXP - levelXP);
 		string text = ConversationData.level_thresholds[i][1];
 		this.otherNameBadge.jobTitle.text = text;
 		this.otherNameBadge.levelQuoteText.text = ConversationData.level_thresholds[i][3];
@@ -493,20 +493,20 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 			this.CreateHighscoreButtons(highscoreTable.Count);
 		}
 		HighscoreTableButton highscoreTableButton = null;
-		// num starts at 1, so when the player is absent from the table, or sits in the first rows,
+		// playerRow starts at 1, so when the player is absent from the table, or sits in the first rows,
 		// the scroll view keeps its position.
-		int num = 1;
+		int playerRow = 1;
 		for (int i = 0; i < highscoreTable.Count; i++) {
 			this.highscoreButtonList[i].Populate(highscoreTable[i], this.highscoreTimespan == global::HighscoreTimespan.Weekly, this.highscoreTableSprite.spriteName);
 			if (highscoreTable[i].playerOnlineID == Player.onlineID) {
 				highscoreTableButton = this.highscoreButtonList[i];
-				num = i;
+				playerRow = i;
 			}
 		}
 		this.highscoreGrid.Reposition();
 		// When the player's row is past the first four, the view scrolls so that row is shown.
 		// Only the vertical offset is applied.
-		if (num > 3) {
+		if (playerRow > 3) {
 			UnityEngine.Vector3 up = -highscoreTableButton.transform.position;
 			up.x = 0f;
 			UIScrollView component = this.highscoreGrid.transform.parent.gameObject.GetComponent<UIScrollView>();
@@ -541,15 +541,15 @@ public class OnlineHighScoresScreen : UnityEngine.MonoBehaviour {
 		}
 		this.highscoreButtonList.Clear();
 		for (int i = 0; i < amountToCreate; i++) {
-			int num = i + 1;
+			int rank = i + 1;
 			UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(this.highscoreButtonPrefab) as UnityEngine.GameObject;
 			gameObject.transform.parent = this.highscoreButtonPrefab.transform.parent;
 			gameObject.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
 			gameObject.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
 			global::HighscoreTableButton component = gameObject.GetComponent<HighscoreTableButton>();
-			component.Setup(num);
+			component.Setup(rank);
 			this.highscoreButtonList.Add(component);
-			gameObject.name = num.ToString();
+			gameObject.name = rank.ToString();
 			NGUITools.SetActive(gameObject, true);
 		}
 	}
