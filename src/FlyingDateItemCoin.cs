@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x02000180 RID: 384
 public class FlyingDateItemCoin : FlyingDateItem
 {
-	// Token: 0x06000A36 RID: 2614 RVA: 0x00072FD0 File Offset: 0x000711D0
 	protected override void Setup()
 	{
 		// Runs the base setup before this item's own fields are reset for the new fly-by.
@@ -38,7 +36,6 @@ public class FlyingDateItemCoin : FlyingDateItem
 		this.flyToCoinTally = false;
 	}
 
-	// Token: 0x06000A37 RID: 2615 RVA: 0x000730DC File Offset: 0x000712DC
 	private void Update()
 	{
 		if (this.movingAcrossScreen)
@@ -70,7 +67,6 @@ public class FlyingDateItemCoin : FlyingDateItem
 		}
 	}
 
-	// Token: 0x06000A38 RID: 2616 RVA: 0x000731F4 File Offset: 0x000713F4
 	protected override void Clicked()
 	{
 		this.trailPS.Stop();
@@ -95,7 +91,6 @@ public class FlyingDateItemCoin : FlyingDateItem
 		Top.Stats.UpdateStat("Coins caught");
 	}
 
-	// Token: 0x06000A39 RID: 2617 RVA: 0x000732E8 File Offset: 0x000714E8
 	private void OnCoinEnd()
 	{
 		// Fades the label out over 0.8 seconds once the rise has finished. When the fade ends,
@@ -104,13 +99,11 @@ public class FlyingDateItemCoin : FlyingDateItem
 		tweenAlpha.AddOnFinished(this.tweenAlphaEventDelegate);
 	}
 
-	// Token: 0x06000A3A RID: 2618 RVA: 0x00073322 File Offset: 0x00071522
 	private void OnCoinAlphaEnd()
 	{
 		this.flyToCoinTally = true;
 	}
 
-	// Token: 0x06000A3B RID: 2619 RVA: 0x0007332C File Offset: 0x0007152C
 	private void AnimateSprite()
 	{
 		this.animationTimer += Time.deltaTime;
@@ -128,46 +121,33 @@ public class FlyingDateItemCoin : FlyingDateItem
 		}
 	}
 
-	// Token: 0x06000A3C RID: 2620 RVA: 0x00073394 File Offset: 0x00071594
 	private void SetCoinSprite(int spriteNumber)
 	{
 		// Formats the frame with two digits, for example frame 7 becomes "Frame-07".
 		this.coinSprite.spriteName = "Frame-" + spriteNumber.ToString("00");
 	}
 
-	// Token: 0x04000F1E RID: 3870
 	public UISprite coinSprite;
 
-	// Token: 0x04000F1F RID: 3871
 	public UILabel coinLabel;
 
-	// Token: 0x04000F20 RID: 3872
 	public Transform clickedTargetCoinTransform;
 
-	// Token: 0x04000F21 RID: 3873
 	public ParticleSystem trailPS;
 
-	// Token: 0x04000F22 RID: 3874
 	public ParticleSystem burstPS;
 
-	// Token: 0x04000F23 RID: 3875
 	public AudioClip catchAudio;
 
-	// Token: 0x04000F24 RID: 3876
 	private int coins = 5;
 
-	// Token: 0x04000F25 RID: 3877
 	private EventDelegate tweenPositionEventDelegate;
 
-	// Token: 0x04000F26 RID: 3878
 	private EventDelegate tweenAlphaEventDelegate;
 
-	// Token: 0x04000F27 RID: 3879
 	private float animationTimer;
 
-	// Token: 0x04000F28 RID: 3880
 	private int animationFrame = 1;
 
-	// Token: 0x04000F29 RID: 3881
 	private bool flyToCoinTally;
 }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
-// Token: 0x02000195 RID: 405
 public static class FruitMachineTopicSetup
 {
-	// Token: 0x06000ACC RID: 2764 RVA: 0x00076A30 File Offset: 0x00074C30
 	public static int[] GetIconArray()
 	{
 		int[] array = null;
@@ -47,7 +45,6 @@ public static class FruitMachineTopicSetup
 		return array;
 	}
 
-	// Token: 0x06000ACD RID: 2765 RVA: 0x00076AE4 File Offset: 0x00074CE4
 	private static List<int> ValidStartTopics()
 	{
 		List<int> list = new List<int>();
@@ -61,7 +58,6 @@ public static class FruitMachineTopicSetup
 		return list;
 	}
 
-	// Token: 0x06000ACE RID: 2766 RVA: 0x00076B44 File Offset: 0x00074D44
 	private static bool IsValidStartTopic(int conversationID)
 	{
 		switch (conversationID)

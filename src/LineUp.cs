@@ -183,15 +183,15 @@ public class LineUp : MonoBehaviour
 
     /// <summary>
     /// Expects the buttons to be named "Button 1" to "Button 3", each matching character index
-    /// num-1. Any other name makes int.Parse throw.
+    /// buttonNumber-1. Any other name makes int.Parse throw.
     /// </summary>
     public void ChosenCharacter(GameObject go)
     {
-        int num = int.Parse(go.name.Replace("Button ", string.Empty));
+        int buttonNumber = int.Parse(go.name.Replace("Button ", string.Empty));
 
         bool chosenCharacter = false;
 
-        if (num == (lineupArray[0] + 1))
+        if (buttonNumber == (lineupArray[0] + 1))
         {
             Debug.Log("Correct!");
             lineupCharacter[lineupArray[0]].charAnim.ChangeExpression("ecstatic");   // Character shows reaction
@@ -231,7 +231,7 @@ public class LineUp : MonoBehaviour
                 lineupCharacter[lineupArray[2]].charAnim.ChangeExpression("default");
                 
                 // Reveal which waiter was selected
-                lineupCharacter[num - 1].charAnim.ChangeExpression("worried");
+                lineupCharacter[buttonNumber - 1].charAnim.ChangeExpression("worried");
 
                 getTheBill.spottedCorrectly = false;
 

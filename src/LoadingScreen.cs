@@ -164,17 +164,17 @@ public class LoadingScreen : MonoBehaviour
 	{
 		Debug.Log("Loading complete");
 		this.stopTime = Time.realtimeSinceStartup;
-		float num = this.stopTime - this.startTime;
-		MonoBehaviour.print("Load: " + num);
-		float num2 = 0f;
+		float loadTime = this.stopTime - this.startTime;
+		MonoBehaviour.print("Load: " + loadTime);
+		float delay = 0f;
 		// This pads the screen to at least three seconds. For example, a 1.2 s load waits 1.8 s
 		// more, while a 4 s load waits nothing.
-		if (num < 3f)
+		if (loadTime < 3f)
 		{
-			num2 = 3f - num;
+			delay = 3f - loadTime;
 		}
-		MonoBehaviour.print("Delay: " + num2);
-		base.StartCoroutine(this.ShowNextLevel(num2));
+		MonoBehaviour.print("Delay: " + delay);
+		base.StartCoroutine(this.ShowNextLevel(delay));
 	}
 
 	private IEnumerator ShowNextLevel(float waitTime)
