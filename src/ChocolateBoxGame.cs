@@ -218,7 +218,7 @@ public class ChocolateBoxGame : MonoBehaviour
 		{
 			// Bad lines use rows 17, 18 and 19 for the first, second and third wrong pick. voiceColumn
 			// selects a column by voice, offset from 6.
-			lineRow = 17 + (this.chocolatesWrong - 1);
+			lineRow = badLineStartRow + (this.chocolatesWrong - 1);
 		}
 		else
 		{
@@ -244,7 +244,7 @@ public class ChocolateBoxGame : MonoBehaviour
 				}
 			}
 			this.linesUsedArray[this.chocolatesSelected - 1] = lineRow;
-			lineRow += 7;
+			lineRow += goodLineStartRow;
 		}
 		string animationName = "characterAnim_" + ConversationData.chocolate_box[lineRow][2];
 		this.chocolateBox.restaurantFlow.candidateBody.charAnim.anim.Play(animationName);

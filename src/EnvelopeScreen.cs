@@ -326,7 +326,7 @@ public class EnvelopeScreen : MonoBehaviour
             }
         }
         // Envelopes beyond the unlocked count get no venue and are disabled.
-        for (int i = venueIndexes.Length; i < (int)numberOfEnvelopes; i++)
+        for (int i = venueIndexes.Length; i < numberOfEnvelopes; i++)
         {
             envelopes[i].Disable();
         }

@@ -57,8 +57,8 @@ public class HighscoreTableLetterCreator
 
 		StringBuilder stringBuilder = new StringBuilder();
 
-		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[1][1]));
-		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[2][1]));
+		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[1][colNumber]));
+		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[2][colNumber]));
 		stringBuilder.AppendLine();
 		
         WriteWeeklyRankInformation(stringBuilder, rankInfos[0], false, false);
@@ -67,13 +67,13 @@ public class HighscoreTableLetterCreator
         // holds only if the first table also has them last.
         WriteWeeklyRankInformation(stringBuilder, rankInfos[1], true, rankInfos[0].previousRank == rankInfos[0].tableLength);
 		stringBuilder.AppendLine();
-		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[17][1]));
+		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[17][colNumber]));
 		stringBuilder.AppendLine();
-        stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[18][1]));
+        stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[18][colNumber]));
 		stringBuilder.AppendLine();
-		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[19][1]));
+		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[19][colNumber]));
 		stringBuilder.AppendLine();
-		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[20][1]));
+		stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_weekly[20][colNumber]));
 
 		FacebookInformation newFBLetter = ScriptableObject.CreateInstance<FacebookInformation>();
 		newFBLetter.letterSendDateTime = DateTime.UtcNow;
@@ -118,13 +118,13 @@ public class HighscoreTableLetterCreator
 		StringBuilder stringBuilder = new StringBuilder();
 		if ( rankedSame )
 		{
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[1][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[2][1]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[1][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[2][colNumber]));
 		}
 		else 
 		{
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[1][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[2][1]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[1][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[2][colNumber]));
 		}
 		stringBuilder.AppendLine();
 		
@@ -137,17 +137,17 @@ public class HighscoreTableLetterCreator
 		
 		if ( rankedSame )
 		{
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[15][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[16][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[17][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[18][1]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[15][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[16][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[17][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_same[18][colNumber]));
 		}
 		else 
 		{
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[17][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[18][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[19][1]));
-			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[20][1]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[17][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[18][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[19][colNumber]));
+			stringBuilder.AppendLine(ProcessTextSimple(ConversationData.letters_facebook_change[20][colNumber]));
 		}
 
 		FacebookInformation newFBLetter = ScriptableObject.CreateInstance<FacebookInformation>();
@@ -174,19 +174,19 @@ public class HighscoreTableLetterCreator
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][colNumber]) + " ");
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 3][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 3][colNumber]) + " ");
 			}
 			else if ( rankInformation.currentRank < rankInformation.previousRank)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][colNumber]) + " ");
 			}
 			else if ( rankInformation.currentRank > rankInformation.previousRank)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][colNumber]) + " ");
 			}
 			
 			
@@ -195,15 +195,15 @@ public class HighscoreTableLetterCreator
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 1][colNumber]));
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow + 2][colNumber]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_change[firstRow][colNumber]));
 			}
 
 			numberOfDailyRankChanges++;
@@ -216,15 +216,15 @@ public class HighscoreTableLetterCreator
 			
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][colNumber]) + " ");
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][colNumber]) + " ");
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][colNumber]) + " ");
 			}
 
 			firstRow = 6;
@@ -232,15 +232,15 @@ public class HighscoreTableLetterCreator
 
 			if ( rankInformation.currentRank == 1)
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 1][colNumber]));
 			}
 			else if ( rankInformation.currentRank == rankInformation.tableLength )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow + 2][colNumber]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_same[firstRow][colNumber]));
 			}
 
 			numberOfDailySameRanks++;
@@ -263,22 +263,22 @@ public class HighscoreTableLetterCreator
 		
 		if ( rankInformation.previousRank == 1)
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][1]) + " ");
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][colNumber]) + " ");
 		}
 		else if ( rankInformation.previousRank == rankInformation.tableLength )
 		{
 			if ( secondParagraph && bottomInBothTables )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][colNumber]) + " ");
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][1]) + " ");
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][colNumber]) + " ");
 			}		
 		}
 		else
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][1]) + " ");
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][colNumber]) + " ");
 		}
 		
 		
@@ -287,22 +287,22 @@ public class HighscoreTableLetterCreator
 		
 		if ( rankInformation.previousRank == 1)
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][1]));
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow][colNumber]));
 		}
 		else if ( rankInformation.previousRank == rankInformation.tableLength )
 		{
 			if ( secondParagraph && bottomInBothTables )
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 3][colNumber]));
 			}
 			else
 			{
-				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][1]));
+				sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 2][colNumber]));
 			}		
 		}
 		else
 		{
-			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][1]));
+			sb.Append(ProcessText(ConversationData.letters_facebook_weekly[firstRow + 1][colNumber]));
 		}
 	}
 
