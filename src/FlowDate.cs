@@ -222,8 +222,8 @@ public class FlowDate : MonoBehaviour
 		}
 		if (Progression.salonCheapGiftsUnlocked)
 		{
-			bool flag = Top.dateGiftNumber >= 0;
-			Top.Stats.Analytics.AddDateCompleteParameter("Took Gift", flag.ToString());
+			bool tookGift = Top.dateGiftNumber >= 0;
+			Top.Stats.Analytics.AddDateCompleteParameter("Took Gift", tookGift.ToString());
 		}
 		else
 		{
