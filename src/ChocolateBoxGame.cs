@@ -216,8 +216,8 @@ public class ChocolateBoxGame : MonoBehaviour
 		string flavourName = null;
 		if (isBad)
 		{
-			// Bad lines use rows 17, 18 and 19 for the first, second and third wrong pick. voiceColumn
-			// selects a column by voice, offset from 6.
+			// Bad lines use rows 17, 18 and 19 for the first, second and third wrong pick.
+			// voiceColumn selects a column by voice, offset from 6.
 			lineRow = badLineStartRow + (this.chocolatesWrong - 1);
 		}
 		else

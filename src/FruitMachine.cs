@@ -97,8 +97,8 @@ public class FruitMachine : MonoBehaviour
 					}
 					else
 					{
-						// snapbackLeft goes from 1 to 0. Lerping from the current y each frame eases the
-						// reel toward its slot, and the final frame sets it exactly.
+						// snapbackLeft goes from 1 to 0. Lerping from the current y each frame eases
+						// the reel toward its slot, and the final frame sets it exactly.
 						float snapbackLeft = this.wheelSnapbackTimer[i] / this.wheelSnapbackTime;
 						float y = Mathf.Lerp(this.wheel[i].localPosition.y, -this.wheelEndPosition[i], 1f - snapbackLeft);
 						this.wheel[i].localPosition = new Vector3(this.wheel[i].localPosition.x, y, this.wheel[i].localPosition.z);

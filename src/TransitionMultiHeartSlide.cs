@@ -78,8 +78,7 @@ public class TransitionMultiHeartSlide : MonoBehaviour
 	
 	public void Reset()
 	{
-		// Divides by two, so with -600 and 900 the hearts stop at
-		// the midpoint 150.
+		// Divides by two, so with -600 and 900 the hearts stop at the midpoint 150.
 		middlePosition = (offscreenPositionLeft+offscreenPositionRight)/2.0f;
 		amountAtTargetPosition = 0;
 		animationIndex = 0;
