@@ -169,11 +169,7 @@ public class RememberName : MonoBehaviour {
     // Slot 0 always holds the candidate's name before shuffling.
     string[] nameArray = new string[numberOfNames];
 
-    if (Top.candidate.facebookFriend) {
-      nameArray[0] = Top.candidate.customFirstName;
-    } else {
-      nameArray[0] = Top.candidate.firstName;
-    }
+    nameArray[0] = CandidateShownName();
 
     if(nameChoiceArray == null) {
       // get candidate info
