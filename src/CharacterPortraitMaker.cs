@@ -250,8 +250,8 @@ public class CharacterPortraitMaker : MonoBehaviour
 		NGUITools.SetActive(bigCharacter.gameObject, false);
         GameObject newObj = NGUITools.AddChild(objectParent, go);
 		newObj.transform.localScale = new Vector3(scale, scale, 1);
-		// Sets the layer on the source prefab and its children, not on the copy just created.
-		SetLayerRecursively(go, portraitLayer);
+		// Sets the layer on the copy and its children, so only the culling camera draws it.
+		SetLayerRecursively(newObj, portraitLayer);
 		NGUITools.SetActive(newObj, true);
 		yield return StartCoroutine(AddToAtlas(name));
 		Destroy(newObj);

@@ -400,6 +400,8 @@ public class MidDateMiniGameTests : IDisposable
 		SetCoins(10);
 		FindInPictureGame game = flow.findInPicture.findInPictureGame;
 		PlayUntil(() => Active(game) && game.viewPictureParentObject.activeInHierarchy);
+		// The chair's copy went to the portrait camera's layer for the atlas, the scene's chair kept its own.
+		Assert.Equal(0, game.chairObject.layer);
 		Program.Click("FindInPictureGame.ViewPictureClicked");
 		Program.Click("FindInPictureGame.CheatButtonPressed");
 		Assert.Equal(0u, Player.GetCoins());
