@@ -61,6 +61,7 @@ public class CharacterMatch : MonoBehaviour {
 		rightScores[5].color = ColorHobbyScore(rightScores[5].text);
 		
 		// each personality
+		bioDiff = new float[5];
 		for(int i=0; i<5; i++){
 			// A slider matches when both bios show the same sprite for it; leftBio and rightBio
 			// need five personality entries.
@@ -68,14 +69,13 @@ public class CharacterMatch : MonoBehaviour {
 				bioMatch[i].text = "Match!";	
 			}else{
 				bioMatch[i].text = "no match";	
+				bioDiff[i] = 100;
 			}
 		}
 		// total personality match for all 5 sliders
 		totalPersonalityMatch.text = matcher.PersonalityMatch + "% Match";
 	
 		// bio difference
-		bioDiff = new float[5];
-		
 		bioDifference[0].text = "difference " + bioDiff[0].ToString("F0") + "%";	
 		bioDifference[1].text = "difference " + bioDiff[1].ToString("F0") + "%";
 		bioDifference[2].text = "difference " + bioDiff[2].ToString("F0") + "%";
