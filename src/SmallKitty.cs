@@ -71,12 +71,11 @@ public class SmallKitty : MonoBehaviour
 				bubble.NextLineSmall(dialogue, true);
 			else
 				bubble.NextLineSmallWhenPaused(dialogue);
-		}
 
-		// Runs even when bubble is null and then throws; the text is re-centred horizontally
-		// before its anchors update.
-		bubble.bubbleText.transform.localPosition = new Vector3(0, bubble.bubbleText.transform.localPosition.y, 0);
-		bubble.bubbleText.UpdateAnchors();
+			// The text is re-centred horizontally before its anchors update.
+			bubble.bubbleText.transform.localPosition = new Vector3(0, bubble.bubbleText.transform.localPosition.y, 0);
+			bubble.bubbleText.UpdateAnchors();
+		}
 	}
 
 	public void TipTween(string speech, string expression)
